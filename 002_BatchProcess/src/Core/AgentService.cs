@@ -1,0 +1,180 @@
+using System;
+using System.ComponentModel;
+using System.ServiceModel;
+using Microsoft.Win32;
+
+namespace BatchProcess.Core
+{
+	[CallbackBehavior(ConcurrencyMode = ConcurrencyMode.Reentrant)]
+	class AgentService : IAgentContract
+	{
+		private readonly BPTaskpane mTaskpane;
+		private WcfGenericClient<ICoordinatorContract> mServerProxy;
+		private readonly NetTcpBinding mBinding;
+		private readonly BackgroundWorker mBroadcaster;
+
+		public ClientState State
+		{
+			get { return mServerProxy.ClientState; }
+		}
+		public ICoordinatorContract Proxy
+		{
+			get { return mServerProxy.RealChannel; }
+		}
+
+		public AgentService(BPTaskpane taskpane)
+		{
+			mTaskpane = taskpane;
+
+			// prepare WCF TCP binding
+			mBinding = NetHelper.GetDefaultTCPBinding();
+
+			// create connection broadcasting thread
+			mBroadcaster = new BackgroundWorker() { WorkerSupportsCancellation = true };
+			mBroadcaster.DoWork += mBroadcaster_DoWork;
+		}
+
+		public event RemoteServerStateEventArgs RemoteServerStateChanged;
+		public event EventHandler StateChanged;
+		public event EventHandler CancelJob;
+		public event DoJobEventArgs DoJob;
+
+		#region Connect / Disconnect to server
+		/// <summary>
+		/// attempt connection to server
+		/// </summary>
+		public void Start()
+		{
+			mBroadcaster.RunWorkerAsync();
+		}
+
+		void mBroadcaster_DoWork(object sender, DoWorkEventArgs e)
+		{
+			while (true)
+			{
+				if (mBroadcaster.CancellationPending)
+				{
+					try
+					{
+						mServerProxy.Dispose();
+					}
+					finally
+					{
+						mServerProxy = null;
+					}
+
+					return;
+				}
+
+				if (mServerProxy == null || mServerProxy.State == CommunicationState.Faulted)
+				{
+					mServerProxy = new WcfGenericClient<ICoordinatorContract>(
+							new InstanceContext(this), mBinding,
+							new EndpointAddress("net.tcp://localhost:6001/BatchProcess/Coordinator"),
+							NetHelper.GetKnownTypes());
+
+					mServerProxy.StateChanged += mServerProxy_StateChanged;
+				}
+
+				// coordinator has no communication route to agent, connect agent to coordinator
+				if (mServerProxy.State == CommunicationState.Closed || mServerProxy.State == CommunicationState.Created)
+				{
+					try
+					{
+						mServerProxy.Connect();
+						mServerProxy.RealChannel.RegisterServerSubmission();
+					}
+					catch
+					{
+						mServerProxy = null;
+					}
+				}
+
+				System.Threading.Thread.Sleep(3000);
+			}
+		}
+
+
+		void mServerProxy_StateChanged(object sender, EventArgs e)
+		{
+			if (StateChanged != null)
+				StateChanged(sender, e);
+		}
+
+		/// <summary>
+		/// stop server connection and disconnect
+		/// </summary>
+		/// <param name="blocking">sleep until fully stopped</param>
+		public void Stop(bool blocking)
+		{
+			mBroadcaster.CancelAsync();
+
+			if (blocking)
+				while (mServerProxy != null)
+					;
+		}
+		#endregion
+
+		#region job lifetime linking
+		public void DoServerJob(Guid queuedJobID, RawProjectFile[] projectFiles, object[] jobs, 
+			QuickJobOptions jobOptions)
+		{
+			string report = DoJob(projectFiles, jobs, jobOptions);
+
+			// record current time as last run time in registry
+			try
+			{
+				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(
+					"Software\\BatchProcess\\Controller", true))
+				{
+					if (key != null)
+						key.SetValue("LastAutoRun", DateTime.UtcNow);
+				}
+			}
+			catch
+			{
+			}
+
+			mServerProxy.RealChannel.JobReport(queuedJobID, report);
+		}
+
+		public void CancelCurrentJob()
+		{
+			if (CancelJob != null)
+				CancelJob(null, null);
+		}
+		#endregion
+
+		#region agent updates
+		public void Ping() { }
+		#endregion
+
+		public void RemoteServerState(bool connected)
+		{
+			if (!mServerProxy.IsProxyAlive())
+			{
+				if (!connected)
+					RemoteServerStateChanged(false, new Server.RemoteServerState(false, false));
+			}
+			else
+			{
+				try
+				{
+					if (RemoteServerStateChanged != null)
+						RemoteServerStateChanged
+							(connected, new Server.RemoteServerState 
+								(connected ? Proxy.WillServerAccept(Environment.MachineName) : false,
+								 Proxy.IsServerSolidWorksAvailable()));
+				}
+				catch
+				{
+				}
+			}
+		}
+
+		public bool IsSolidWorksAvailable()
+		{
+			return mTaskpane.SolidWorksInstance != null;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+namespace stdole
+{
+    using System;
+    using System.Reflection;
+    using System.Runtime.CompilerServices;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// Dispatch-only interface (2 is dispatch); Handle is the default member.
+    /// </summary>
+    [InterfaceType((short) 2), DefaultMember("Handle"), Guid("7BF80981-BF32-101A-8BBB-00AA00300CAB"), TypeIdentifier, ComImport]
+    public interface IPictureDisp
+    {
+        /// <summary>
+        /// Handle is an int, so the picture handle is limited to 32 bits.
+        /// </summary>
+        [DispId(0)]
+        int Handle { [DispId(0), MethodImpl(MethodImplOptions.InternalCall)] get; }
+    }
+}
