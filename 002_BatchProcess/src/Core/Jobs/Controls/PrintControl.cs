@@ -9,12 +9,6 @@ using BatchProcess.Core.DataStore;
 
 namespace BatchProcess.Core.Jobs.Controls
 {
-	delegate bool ValidateNameEventHandler(string name);
-	/// <summary>
-	/// enabled is true only when every check passes; warningVisible marks the overwrite warning
-	/// alone.
-	/// </summary>
-	delegate void UpdateSaveStateEventHandler(bool enabled, bool warningVisible);
 
 	class PrintControl : UserControl, IJobControl
 	{
