@@ -1,4 +1,4 @@
-namespace BatchProcess.SolidWorksIntegration {
+namespace BatchProcess.Core {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
@@ -26,7 +26,7 @@ namespace BatchProcess.SolidWorksIntegration {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BatchProcess.SolidWorksIntegration.LocalizedResources", typeof(LocalizedResources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("BatchProcess.Core.LocalizedResources", typeof(LocalizedResources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -48,17 +48,40 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Assembly report created.
-        ///     
-        ///Select the components below to integrate the project with the following customer&apos;s properties:
-        ///
-        ///&lt;customer Name&gt;.
-        ///    
-        ///All selected components will update their custom proper [rest of string was truncated]&quot;;.
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap assembly {
+            get {
+                object obj = ResourceManager.GetObject("assembly", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Assembly Reporter.
         /// </summary>
         internal static string AssemblyReporter {
             get {
                 return ResourceManager.GetString("AssemblyReporter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Author.
+        /// </summary>
+        internal static string Author {
+            get {
+                return ResourceManager.GetString("Author", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap background {
+            get {
+                object obj = ResourceManager.GetObject("background", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -82,7 +105,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Checking in file &apos;{0}&apos; into PDM Vault.
+        ///   Looks up a localized string similar to Checking in file into PDM Vault.
         /// </summary>
         internal static string CheckingInPDMFile {
             get {
@@ -91,11 +114,31 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Checking out file &apos;{0}&apos; from PDM Vault..
+        ///   Looks up a localized string similar to Checking out file from PDM Vault..
         /// </summary>
         internal static string CheckingOutPDMFile {
             get {
                 return ResourceManager.GetString("CheckingOutPDMFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap checkinsmall {
+            get {
+                object obj = ResourceManager.GetObject("checkinsmall", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap checkoutsmall {
+            get {
+                object obj = ResourceManager.GetObject("checkoutsmall", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -105,6 +148,48 @@ namespace BatchProcess.SolidWorksIntegration {
         internal static string ClosingFile {
             get {
                 return ResourceManager.GetString("ClosingFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ClosingFileImage {
+            get {
+                object obj = ResourceManager.GetObject("ClosingFileImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Comments.
+        /// </summary>
+        internal static string Comments {
+            get {
+                return ResourceManager.GetString("Comments", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CREATE TABLE [SchemaSettings] ([MajorVersion] int NOT NULL, [MinorVersion] int NOT NULL);
+        ///INSERT [SchemaSettings] ([MajorVersion], [MinorVersion]) VALUES (1, 8);
+        ///CREATE TABLE [Projects] ([ID] uniqueidentifier NOT NULL PRIMARY KEY, [Name] nvarchar(255) NOT NULL, [Description] nvarchar(1024) NOT NULL);
+        ///CREATE TABLE [ProjectLists] ([ID] uniqueidentifier NOT NULL PRIMARY KEY, [ProjectID] uniqueidentifier NOT NULL, [Filename] nvarchar(1024) NOT NULL);
+        ///CREATE TABLE [JobStores] ([ID] uniqueidentifier NOT NULL PRIM [rest of string was truncated]&quot;;.
+        /// </summary>
+        internal static string CreateSchema {
+            get {
+                return ResourceManager.GetString("CreateSchema", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap CustomPropertiesImage {
+            get {
+                object obj = ResourceManager.GetObject("CustomPropertiesImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -163,7 +248,17 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Failed to open file(s) in Document Manager. Skipping job(s)..
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap delete {
+            get {
+                object obj = ResourceManager.GetObject("delete", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Failed to open file &apos;{0}&apos; in Document Manager. Skipping job(s)..
         /// </summary>
         internal static string DMFailedToOpenFile {
             get {
@@ -190,6 +285,26 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap drawing {
+            get {
+                object obj = ResourceManager.GetObject("drawing", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap drawinglink {
+            get {
+                object obj = ResourceManager.GetObject("drawinglink", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to A drawing template using this file name already exists. Please enter a different file name..
         /// </summary>
         internal static string DrawingTemplateFileExists {
@@ -208,11 +323,70 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ExternalFile {
+            get {
+                object obj = ResourceManager.GetObject("ExternalFile", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ExternalFileLarge {
+            get {
+                object obj = ResourceManager.GetObject("ExternalFileLarge", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Error opening file &apos;{0}&apos;.\n See log for details..
         /// </summary>
         internal static string FailedToOpenFile {
             get {
                 return ResourceManager.GetString("FailedToOpenFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap feature {
+            get {
+                object obj = ResourceManager.GetObject("feature", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to File copy failed..
+        /// </summary>
+        internal static string FileCopyFailed {
+            get {
+                return ResourceManager.GetString("FileCopyFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap FileInfoLarge {
+            get {
+                object obj = ResourceManager.GetObject("FileInfoLarge", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap folder {
+            get {
+                object obj = ResourceManager.GetObject("folder", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -253,11 +427,30 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap ImportFileJobs {
+            get {
+                object obj = ResourceManager.GetObject("ImportFileJobs", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Vault Importer.
         /// </summary>
         internal static string ImportFolder {
             get {
                 return ResourceManager.GetString("ImportFolder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Importing file &apos;{0}&apos; to &apos;{1}&apos;....
+        /// </summary>
+        internal static string ImportingFile {
+            get {
+                return ResourceManager.GetString("ImportingFile", resourceCulture);
             }
         }
         
@@ -271,7 +464,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The file name pattern is not valid. Please review..
+        ///   Looks up a localized string similar to The file name pattern is not valid. Please review. {0}.
         /// </summary>
         internal static string InvalidFilenameRule {
             get {
@@ -280,7 +473,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The Location filter is missing a stop criteria (like &apos;_&apos; or &apos;.&apos;). Please verify..
+        ///   Looks up a localized string similar to The Location filter is missing a stop criteria (like &apos;_&apos; or &apos;.&apos;). Please verify. {0}.
         /// </summary>
         internal static string InvalidLocationRule {
             get {
@@ -289,11 +482,29 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Job successfully sent to server. Please wait while files are processed in the background and check BatchProcess Log for results..
+        ///   Looks up a localized string similar to &lt;html&gt;&lt;body&gt;&lt;p&gt;&lt;b&gt;Invalid report template file.&lt;/b&gt;&lt;/p&gt;&lt;p&gt;{0}&lt;/p&gt;&lt;/body&gt;&lt;/html&gt;.
+        /// </summary>
+        internal static string InvalidTemplateFile {
+            get {
+                return ResourceManager.GetString("InvalidTemplateFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Job successfully sent to server &apos;{0}&apos;. Please wait while files are processed in the background and check BatchProcess Log for results..
         /// </summary>
         internal static string JobSentToServer {
             get {
                 return ResourceManager.GetString("JobSentToServer", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Keywords.
+        /// </summary>
+        internal static string Keywords {
+            get {
+                return ResourceManager.GetString("Keywords", resourceCulture);
             }
         }
         
@@ -357,6 +568,16 @@ namespace BatchProcess.SolidWorksIntegration {
         internal static string MacroFileExists {
             get {
                 return ResourceManager.GetString("MacroFileExists", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap MacroImage {
+            get {
+                object obj = ResourceManager.GetObject("MacroImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -433,7 +654,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to There are unsaved jobs. Do you want to save them?.
+        ///   Looks up a localized string similar to There are unsaved changes in the {0}. Do you want to save them?.
         /// </summary>
         internal static string MsgSaveBeforeClose {
             get {
@@ -442,7 +663,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to The BatchProcess tool couldn&apos;t locate/open the Document Store. Please ensure that it&apos;s Checked In and that it&apos;s active in your workspace..
+        ///   Looks up a localized string similar to The BatchProcess tool couldn&apos;t locate/open the Document Store &apos;{0}&apos;. Please ensure that it&apos;s Checked In and that it&apos;s active in your workspace..
         /// </summary>
         internal static string MsgStoreMissing {
             get {
@@ -456,6 +677,15 @@ namespace BatchProcess.SolidWorksIntegration {
         internal static string MsgStoreMissingTitle {
             get {
                 return ResourceManager.GetString("MsgStoreMissingTitle", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to &lt;html&gt;&lt;body&gt;&lt;p&gt;&lt;b&gt;No assembly report templates found.&lt;/b&gt;&lt;/p&gt;&lt;/body&gt;&lt;/html&gt;.
+        /// </summary>
+        internal static string NoAssemblyReportTemplates {
+            get {
+                return ResourceManager.GetString("NoAssemblyReportTemplates", resourceCulture);
             }
         }
         
@@ -479,11 +709,31 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Opening file &apos;{0}&apos;..
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap openfile {
+            get {
+                object obj = ResourceManager.GetObject("openfile", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Opening file....
         /// </summary>
         internal static string OpeningFile {
             get {
                 return ResourceManager.GetString("OpeningFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap OpeningFileImage {
+            get {
+                object obj = ResourceManager.GetObject("OpeningFileImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -497,6 +747,26 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap part {
+            get {
+                object obj = ResourceManager.GetObject("part", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PDM {
+            get {
+                object obj = ResourceManager.GetObject("PDM", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Can&apos;t locate lock file path in Vault. Skipping Check out for file &apos;{0}&apos;..
         /// </summary>
         internal static string PDMCheckedOutBadLockPath {
@@ -506,7 +776,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error checking file into PDM Vault..
+        ///   Looks up a localized string similar to Error checking file &apos;{0}&apos; (ID {1}) into PDM Vault..
         /// </summary>
         internal static string PDMCheckinFailed {
             get {
@@ -515,7 +785,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Checkin In file succeeded..
+        ///   Looks up a localized string similar to Checkin In file &apos;{0}&apos; succeeded..
         /// </summary>
         internal static string PDMCheckinSuccessful {
             get {
@@ -524,7 +794,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Error checking file out of PDM Vault..
+        ///   Looks up a localized string similar to Error checking file &apos;{0}&apos; (ID {1}) out of PDM Vault..
         /// </summary>
         internal static string PDMCheckoutFailed {
             get {
@@ -533,7 +803,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Checking out file &apos;{0}&apos; from PDM Vault. Please wait...
+        ///   Looks up a localized string similar to This file is in the PDM Vault. Check it out from PDM Vault before opening?.
         /// </summary>
         internal static string PDMCheckoutFileForOpen {
             get {
@@ -542,7 +812,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Checking out file succeeded..
+        ///   Looks up a localized string similar to Checking out file &apos;{0}&apos; to &apos;{1}&apos; succeeded..
         /// </summary>
         internal static string PDMCheckoutSuccessful {
             get {
@@ -551,7 +821,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to File not found in PDM Vault: &apos;{0}&apos;.
+        ///   Looks up a localized string similar to File not found in PDM Vault: &apos;{0}&apos; (ID {1}).
         /// </summary>
         internal static string PDMFileNotInVault {
             get {
@@ -587,7 +857,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Message.
+        ///   Looks up a localized string similar to PDM Vault file &apos;{0}&apos; (ID {1}).
         /// </summary>
         internal static string PDMVaultFileTooltip {
             get {
@@ -601,6 +871,25 @@ namespace BatchProcess.SolidWorksIntegration {
         internal static string Portrait {
             get {
                 return ResourceManager.GetString("Portrait", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Preparing files for import....
+        /// </summary>
+        internal static string PreparingFilesForImport {
+            get {
+                return ResourceManager.GetString("PreparingFilesForImport", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap preview {
+            get {
+                object obj = ResourceManager.GetObject("preview", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -623,7 +912,17 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &apos;{0}&apos;: Printing Drawing...
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap PrintImage {
+            get {
+                object obj = ResourceManager.GetObject("PrintImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Printing Drawing...
         /// </summary>
         internal static string PrintingDrawing {
             get {
@@ -632,7 +931,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &apos;{0}&apos;: Printing Model...
+        ///   Looks up a localized string similar to Printing Model...
         /// </summary>
         internal static string PrintingModel {
             get {
@@ -659,9 +958,27 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to SolidWorks Batch Process is a tool that can automate various import, configuration, and data extraction tasks.
-        ///     
-        ///   Any of the tool&apos;s functions can be combined in a Project, that defines files-scoped and folder-scoped jobs. The project settings can be saved and re-used to process files at different points in time.
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap printSmall {
+            get {
+                object obj = ResourceManager.GetObject("printSmall", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap progress {
+            get {
+                object obj = ResourceManager.GetObject("progress", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Project: {0}.
         /// </summary>
         internal static string ProjectStatusBar {
             get {
@@ -688,6 +1005,16 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap refresh {
+            get {
+                object obj = ResourceManager.GetObject("refresh", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to A Replace Template job with this ID already exists. Please enter a different job ID, or edit the existing job..
         /// </summary>
         internal static string ReplaceTemplateJobIDExists {
@@ -706,7 +1033,18 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; of type &apos;{1}&apos; with value &apos;{2}&apos; in configuration &apos;{3}&apos;.
+        ///   Looks up a localized string similar to CREATE TABLE [Reports] ([ID] uniqueidentifier NOT NULL PRIMARY KEY, [CreationDate] datetime NOT NULL, [User] nvarchar(256) NOT NULL, [MachineName] nvarchar(256) NOT NULL, [Report] ntext NOT NULL, [Location] nvarchar(4000) NOT NULL, [AssemblyPath] nvarchar(4000) NOT NULL, [Type] nvarchar(16) NOT NULL);
+        ///CREATE TABLE [Prompts] ([ID] uniqueidentifier NOT NULL PRIMARY KEY, [ReportID] uniqueidentifier NOT NULL, [Name] nvarchar(256) NOT NULL, [Value] nvarchar(4000) NOT NULL, [Reason] ntext NOT NULL);
+        ///CREATE TABLE  [rest of string was truncated]&quot;;.
+        /// </summary>
+        internal static string ReportCreateSchema {
+            get {
+                return ResourceManager.GetString("ReportCreateSchema", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; with value &apos;{1}&apos; in configuration &apos;{2}&apos;.
         /// </summary>
         internal static string RptAddingConfigProperty {
             get {
@@ -715,7 +1053,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Adding property &apos;{0}&apos; of type &apos;{1}&apos; with value &apos;{2}&apos;.
+        ///   Looks up a localized string similar to Adding property &apos;{0}&apos; with value &apos;{1}&apos;.
         /// </summary>
         internal static string RptAddingCustomProperty {
             get {
@@ -724,7 +1062,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Property deletion rule &apos;{0}&apos;: Class start not found in component for property type &apos;{1}&apos;. Skipping job completion.
+        ///   Looks up a localized string similar to Report section &apos;{0}&apos; was not ended before a new one started..
         /// </summary>
         internal static string RptClassNotEnded {
             get {
@@ -733,7 +1071,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to <p><b>Property deletion rule &apos;{0}&apos; failed</b></p><ul><li>Class start not found in component for property type &apos;{1}&apos;. Skipping rule</li></ul>.
+        ///   Looks up a localized string similar to No report section was started..
         /// </summary>
         internal static string RptClassNotStarted {
             get {
@@ -747,6 +1085,24 @@ namespace BatchProcess.SolidWorksIntegration {
         internal static string RptClosedFile {
             get {
                 return ResourceManager.GetString("RptClosedFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Copying property &apos;{0}&apos; of configuration &apos;{1}&apos; to property &apos;{2}&apos; with value &apos;{3}&apos; in configuration &apos;{4}&apos;.
+        /// </summary>
+        internal static string RptCopyingToConfigProperty {
+            get {
+                return ResourceManager.GetString("RptCopyingToConfigProperty", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Copying property &apos;{0}&apos; of configuration &apos;{1}&apos; to property &apos;{2}&apos; with value &apos;{3}&apos;.
+        /// </summary>
+        internal static string RptCopyingToCustomProperty {
+            get {
+                return ResourceManager.GetString("RptCopyingToCustomProperty", resourceCulture);
             }
         }
         
@@ -769,6 +1125,15 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Failed to copy file &apos;{0}&apos; to &apos;{1}&apos;: {2}.
+        /// </summary>
+        internal static string RptExternalFileCopyFailed {
+            get {
+                return ResourceManager.GetString("RptExternalFileCopyFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to File not found: &apos;{0}&apos;..
         /// </summary>
         internal static string RptFileNotFound {
@@ -778,11 +1143,65 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saving model {0}... Please wait..
+        ///   Looks up a localized string similar to Saving model &lt;a href=&quot;{0}&quot;&gt;{1}&lt;/a&gt;... Please wait..
         /// </summary>
         internal static string RptHtmlSaveModelAs {
             get {
                 return ResourceManager.GetString("RptHtmlSaveModelAs", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Added file &apos;{0}&apos; to the project list.
+        /// </summary>
+        internal static string RptImportFileAddedToList {
+            get {
+                return ResourceManager.GetString("RptImportFileAddedToList", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Import of file &apos;{0}&apos; done.
+        /// </summary>
+        internal static string RptImportFileDone {
+            get {
+                return ResourceManager.GetString("RptImportFileDone", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Failed to import file &apos;{0}&apos;: {1}.
+        /// </summary>
+        internal static string RptImportFileFailed {
+            get {
+                return ResourceManager.GetString("RptImportFileFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Failed to move file &apos;{0}&apos; to &apos;{1}&apos;: {2}.
+        /// </summary>
+        internal static string RptImportFileMoveFailed {
+            get {
+                return ResourceManager.GetString("RptImportFileMoveFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Failed to save imported file &apos;{0}&apos;: error {1}, warning {2}.
+        /// </summary>
+        internal static string RptImportFileSaveFailed {
+            get {
+                return ResourceManager.GetString("RptImportFileSaveFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Imported file &apos;{0}&apos; to &apos;{1}&apos;.
+        /// </summary>
+        internal static string RptImportFileSucceed {
+            get {
+                return ResourceManager.GetString("RptImportFileSucceed", resourceCulture);
             }
         }
         
@@ -805,7 +1224,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to <p><b>Opening file {0} View Only...</b></p>.
+        ///   Looks up a localized string similar to &lt;p&gt;&lt;b&gt;Opening file View Only...&lt;/b&gt;&lt;/p&gt;.
         /// </summary>
         internal static string RptOpenedFileQuickView {
             get {
@@ -814,7 +1233,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to <p><b>Failed to open file &apos;{0}&apos;.</b></p>.
+        ///   Looks up a localized string similar to &lt;p&gt;&lt;b&gt;Failed to open file.&lt;/b&gt;&lt;/p&gt;.
         /// </summary>
         internal static string RptOpeningFileFailed {
             get {
@@ -823,7 +1242,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to <p><b>Error checking file into PDM Vault</b></p>.
+        ///   Looks up a localized string similar to &lt;p&gt;&lt;b&gt;Error checking file into PDM Vault&lt;/b&gt;&lt;/p&gt;&lt;ul&gt;&lt;li&gt;{0}&lt;/li&gt;&lt;/ul&gt;.
         /// </summary>
         internal static string RptPDMCheckinFailed {
             get {
@@ -841,7 +1260,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to <p><b>Error checking file out of PDM Vault.</b></p>.
+        ///   Looks up a localized string similar to &lt;p&gt;&lt;b&gt;Error checking file out of PDM Vault.&lt;/b&gt;&lt;/p&gt;&lt;ul&gt;&lt;li&gt;{0}&lt;/li&gt;&lt;/ul&gt;.
         /// </summary>
         internal static string RptPDMCheckoutFailed {
             get {
@@ -877,7 +1296,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Printing sheet &apos;{0}&apos;.
+        ///   Looks up a localized string similar to Printing sheet &apos;{0}&apos; on &apos;{1}&apos;.
         /// </summary>
         internal static string RptPrintDrawingSheet {
             get {
@@ -886,7 +1305,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Printing Model.
+        ///   Looks up a localized string similar to Printing Model with profile &apos;{0}&apos;.
         /// </summary>
         internal static string RptPrintModel {
             get {
@@ -895,7 +1314,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Replaced template with: .
+        ///   Looks up a localized string similar to Replaced template of sheet &apos;{0}&apos; with: {1}.
         /// </summary>
         internal static string RptReplacedTemplate {
             get {
@@ -904,7 +1323,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Executing VBA Macro &apos;{0}&apos;{1} in module &apos;{2}&apos;.
+        ///   Looks up a localized string similar to Executing VBA Macro &apos;{0}&apos; in module &apos;{1}&apos;.
         /// </summary>
         internal static string RptRunMacro {
             get {
@@ -913,7 +1332,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to <p><b>Macro run failed</b></p><ul><li>VBA Run Macro Function Failed</li><li>Please review parameters list</li></ul>.
+        ///   Looks up a localized string similar to &lt;p&gt;&lt;b&gt;Macro run failed&lt;/b&gt;&lt;/p&gt;&lt;ul&gt;&lt;li&gt;VBA Run Macro Function Failed: &apos;{0}&apos; in module &apos;{1}&apos;&lt;/li&gt;&lt;li&gt;Please review parameters list&lt;/li&gt;&lt;/ul&gt;.
         /// </summary>
         internal static string RptRunMacroFailed {
             get {
@@ -949,11 +1368,20 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to <p><b>Failed to save file &apos;{0}&apos;.</b></p>.
+        ///   Looks up a localized string similar to &lt;p&gt;&lt;b&gt;Failed to save file.&lt;/b&gt;&lt;/p&gt;.
         /// </summary>
         internal static string RptSavingFileFailed {
             get {
                 return ResourceManager.GetString("RptSavingFileFailed", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Set {0} to &apos;{1}&apos;.
+        /// </summary>
+        internal static string RptSetFileInfo {
+            get {
+                return ResourceManager.GetString("RptSetFileInfo", resourceCulture);
             }
         }
         
@@ -967,7 +1395,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to An unexpected error occured while executing the job..
+        ///   Looks up a localized string similar to An unexpected error occured while executing the job: {0}.
         /// </summary>
         internal static string RptUnknownError {
             get {
@@ -976,7 +1404,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; of type &apos;{1}&apos; (replace old value {2}) with value &apos;{3}&apos; in configuration &apos;{4}&apos;.
+        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; with value &apos;{1}&apos; in configuration &apos;{2}&apos;.
         /// </summary>
         internal static string RptUpdatingConfigProperty {
             get {
@@ -985,7 +1413,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; by changing its name to &apos;{1}&apos; in configuration &apos;{2}&apos;.
+        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; by changing its name to &apos;{1}&apos; with value &apos;{2}&apos; in configuration &apos;{3}&apos;.
         /// </summary>
         internal static string RptUpdatingConfigPropertyNewName {
             get {
@@ -994,7 +1422,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; of type &apos;{1}&apos; (replace old value {2}) with value &apos;{3}&apos;.
+        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; with value &apos;{1}&apos;.
         /// </summary>
         internal static string RptUpdatingCustomProperty {
             get {
@@ -1003,7 +1431,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; by changing its name to &apos;{1}&apos;.
+        ///   Looks up a localized string similar to Updating property &apos;{0}&apos; by changing its name to &apos;{1}&apos; with value &apos;{2}&apos;.
         /// </summary>
         internal static string RptUpdatingCustomPropertyNewName {
             get {
@@ -1030,7 +1458,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Executing VBA Macro &apos;{0}&apos;{1} in module &apos;{2}&apos;.
+        ///   Looks up a localized string similar to Executing VBA Macro &apos;{0}&apos;.
         /// </summary>
         internal static string RunningMacro {
             get {
@@ -1044,6 +1472,16 @@ namespace BatchProcess.SolidWorksIntegration {
         internal static string Save {
             get {
                 return ResourceManager.GetString("Save", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap SaveDrawingImage {
+            get {
+                object obj = ResourceManager.GetObject("SaveDrawingImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1102,6 +1540,16 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap SaveModelImage {
+            get {
+                object obj = ResourceManager.GetObject("SaveModelImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Save Models After Quick Macro.
         /// </summary>
         internal static string SaveModelsAfterQuickMacro {
@@ -1129,7 +1577,7 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &apos;{0}&apos; Saving Drawing as &apos;{1}&apos;....
+        ///   Looks up a localized string similar to Saving Drawing as &apos;{0}&apos;....
         /// </summary>
         internal static string SavingDrawingAs {
             get {
@@ -1138,11 +1586,21 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Saving file &apos;{0}&apos;. Please wait....
+        ///   Looks up a localized string similar to Saving file. Please wait....
         /// </summary>
         internal static string SavingFile {
             get {
                 return ResourceManager.GetString("SavingFile", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap SavingFileImage {
+            get {
+                object obj = ResourceManager.GetObject("SavingFileImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1174,11 +1632,78 @@ namespace BatchProcess.SolidWorksIntegration {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Setting file information....
+        /// </summary>
+        internal static string SettingFileInfo {
+            get {
+                return ResourceManager.GetString("SettingFileInfo", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap settings {
+            get {
+                object obj = ResourceManager.GetObject("settings", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to No PDM vault selected. Do you want to setup a PDM vault right now? .
         /// </summary>
         internal static string SetupPDMQuestion {
             get {
                 return ResourceManager.GetString("SetupPDMQuestion", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Subject.
+        /// </summary>
+        internal static string Subject {
+            get {
+                return ResourceManager.GetString("Subject", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap TemplateImage {
+            get {
+                object obj = ResourceManager.GetObject("TemplateImage", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Title.
+        /// </summary>
+        internal static string Title {
+            get {
+                return ResourceManager.GetString("Title", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap txt_icon_medium {
+            get {
+                object obj = ResourceManager.GetObject("txt_icon_medium", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap unknown {
+            get {
+                object obj = ResourceManager.GetObject("unknown", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
         
@@ -1194,17 +1719,21 @@ namespace BatchProcess.SolidWorksIntegration {
         /// <summary>
         ///   Looks up a localized string similar to Import from PDM Vault complete. 
         ///
-        ///Files processed {0}
-        ///
-        ///Files skipped {1}
-        ///
-        ///Errors found {2}
-        ///
         ///Please refer to the log for additional information..
         /// </summary>
         internal static string VaultFilesImported {
             get {
                 return ResourceManager.GetString("VaultFilesImported", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap warning {
+            get {
+                object obj = ResourceManager.GetObject("warning", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
             }
         }
     }
