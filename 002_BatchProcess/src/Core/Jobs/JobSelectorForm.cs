@@ -249,14 +249,16 @@ namespace BatchProcess.Core.Jobs
                 }
                 else
                 {
-                    var jobs = LoadXmlDocument("http://www.jobcatalog.example/onlinecontent/list.xml");
+                    // The catalogue's address is a setting; targets may be given relative to it.
+                    var listUri = new Uri(new Uri(mSettings.Online_CatalogueLocation), "list.xml");
+                    var jobs = LoadXmlDocument(listUri.ToString());
 
                     foreach (var job in jobs.Element("Root").Elements("Job"))
                     {
                         var lvi = new ListViewItem()
                         {
                             ImageKey = job.Attribute("Type").Value,
-                            Tag = job.Attribute("Target").Value
+                            Tag = new Uri(listUri, job.Attribute("Target").Value).ToString()
                         };
 
                         lvi.SubItems.Add(job.Attribute("Name").Value);

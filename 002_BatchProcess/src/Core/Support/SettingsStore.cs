@@ -25,6 +25,17 @@ namespace BatchProcess.Core.Support
 
         public string WCF_ServerName { get; set; }
 
+        /// <summary>
+        /// Where the online job catalogue (list.xml and the files it names) is read from.
+        /// </summary>
+        public string Online_CatalogueLocation { get; set; }
+
+        /// <summary>
+        /// The folder the embedded report templates are extracted to, and the default
+        /// "ReporterTemplates" location.
+        /// </summary>
+        public static readonly string ReportTemplateFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "BatchProcess", "ReportTemplates") + Path.DirectorySeparatorChar;
+
         public Dictionary<string, List<string>> Locations { get; set; }
 
         public SettingsStore()
@@ -56,6 +67,7 @@ namespace BatchProcess.Core.Support
             PDM_Username = PDM_Password = PDM_Vault = string.Empty;
 
             WCF_ServerName = "localhost";
+            Online_CatalogueLocation = "http://www.jobcatalog.example/onlinecontent/";
 
             General_SkipEmptyJobListItems = true;
             General_AllowDuplicateEntries = false;
@@ -143,6 +155,9 @@ namespace BatchProcess.Core.Support
                                 case "WCFServerName":
                                     WCF_ServerName = value;
                                     break;
+                                case "OnlineCatalogueLocation":
+                                    Online_CatalogueLocation = value;
+                                    break;
                             }
                         }
                     }
@@ -152,6 +167,10 @@ namespace BatchProcess.Core.Support
             {
                 //Use defaults for invalid settings
             }
+
+            // The assembly reporter reads this location, so it always has one.
+            if (!Locations.ContainsKey("ReporterTemplates"))
+                Locations.Add("ReporterTemplates", new List<string> { ReportTemplateFolder });
         }
 
         /// <summary>
@@ -199,6 +218,7 @@ namespace BatchProcess.Core.Support
                         storeManager.SetValue("GeneralSkipEmptyJobListProjectItems", General_SkipEmptyJobListItems);
                         storeManager.SetValue("GeneralAllowDuplicateEntries", General_AllowDuplicateEntries);
                         storeManager.SetValue("WCFServerName", WCF_ServerName);
+                        storeManager.SetValue("OnlineCatalogueLocation", Online_CatalogueLocation);
                     }
                 }
             }
