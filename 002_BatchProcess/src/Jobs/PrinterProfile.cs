@@ -71,6 +71,7 @@ namespace BatchProcess.Jobs
 
         internal void SetProfile(PrinterPaperType printerPaperType, PrinterProfileItem printerProfileItem)
         {
+            printerProfileItem.Type = printerPaperType;
             // Only the first item of this type is replaced, keeping its position. If the type is
             // missing, the item is added at the end.
             PrinterProfileItem profile = PrinterProfiles.FirstOrDefault(f => f.Type == printerPaperType);
@@ -128,6 +129,15 @@ namespace BatchProcess.Jobs
 
             Type = type;
             EditableSize = editableSize;
+        }
+
+        /// <summary>
+        /// An item of one of the fixed paper sizes (not editable), as the online import gives it;
+        /// SetProfile sets its type.
+        /// </summary>
+        public PrinterProfileItem(string printer, bool scaleToFit)
+            : this(printer, scaleToFit, -1, -1, -1, -1, -1, -1, PrinterPaperType.UserSizeDefault, false)
+        {
         }
 
         /// <summary>
