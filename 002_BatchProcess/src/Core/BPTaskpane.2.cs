@@ -5,14 +5,10 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics;
 using System.Linq;
-using BatchProcess.Nodes;
 using System.ServiceModel;
 
 using BatchProcess.Core.Jobs;
 using BatchProcess.Jobs;
-using BatchProcess.Jobs.JobTasks;
-using BatchProcess.LocalWCF;
-using BatchProcess.Properties;
 using BatchProcess.Support;
 using BatchProcess.Core;
 using BatchProcess.Core.Support;

@@ -1,5 +1,4 @@
 using BatchProcess.Jobs;
-using BatchProcess.Core.Extensions;
 using BatchProcess.Core.PDM;
 using BatchProcess.Core.Project;
 using SolidWorks.Interop.swconst;

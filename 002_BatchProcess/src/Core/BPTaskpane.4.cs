@@ -15,9 +15,7 @@ using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 
 using BatchProcess.Core.Support.Exceptions;
-using BatchProcess.Core.Support.Shell32;
 using BatchProcess.Core.Support;
-using BatchProcess.Core.Extensions;
 using BatchProcess.Jobs;
 using BatchProcess.Core.Run;
 

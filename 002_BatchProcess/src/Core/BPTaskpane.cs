@@ -11,19 +11,15 @@ using System.Threading;
 using System.Windows.Forms;
 using BatchProcess.Core.Server;
 using BatchProcess.Core.Support;
-using BatchProcess.Core.Customization;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using BatchProcess.JobsQueue;
 using BatchProcess.Jobs;
 using BatchProcess.Controller;
 using BatchProcess.Core.DataStore;
-using BatchProcess.Taskpane;
-using BatchProcess.Project;
 using BatchProcess.Core.Jobs;
 using BatchProcess.Core.Settings;
 using BatchProcess.Core.Support.IO;
-using BatchProcess.Core.Support.SolidWorks;
 using BatchProcess.CustomControls;
 using Messir.Windows.Forms;
 using System.Runtime.InteropServices;
@@ -33,8 +29,6 @@ using BatchProcess.Core.Project;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using BatchProcess.Core.PDM;
-using BatchProcess.Core.Extensions;
-using BatchProcess.Core.Reports.External;
 using BatchProcess.Core.Reports;
 
 namespace BatchProcess.Core

@@ -4,7 +4,6 @@ using System.IO.IsolatedStorage;
 using System.Management;
 using System.Windows.Forms;
 using System.Net;
-using UI.Glass.Panel;
 using System.Text;
 using System.Security.Cryptography;
 using System.Data;
