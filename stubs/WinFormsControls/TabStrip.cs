@@ -20,6 +20,15 @@ namespace Messir.Windows.Forms
         public bool UseVisualStyles { get; set; }
 
         /// <summary>
+        /// How the strip is painted (the tool strip's RenderMode)
+        /// </summary>
+        public ToolStripRenderMode RenderStyle
+        {
+            get { return RenderMode; }
+            set { RenderMode = value; }
+        }
+
+        /// <summary>
         /// The button shown as the selected tab (checked); null for none
         /// </summary>
         public ToolStripButton SelectedTab
