@@ -519,9 +519,8 @@ namespace BatchProcess.Core.DataStore {
     /// Creates a SqlCeParameter object
     /// </summary>
     private void AddParameter(SqlCeCommand command, string name, object value) {
-      // value.GetType() throws on null, so a null value has to go through the overload that takes
-      // an explicit Type.
-      AddParameterCore(command, name, value.GetType(), value);
+      // A null value is written as an empty string: the readers take these columns with GetString.
+      AddParameterCore(command, name, value == null ? typeof(string) : value.GetType(), value ?? string.Empty);
     }
 
     /// <summary>
@@ -624,7 +623,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         // If the true store does not exist....revert to the default, give same warning
         if (mTaskpane.SettingsStore.StoreManager_StoreLocation != string.Empty && !File.Exists(mTaskpane.SettingsStore.StoreManager_StoreLocation)) {
-          MessageBox.Show(LocalizedResources.MsgStoreMissingTitle, string.Format(LocalizedResources.MsgStoreMissing, mStoreLocation),
+          MessageBox.Show(string.Format(LocalizedResources.MsgStoreMissing, mStoreLocation), LocalizedResources.MsgStoreMissingTitle,
             MessageBoxButtons.OK, MessageBoxIcon.Stop);
           // Falling back to the default location means the default store is created below if it is
           // missing.
@@ -1110,6 +1109,16 @@ namespace BatchProcess.Core.DataStore {
             command.ExecuteNonQuery();
 
             command.CommandText = "DELETE [" + JobType.SaveModelJobs.ToString() + "] WHERE [JobID]=@ID";
+            command.ExecuteNonQuery();
+
+            command.CommandText = "DELETE [" + JobType.ImportFileJobs.ToString() + "] WHERE [JobID]=@ID";
+            command.ExecuteNonQuery();
+
+            command.CommandText = "DELETE [" + JobType.FileInfoJobs.ToString() + "] WHERE [JobID]=@ID";
+            command.ExecuteNonQuery();
+
+            // saved job stores no longer list the job
+            command.CommandText = "DELETE [JobStoreJobs] WHERE [JobID]=@ID";
             command.ExecuteNonQuery();
 
             trans.Commit();
@@ -1619,7 +1628,7 @@ namespace BatchProcess.Core.DataStore {
         }
 
         // get the all the rules
-        IEnumerable<Guid> guids = ruleids.Split(new char[] { ';' }).Select(n => new Guid(n));
+        IEnumerable<Guid> guids = ruleids.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(n => new Guid(n));
         List<CustomPropertyRule> rules = new List<CustomPropertyRule>();
         foreach (Guid ruleGuid in guids)
           rules.Add(GetCustomPropertyRule(ruleGuid));
@@ -3023,6 +3032,10 @@ namespace BatchProcess.Core.DataStore {
 
             // handle the job table
             command.CommandText = "DELETE [" + tableName + "] WHERE [JobID]=@ID";
+            command.ExecuteNonQuery();
+
+            // saved job stores no longer list the job
+            command.CommandText = "DELETE [JobStoreJobs] WHERE [JobID]=@ID";
             command.ExecuteNonQuery();
 
             trans.Commit();
