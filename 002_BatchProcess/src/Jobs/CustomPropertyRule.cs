@@ -70,11 +70,13 @@ namespace BatchProcess.Jobs
         }
 
         /// <summary>
-        /// A new rule has a fresh ID and no named configuration or Where condition.
+        /// A new rule has a fresh ID, a text type (the enum has no 0) and no named configuration or
+        /// Where condition.
         /// </summary>
         public CustomPropertyRule()
         {
             ID = Guid.NewGuid();
+            PropertyType = CustomPropertyType.Text;
             NamedConfiguration = WhereName = WhereValue = WhereConfiguration = string.Empty;
             WhereTrue = true;
         }

@@ -9,7 +9,7 @@ namespace BatchProcess.Core.Jobs.Controls
     /// Defines a delegate for validating a job name
     /// </summary>
     /// <param name="name">The name to validate</param>
-    /// <returns>True if already exists, false otherwise</returns>
+    /// <returns>True if the name is free (or the job's own), false if another job has it</returns>
     internal delegate bool ValidateNameEventHandler(string name);
 
     /// <summary>
