@@ -223,19 +223,19 @@ namespace BatchProcess.Core
                                 // case-insensitively) is only brought to front here; the open call
                                 // further down still runs.
                                 SolidWorksInstance.IActivateDoc3(System.IO.Path.GetFileName(componentPath), false, ref retVal);
-                                System.Runtime.InteropServices.Marshal.ReleaseComObject(swModelDoc);
+                                ComObjects.Release(swModelDoc);
                                 break;
                             }
                         }
 
                         // Documents that do not match, and hidden ones, are released here as well,
                         // so every fetched document is released exactly once.
-                        System.Runtime.InteropServices.Marshal.ReleaseComObject(swModelDoc);
+                        ComObjects.Release(swModelDoc);
                     }
                 }
                 while (swModelDoc != null);
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(swDocs);
+                ComObjects.Release(swDocs);
             }
 
             // If document we want to open is already open, exit.
@@ -418,31 +418,31 @@ namespace BatchProcess.Core
 
             if (CurrentModelExtension != null)
             {
-                Marshal.ReleaseComObject(CurrentModelExtension);
+                ComObjects.Release(CurrentModelExtension);
                 CurrentModelExtension = null;
             }
 
             if (mSWModelComponent != null)
             {
-                Marshal.ReleaseComObject(mSWModelComponent);
+                ComObjects.Release(mSWModelComponent);
                 mSWModelComponent = null;
             }
 
             if (mSWModelActiveConfig != null)
             {
-                Marshal.ReleaseComObject(mSWModelActiveConfig);
+                ComObjects.Release(mSWModelActiveConfig);
                 mSWModelActiveConfig = null;
             }
 
             if (mSWSelectionManager != null)
             {
-                Marshal.ReleaseComObject(mSWSelectionManager);
+                ComObjects.Release(mSWSelectionManager);
                 mSWSelectionManager = null;
             }
 
             if (CurrentModel != null)
             {
-                Marshal.FinalReleaseComObject(CurrentModel);
+                ComObjects.FinalRelease(CurrentModel);
                 CurrentModel = null;
             }
         }

@@ -713,7 +713,7 @@ namespace BatchProcess.Core
                                         var currentSheetName = currentSheet.GetName();
                                         // The COM sheet object is released straight away, since
                                         // only its name is needed from here on.
-                                        Marshal.ReleaseComObject(currentSheet);
+                                        ComObjects.Release(currentSheet);
                                         // The reference is cleared so the released COM object is
                                         // not used again.
                                         currentSheet = null;
@@ -839,7 +839,7 @@ namespace BatchProcess.Core
                                             currentPageSetup.DrawingColor = drawingColor;
 
                                             // Release
-                                            Marshal.ReleaseComObject(activeDrawingSheet);
+                                            ComObjects.Release(activeDrawingSheet);
                                             // The sheet reference is cleared so the released COM
                                             // object is not used again.
                                             activeDrawingSheet = null;
@@ -885,7 +885,7 @@ namespace BatchProcess.Core
                                 var currentSheetName = currentSheet.GetName();
                                 // The COM sheet object is released straight away, since only its
                                 // name is needed.
-                                Marshal.ReleaseComObject(currentSheet);
+                                ComObjects.Release(currentSheet);
                                 // The reference is cleared so the released COM object is not used
                                 // again.
                                 currentSheet = null;
@@ -951,7 +951,7 @@ namespace BatchProcess.Core
                                     reportWriter.WriteEntry(string.Format(LocalizedResources.RptReplacedTemplate, sheetName, templatePath), VerboseLevel.Information);
 
                                     // Release
-                                    Marshal.ReleaseComObject(activeDrawingSheet);
+                                    ComObjects.Release(activeDrawingSheet);
                                     // The reference is cleared so the released COM object is not
                                     // used again.
                                     activeDrawingSheet = null;
@@ -986,7 +986,7 @@ namespace BatchProcess.Core
                                 var currentSheetName = currentSheet.GetName();
                                 // The COM sheet object is released straight away, since only its
                                 // name is needed.
-                                Marshal.ReleaseComObject(currentSheet);
+                                ComObjects.Release(currentSheet);
                                 // The reference is cleared so the released COM object is not used
                                 // again.
                                 currentSheet = null;
@@ -1232,7 +1232,7 @@ namespace BatchProcess.Core
                                     }
 
                                     // Release
-                                    Marshal.ReleaseComObject(activeDrawingSheet);
+                                    ComObjects.Release(activeDrawingSheet);
                                     // The reference is cleared so the released COM object is not
                                     // used again.
                                     activeDrawingSheet = null;

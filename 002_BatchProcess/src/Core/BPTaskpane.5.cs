@@ -271,7 +271,7 @@ namespace BatchProcess.Core
                 SolidWorksInstance.CloseDoc(storePath);
 
                 // Discard ref count of com object
-                Marshal.ReleaseComObject(swModel);
+                ComObjects.Release(swModel);
 
                 // Enum directory contents
                 var enumFiles = LoadDirectoryFiles(Path.GetDirectoryName(path), SOLIDWORKS_EXTENSIONS);
@@ -486,7 +486,7 @@ namespace BatchProcess.Core
                     break;
             }
 
-            Marshal.ReleaseComObject(manager);
+            ComObjects.Release(manager);
             manager = null;
         }
 
@@ -999,7 +999,7 @@ namespace BatchProcess.Core
             var sheet = (Sheet)mSWDrawing.GetCurrentSheet();
             var sheetName = sheet.GetName();
 
-            Marshal.ReleaseComObject(sheet);
+            ComObjects.Release(sheet);
             return sheetName;
         }
         #endregion

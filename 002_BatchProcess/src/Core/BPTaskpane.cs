@@ -1152,7 +1152,7 @@ namespace BatchProcess.Core
                         // This is a separate reference from CurrentModel, so releasing it does not
                         // touch the stored handles.
                         if (newModel != null)
-                            Marshal.ReleaseComObject(newModel);
+                            ComObjects.Release(newModel);
                     }
                 }
 

@@ -30,8 +30,9 @@ namespace BatchProcess.Core
         {
             try
             {
-                Object docMan = Activator.CreateInstance(
-                    Type.GetTypeFromProgID("SwDocumentMgr.SwDMClassFactory"));
+                Object docMan;
+                try { docMan = Activator.CreateInstance(Type.GetTypeFromProgID("SwDocumentMgr.SwDMClassFactory")); }
+                catch (NotImplementedException) { docMan = new SwDMClassFactory(); } // no COM activation here (Mono): the stand-in
 
                 mSwCF = (SwDMClassFactory)docMan;
 				mSwDM = mSwCF.GetApplication("<SWDM_LICENSE_KEY>");

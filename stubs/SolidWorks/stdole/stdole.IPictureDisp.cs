@@ -8,7 +8,7 @@ namespace stdole
     /// <summary>
     /// Dispatch-only interface (2 is dispatch); Handle is the default member.
     /// </summary>
-    [InterfaceType((short) 2), DefaultMember("Handle"), Guid("7BF80981-BF32-101A-8BBB-00AA00300CAB"), TypeIdentifier, ComImport]
+    [InterfaceType((short) 2), DefaultMember("Handle"), Guid("7BF80981-BF32-101A-8BBB-00AA00300CAB"), ComImport]
     public interface IPictureDisp
     {
         /// <summary>

@@ -107,7 +107,7 @@ namespace BatchProcess.Core.Reports
             // RefreshConfiguration later rebuilds the tree for this same name.
             var activeConfig = mConfigurationManager.ActiveConfiguration;
             mLastConfigName = activeConfig.Name;
-            Marshal.FinalReleaseComObject(activeConfig);
+            ComObjects.FinalRelease(activeConfig);
             activeConfig = null;
             mAssemblyConfigurationPropertyManager = mModelExtension[mLastConfigName];
 
@@ -205,7 +205,7 @@ namespace BatchProcess.Core.Reports
             }
 
             if (compModel != null)
-                Marshal.ReleaseComObject(compModel);
+                ComObjects.Release(compModel);
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace BatchProcess.Core.Reports
         public void SetConfiguration(string configuration, bool traverseOldStyle)
         {
             if (CurrentConfiguration != null)
-                Marshal.FinalReleaseComObject(CurrentConfiguration);
+                ComObjects.FinalRelease(CurrentConfiguration);
 
             CurrentConfiguration = (Configuration)mModel.GetConfigurationByName(configuration);
 
@@ -340,9 +340,9 @@ namespace BatchProcess.Core.Reports
 
         public void Dispose()
         {
-            if (mConfigurationManager != null) Marshal.FinalReleaseComObject(mConfigurationManager);
-            if (mAssemblyCustomPropertyManager != null) Marshal.FinalReleaseComObject(mAssemblyCustomPropertyManager);
-            if (mAssemblyConfigurationPropertyManager != null) Marshal.FinalReleaseComObject(mAssemblyConfigurationPropertyManager);
+            if (mConfigurationManager != null) ComObjects.FinalRelease(mConfigurationManager);
+            if (mAssemblyCustomPropertyManager != null) ComObjects.FinalRelease(mAssemblyCustomPropertyManager);
+            if (mAssemblyConfigurationPropertyManager != null) ComObjects.FinalRelease(mAssemblyConfigurationPropertyManager);
 
             mModel = null;
             mModelExtension = null;

@@ -68,7 +68,7 @@ namespace BatchProcess.Core.Reports
                 if (parentModel != null)
                 {
                     mParentCPM = parentModel.Extension[string.Empty];
-                    Marshal.ReleaseComObject(parentModel);
+                    ComObjects.Release(parentModel);
                 }
             }
 
@@ -118,8 +118,8 @@ namespace BatchProcess.Core.Reports
         /// </summary>
         public void SetConfiguration(string configuration)
         {
-            if (mCPM != null) Marshal.FinalReleaseComObject(mCPM);
-            if (mConfigPM != null) Marshal.FinalReleaseComObject(mConfigPM);
+            if (mCPM != null) ComObjects.FinalRelease(mCPM);
+            if (mConfigPM != null) ComObjects.FinalRelease(mConfigPM);
 
             if (mModelExtension != null)
             {
@@ -135,13 +135,13 @@ namespace BatchProcess.Core.Reports
 
         public void Dispose()
         {
-            if (mComponent != null) Marshal.FinalReleaseComObject(mComponent);
-            if (mModelExtension != null) Marshal.FinalReleaseComObject(mModelExtension);
-            if (mModel != null) Marshal.ReleaseComObject(mModel);
-            if (mCPM != null) Marshal.FinalReleaseComObject(mCPM);
-            if (mConfigPM != null) Marshal.FinalReleaseComObject(mConfigPM);
-            if (mParentComponent != null) Marshal.ReleaseComObject(mParentComponent);
-            if (mParentCPM != null) Marshal.ReleaseComObject(mParentCPM);
+            if (mComponent != null) ComObjects.FinalRelease(mComponent);
+            if (mModelExtension != null) ComObjects.FinalRelease(mModelExtension);
+            if (mModel != null) ComObjects.Release(mModel);
+            if (mCPM != null) ComObjects.FinalRelease(mCPM);
+            if (mConfigPM != null) ComObjects.FinalRelease(mConfigPM);
+            if (mParentComponent != null) ComObjects.Release(mParentComponent);
+            if (mParentCPM != null) ComObjects.Release(mParentCPM);
 
             foreach (var comp in ChildComponents)
                 comp.Dispose();

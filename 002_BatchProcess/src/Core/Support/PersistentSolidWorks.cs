@@ -259,6 +259,7 @@ namespace BatchProcess.Core.Support
 
             //Create instance reference
             try { if (mSWProcess != null) mSWApp = (SldWorks)Marshal.GetActiveObject(mSWProgID); }
+            catch (NotImplementedException) { mSWApp = new SldWorks(); } // no COM binding here (Mono): the stand-in application
             catch { mSWApp = null; }
         }
     }

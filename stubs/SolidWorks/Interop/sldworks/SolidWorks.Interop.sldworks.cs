@@ -5,47 +5,37 @@ namespace SolidWorks.Interop.sldworks
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Event delegates return int as the COM event sink expects; the TypeIdentifier strings tie
-    /// each one to the embedded type library.
+    /// Event delegates return int as the COM event sink expects. No TypeIdentifier: these are not
+    /// embedded types, and compilers hide embedded types of a referenced assembly.
     /// </summary>
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DAssemblyDocEvents_ActiveConfigChangePostNotifyEventHandler")]
     public delegate int DAssemblyDocEvents_ActiveConfigChangePostNotifyEventHandler();
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DAssemblyDocEvents_DestroyNotifyEventHandler")]
     public delegate int DAssemblyDocEvents_DestroyNotifyEventHandler();
 
     /// <summary>
     /// saveType and FileName arrive as raw COM values; FileName is marshalled as a BSTR.
     /// </summary>
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DAssemblyDocEvents_FileSavePostNotifyEventHandler")]
     public delegate int DAssemblyDocEvents_FileSavePostNotifyEventHandler(int saveType, [MarshalAs(UnmanagedType.BStr)] string FileName);
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DDrawingDocEvents_DestroyNotifyEventHandler")]
     public delegate int DDrawingDocEvents_DestroyNotifyEventHandler();
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DDrawingDocEvents_FileSavePostNotifyEventHandler")]
     public delegate int DDrawingDocEvents_FileSavePostNotifyEventHandler(int saveType, [MarshalAs(UnmanagedType.BStr)] string FileName);
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DPartDocEvents_DestroyNotifyEventHandler")]
     public delegate int DPartDocEvents_DestroyNotifyEventHandler();
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DPartDocEvents_FileSavePostNotifyEventHandler")]
     public delegate int DPartDocEvents_FileSavePostNotifyEventHandler(int saveType, [MarshalAs(UnmanagedType.BStr)] string FileName);
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DSldWorksEvents_ActiveModelDocChangeNotifyEventHandler")]
     public delegate int DSldWorksEvents_ActiveModelDocChangeNotifyEventHandler();
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DSldWorksEvents_FileOpenPostNotifyEventHandler")]
     public delegate int DSldWorksEvents_FileOpenPostNotifyEventHandler([MarshalAs(UnmanagedType.BStr)] string FileName);
 
-    [TypeIdentifier("83A33D31-27C5-11CE-BFD4-00400513BB57", "SolidWorks.Interop.sldworks.DSldWorksEvents_FileOpenPreNotifyEventHandler")]
     public delegate int DSldWorksEvents_FileOpenPreNotifyEventHandler([MarshalAs(UnmanagedType.BStr)] string FileName);
 
     /// <summary>
-    /// Embedded interop view of the model document; DispIds must match the library exactly, or
+    /// Interop view of the model document; DispIds must match the library exactly, or
     /// calls reach the wrong member.
     /// </summary>
-    [Guid("B90793FB-EF3D-4B80-A5C4-99959CDB6CEB"), TypeIdentifier, ComImport]
+    [Guid("B90793FB-EF3D-4B80-A5C4-99959CDB6CEB"), ComImport]
     public interface IModelDoc2
     {
         [DispId(0x100af)]
@@ -67,25 +57,22 @@ namespace SolidWorks.Interop.sldworks
         [return: MarshalAs(UnmanagedType.Interface)]
         Configuration IGetActiveConfiguration();
         /// <summary>
-        /// Indexer exposed as SummaryInfo, addressed by a field ID, with both get and set going
-        /// through the same DispId.
+        /// Sets the SummaryInfo field given by its ID (swSummInfoField_e); callers call it as a method.
         /// </summary>
-        [IndexerName("SummaryInfo"), DispId(0x10189)]
-        string this[[In] int FieldId] { [DispId(0x10189), MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [DispId(0x10189), MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+        [DispId(0x10189)]
+        void set_SummaryInfo([In] int FieldId, [In, MarshalAs(UnmanagedType.BStr)] string Value);
         /// <summary>
-        /// Returns a VARIANT that holds an array of configuration names; callers cast it before
-        /// iterating.
+        /// Returns the array of configuration names; callers assign it to string[] without a cast.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x101b4)]
         [return: MarshalAs(UnmanagedType.Struct)]
-        object GetConfigurationNames();
+        string[] GetConfigurationNames();
         /// <summary>
-        /// CustomInfo2 is a parameterised COM property, so get and set are separate SpecialName
-        /// methods that share one DispId.
+        /// CustomInfo2 is a parameterised COM property, read as CustomInfo2[configuration, field]
+        /// through the indexer of the object this property returns; set is a SpecialName method.
         /// </summary>
-        [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(0x101c4)]
-        [return: MarshalAs(UnmanagedType.BStr)]
-        string get_CustomInfo2([In, MarshalAs(UnmanagedType.BStr)] string Configuration, [In, MarshalAs(UnmanagedType.BStr)] string FieldName);
+        [DispId(0x101c4)]
+        CustomInfo2 CustomInfo2 { [DispId(0x101c4), MethodImpl(MethodImplOptions.InternalCall)] get; }
         [MethodImpl(MethodImplOptions.InternalCall), SpecialName, DispId(0x101c4)]
         void set_CustomInfo2([In, MarshalAs(UnmanagedType.BStr)] string Configuration, [In, MarshalAs(UnmanagedType.BStr)] string FieldName, [In, MarshalAs(UnmanagedType.BStr)] string Retval);
         [DispId(0x101d5), MethodImpl(MethodImplOptions.InternalCall)]
@@ -102,11 +89,11 @@ namespace SolidWorks.Interop.sldworks
         [DispId(0x10224), MethodImpl(MethodImplOptions.InternalCall)]
         bool ShowConfiguration2([In, MarshalAs(UnmanagedType.BStr)] string ConfigurationName);
         /// <summary>
-        /// Returns a VARIANT array; the three flags control traversal, search and read-only info.
+        /// Returns name and path pairs; the three flags control traversal, search and read-only info.
         /// </summary>
         [DispId(0x10241), MethodImpl(MethodImplOptions.InternalCall)]
         [return: MarshalAs(UnmanagedType.Struct)]
-        object GetDependencies2([In] bool Traverseflag, [In] bool Searchflag, [In] bool AddReadOnlyInfo);
+        string[] GetDependencies2([In] bool Traverseflag, [In] bool Searchflag, [In] bool AddReadOnlyInfo);
         /// <summary>
         /// TopOnly set to true rebuilds only the top-level document, not its references.
         /// </summary>

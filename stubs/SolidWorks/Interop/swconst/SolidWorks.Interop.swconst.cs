@@ -6,7 +6,7 @@ namespace SolidWorks.Interop.swconst
     /// <summary>
     /// Order matters: values start at 0 and match the int returned by IModelDoc2.GetType.
     /// </summary>
-    [Guid("55A9AAAE-97D1-4621-A5A9-21A67CDCE87A"), TypeIdentifier("4687F359-55D0-4CD3-B6CF-2EB42C11F989", "SolidWorks.Interop.swconst.swDocumentTypes_e")]
+    [Guid("55A9AAAE-97D1-4621-A5A9-21A67CDCE87A")]
     public enum swDocumentTypes_e
     {
         swDocNONE,
@@ -23,7 +23,7 @@ namespace SolidWorks.Interop.swconst
     /// Flag values, so several errors may be combined in one Errors mask, for example 0x2 | 0x10 =
     /// 0x12.
     /// </summary>
-    [TypeIdentifier("4687F359-55D0-4CD3-B6CF-2EB42C11F989", "SolidWorks.Interop.swconst.swFileSaveError_e"), Guid("DF330771-B47D-4397-ACC7-79FDE1321B4D")]
+    [Guid("DF330771-B47D-4397-ACC7-79FDE1321B4D")]
     public enum swFileSaveError_e
     {
         swGenericSaveError = 1,
@@ -45,7 +45,7 @@ namespace SolidWorks.Interop.swconst
     /// <summary>
     /// Also flags; one Warnings mask can hold several, for example 0x1 | 0x2 = 3.
     /// </summary>
-    [TypeIdentifier("4687F359-55D0-4CD3-B6CF-2EB42C11F989", "SolidWorks.Interop.swconst.swFileSaveWarning_e"), Guid("151C8B13-209B-4677-8309-89E3EB5FE5CD")]
+    [Guid("151C8B13-209B-4677-8309-89E3EB5FE5CD")]
     public enum swFileSaveWarning_e
     {
         swFileSaveWarning_RebuildError = 1,
@@ -65,7 +65,7 @@ namespace SolidWorks.Interop.swconst
     /// <summary>
     /// Combine with OR, for example Silent | ReadOnly = 3.
     /// </summary>
-    [TypeIdentifier("4687F359-55D0-4CD3-B6CF-2EB42C11F989", "SolidWorks.Interop.swconst.swOpenDocOptions_e"), Guid("F8C30B65-20A5-4DA0-8003-D3D6C78E69C4")]
+    [Guid("F8C30B65-20A5-4DA0-8003-D3D6C78E69C4")]
     public enum swOpenDocOptions_e
     {
         swOpenDocOptions_Silent = 1,

@@ -8,7 +8,7 @@ namespace SolidWorks.Interop.swdocumentmgr
     /// IUnknown-based interface, so calls go through the vtable; method order must match the native
     /// interface.
     /// </summary>
-    [Guid("EC65A486-E0E8-42CD-BF7D-272911B2B9E0"), ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeIdentifier]
+    [Guid("EC65A486-E0E8-42CD-BF7D-272911B2B9E0"), ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
     public interface ISwDMApplication
     {
         /// <summary>
@@ -25,7 +25,7 @@ namespace SolidWorks.Interop.swdocumentmgr
     /// <summary>
     /// Values are explicit and not sequential, so existing values must never be renumbered.
     /// </summary>
-    [Guid("453E6E97-6541-404F-95A1-9DD3E30B3296"), TypeIdentifier("4F55C30F-4CFD-49E9-A1A2-00C161EF4395", "SolidWorks.Interop.swdocumentmgr.SwDmCustomInfoType")]
+    [Guid("453E6E97-6541-404F-95A1-9DD3E30B3296")]
     public enum SwDmCustomInfoType
     {
         swDmCustomInfoUnknown,
@@ -38,7 +38,7 @@ namespace SolidWorks.Interop.swdocumentmgr
     /// <summary>
     /// Sequential from 0, where 0 (None) means the document opened successfully.
     /// </summary>
-    [TypeIdentifier("4F55C30F-4CFD-49E9-A1A2-00C161EF4395", "SolidWorks.Interop.swdocumentmgr.SwDmDocumentOpenError"), Guid("B3373D34-0D7B-4E3B-8458-A84D54ECF47C")]
+    [Guid("B3373D34-0D7B-4E3B-8458-A84D54ECF47C")]
     public enum SwDmDocumentOpenError
     {
         swDmDocumentOpenErrorNone,
@@ -53,7 +53,7 @@ namespace SolidWorks.Interop.swdocumentmgr
     /// <summary>
     /// Document type passed to GetDocument.
     /// </summary>
-    [Guid("46AC2AEE-4EE9-4A29-9966-78300320C0F6"), TypeIdentifier("4F55C30F-4CFD-49E9-A1A2-00C161EF4395", "SolidWorks.Interop.swdocumentmgr.SwDmDocumentType")]
+    [Guid("46AC2AEE-4EE9-4A29-9966-78300320C0F6")]
     public enum SwDmDocumentType
     {
         swDmDocumentUnknown,
@@ -65,7 +65,7 @@ namespace SolidWorks.Interop.swdocumentmgr
     /// <summary>
     /// Flag-style values 1, 2 and 4.
     /// </summary>
-    [Guid("DFE025C8-3F62-4EBF-9DD9-7CE27AF2D2A9"), TypeIdentifier("4F55C30F-4CFD-49E9-A1A2-00C161EF4395", "SolidWorks.Interop.swdocumentmgr.SwDmPreviewError")]
+    [Guid("DFE025C8-3F62-4EBF-9DD9-7CE27AF2D2A9")]
     public enum SwDmPreviewError
     {
         swDmPreviewErrorNone,
