@@ -711,7 +711,7 @@ namespace BatchProcess.Core
                                         var currentSheetName = currentSheet.GetName();
                                         // The COM sheet object is released straight away, since
                                         // only its name is needed from here on.
-                                        Marshal.ReleaseComObject(currentSheet);
+                                        ComObjects.Release(currentSheet);
                                         // The reference is cleared so the released COM object is
                                         // not used again.
                                         currentSheet = null;
@@ -837,7 +837,7 @@ namespace BatchProcess.Core
                                             currentPageSetup.DrawingColor = drawingColor;
 
                                             // Release
-                                            Marshal.ReleaseComObject(activeDrawingSheet);
+                                            ComObjects.Release(activeDrawingSheet);
                                             // The sheet reference is cleared so the released COM
                                             // object is not used again.
                                             activeDrawingSheet = null;
@@ -883,7 +883,7 @@ namespace BatchProcess.Core
                                 var currentSheetName = currentSheet.GetName();
                                 // The COM sheet object is released straight away, since only its
                                 // name is needed.
-                                Marshal.ReleaseComObject(currentSheet);
+                                ComObjects.Release(currentSheet);
                                 // The reference is cleared so the released COM object is not used
                                 // again.
                                 currentSheet = null;
@@ -949,7 +949,7 @@ namespace BatchProcess.Core
                                     reportWriter.WriteEntry(string.Format(LocalizedResources.RptReplacedTemplate, sheetName, templatePath), VerboseLevel.Information);
 
                                     // Release
-                                    Marshal.ReleaseComObject(activeDrawingSheet);
+                                    ComObjects.Release(activeDrawingSheet);
                                     // The reference is cleared so the released COM object is not
                                     // used again.
                                     activeDrawingSheet = null;
@@ -984,7 +984,7 @@ namespace BatchProcess.Core
                                 var currentSheetName = currentSheet.GetName();
                                 // The COM sheet object is released straight away, since only its
                                 // name is needed.
-                                Marshal.ReleaseComObject(currentSheet);
+                                ComObjects.Release(currentSheet);
                                 // The reference is cleared so the released COM object is not used
                                 // again.
                                 currentSheet = null;
@@ -1230,7 +1230,7 @@ namespace BatchProcess.Core
                                     }
 
                                     // Release
-                                    Marshal.ReleaseComObject(activeDrawingSheet);
+                                    ComObjects.Release(activeDrawingSheet);
                                     // The reference is cleared so the released COM object is not
                                     // used again.
                                     activeDrawingSheet = null;
