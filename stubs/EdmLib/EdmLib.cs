@@ -1,3 +1,4 @@
+// Stand-in for the SOLIDWORKS PDM interop library (EdmLib): the declarations the project calls.
 namespace EdmLib
 {
     using System;
@@ -128,5 +129,52 @@ namespace EdmLib
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall), DispId(0x1e)]
         void GetVaultViews([MarshalAs(UnmanagedType.SafeArray, SafeArraySubType = VarEnum.VT_RECORD)] out EdmViewInfo[] ppoRetViews, [In] bool bOnlyLoggedIn);
+    }
+
+    // Declared from the callers only; plain interfaces, as the stand-in vault (Vault.cs) implements them.
+    public interface IEdmObject5
+    {
+    }
+
+    public interface IEdmPos5
+    {
+    }
+
+    public interface IEdmVault7 : IEdmVault5
+    {
+    }
+
+    public struct EdmViewInfo
+    {
+        public string mbsVaultName;
+    }
+
+    public enum EdmLockFlag
+    {
+        EdmLock_Simple = 0
+    }
+
+    public interface IEdmFolder5 : IEdmObject5
+    {
+        int ID { get; }
+        string Name { get; }
+        string LocalPath { get; }
+        IEdmPos5 GetFirstSubFolderPosition();
+        IEdmFolder5 GetNextSubFolder(IEdmPos5 poPos);
+        IEdmPos5 GetFirstFilePosition();
+        IEdmFile5 GetNextFile(IEdmPos5 poPos);
+    }
+
+    public interface IEdmFile5 : IEdmObject5
+    {
+        int ID { get; }
+        string Name { get; }
+        bool IsLocked { get; }
+        string LockedOnComputer { get; }
+        IEdmUser5 LockedByUser { get; }
+        string LockPath { get; }
+        void LockFile(int lParentFolderID, int hParentWnd, int lEdmLockFlags);
+        void UnlockFile(int hParentWnd, string bsComment, int lEdmUnlockFlags, object poIEdmRefCallback);
+        IEdmReference5 GetReferenceTree(int lParentFolderID, int lVersion);
     }
 }
