@@ -6,10 +6,10 @@ namespace EdmLib
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Embedded COM interop type: the Guid must match the vault's type library, and only the
+    /// COM interop type: the Guid must match the vault's type library, and only the
     /// members declared here are callable.
     /// </summary>
-    [ComImport, Guid("1CEB77B8-9FDA-45D3-A85A-8E8C0ECA357D"), TypeIdentifier]
+    [ComImport, Guid("1CEB77B8-9FDA-45D3-A85A-8E8C0ECA357D")]
     public interface IEdmReference5
     {
         /// <summary>
@@ -70,7 +70,7 @@ namespace EdmLib
         IEdmReference5 GetNextParent([In, MarshalAs(UnmanagedType.Interface)] IEdmPos5 poPos);
     }
 
-    [ComImport, Guid("2A63A9B1-DA96-4E66-B50F-6A279EF9878C"), TypeIdentifier]
+    [ComImport, Guid("2A63A9B1-DA96-4E66-B50F-6A279EF9878C")]
     public interface IEdmState5 : IEdmObject5
     {
         [DispId(4)]
@@ -82,7 +82,7 @@ namespace EdmLib
         }
     }
 
-    [ComImport, Guid("9F0EDBAF-8E2E-498A-8C7C-D335F275EDEE"), TypeIdentifier]
+    [ComImport, Guid("9F0EDBAF-8E2E-498A-8C7C-D335F275EDEE")]
     public interface IEdmUser5 : IEdmObject5
     {
         [DispId(4)]
@@ -94,7 +94,7 @@ namespace EdmLib
         }
     }
 
-    [ComImport, Guid("11AD8C69-12EA-4C9D-B20B-8C6D43B735AC"), TypeIdentifier]
+    [ComImport, Guid("11AD8C69-12EA-4C9D-B20B-8C6D43B735AC")]
     public interface IEdmVault5
     {
         [DispId(3)]
@@ -109,7 +109,7 @@ namespace EdmLib
     /// Only the IEdmVault8 members used by the tool are declared, keeping their original dispatch
     /// IDs.
     /// </summary>
-    [ComImport, Guid("9658BBDE-11F6-46B8-9A0B-06786D63B5C3"), TypeIdentifier]
+    [ComImport, Guid("9658BBDE-11F6-46B8-9A0B-06786D63B5C3")]
     public interface IEdmVault8 : IEdmVault7
     {
         /// <summary>

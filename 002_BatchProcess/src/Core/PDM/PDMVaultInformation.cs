@@ -35,11 +35,10 @@ namespace BatchProcess.Core.PDM
                 mUIService = uiService;
                 mParentHandle = mUIService.UIHandle;
 
-                // Any failure here is swallowed, leaving the vault null; VaultNames then returns
-                // an empty array.
+                // Where COM creation fails (no vault client, or Mono), the stand-in vault is used.
                 mVault = (IEdmVault8)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("AE784C6C-0155-11D3-B24B-0000F879F93B")));
             }
-            catch { }
+            catch { mVault = new LocalVault(); }
         }
 
         public void TryLogin(string vault, string username, string password, bool interactive, Action callback)
@@ -65,12 +64,12 @@ namespace BatchProcess.Core.PDM
 
             try
             {
-                // A fresh vault object is created for every login attempt. If creation fails,
-                // Result stays null.
+                // A fresh vault object is created for every login attempt. If COM creation fails,
+                // the stand-in vault is used.
                 mVault = null;
                 mVault = (IEdmVault8)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("AE784C6C-0155-11D3-B24B-0000F879F93B")));
             }
-            catch { return; }
+            catch { mVault = new LocalVault(); }
 
             try
             {
@@ -91,8 +90,6 @@ namespace BatchProcess.Core.PDM
         /// </summary>
         public void TryLoginComplete(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Result is null when creating the vault object failed in the background, so this cast
-            // yields null and indexing it throws.
             var args = (object[])e.Result;
 
             String username = (String)args[0];
