@@ -106,6 +106,9 @@ namespace BatchProcess.Core.PDM
             else
             {
                 mUser = username;
+                // The file list is read at login, so that stored projects and check-outs find their
+                // vault files by ID.
+                Refresh();
                 mUIService.UpdatePDMUI();
             }
 
