@@ -144,17 +144,18 @@ namespace EdmLib
         }
 
         /// <summary>
-        /// The documents a document refers to: the paths its components and referenced models name
-        /// (a relative path is taken from the document's folder). A file that is no XML document refers to nothing.
+        /// The documents a document refers to, read from the SOLIDWORKS stand-in's document format
+        /// (stubs/SolidWorks/Application/StandInDocument.cs): the components of its configurations
+        /// (<c>document/configuration/component/@path</c>) and the models a drawing shows (<c>document/reference/@path</c>);
+        /// a relative path is taken from the document's folder. A file that is no XML document refers to nothing.
         /// </summary>
         internal static IEnumerable<string> References(string path)
         {
-            XDocument document;
-            try { document = XDocument.Load(path); }
+            XElement root;
+            try { root = XElement.Load(path); }
             catch (Exception) { return new string[0]; }
             var folder = Path.GetDirectoryName(path);
-            return (from e in document.Descendants()
-                    where e.Name.LocalName == "component" || e.Name.LocalName == "reference"
+            return (from e in root.Elements("configuration").Elements("component").Concat(root.Elements("reference"))
                     let p = (string)e.Attribute("path")
                     where !string.IsNullOrEmpty(p)
                     select Path.GetFullPath(Path.Combine(folder, p))).Distinct().ToArray();
