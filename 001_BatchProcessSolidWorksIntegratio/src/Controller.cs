@@ -76,7 +76,7 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         
         /// <summary>
         /// Host for agent connections. The keep-alive worker recreates it when it is missing or
-        /// stopped.
+        /// faulted.
         /// </summary>
         WcfGenericHost<Controller, ICoordinatorContract, IAgentContract> mAgentProxy = null;
         /// <summary>
@@ -356,9 +356,10 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// <returns>True if agent is available to run a job</returns>
         public bool IsSolidWorksAvailable()
         {
-            // LocalAgentExists pings first and may clear mAgent. The second call therefore only
-            // reaches an agent that has just answered.
-            return LocalAgentExists() && mAgent.IsSolidWorksAvailable();
+            // LocalAgentExists pings and may clear mAgent. The agent lives in the task pane inside
+            // SolidWorks, so an agent that answers has SolidWorks (IAgentContract holds no
+            // request-reply operation: Mono cannot carry one on a callback channel).
+            return LocalAgentExists();
         }
 
         /// <summary>
@@ -477,9 +478,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     return;
 
                 // Get our server host service
-                if (mAgentProxy == null || mAgentProxy.State == ServiceState.Stopped)
+                if (mAgentProxy == null || mAgentProxy.State == ServiceState.Faulted)
                 {
-                    // The host is rebuilt whenever it is missing or Stopped. Agents connect to
+                    // The host is rebuilt whenever it is missing or Faulted. Agents connect to
                     // this fixed local port, 6001, and register through RegisterServerSubmission.
                     mAgentProxy = new WcfGenericHost<Controller, ICoordinatorContract, IAgentContract>(
                         this,
@@ -492,10 +493,11 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                 }
 
                 // Start service if required
-                if(mAgentProxy.State == ServiceState.Available)
+                if(mAgentProxy.State == ServiceState.Closed)
                 {
-                    // The host is started only from the Available state. A failed start discards
-                    // the host so that the next one-second pass builds a new one.
+                    // The host is started only from the Closed state: built and never started, or
+                    // stopped. A failed start discards the host so that the next one-second pass
+                    // builds a new one.
                     try { mAgentProxy.Start(); }
                     catch { mAgentProxy = null; }
                 }
@@ -561,14 +563,14 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                                 mNewServerConnection ||
                                     // Only reconnect if we are running on a certain address
                                 (mServerName != null && mServerName != string.Empty &&
-                                (mServerProxy == null || mServerProxy.ClientState != ClientState.Opened)))
+                                (mServerProxy == null || mServerProxy.ClientState != ClientState.Connected)))
                         {
                             // The old proxy is stopped only while it is open. Errors from stopping
                             // are ignored so that a replacement is always built.
                             try
                             {
                                 // Only kill if we are running
-                                if (mServerProxy != null && mServerProxy.ClientState == ClientState.Opened)
+                                if (mServerProxy != null && mServerProxy.ClientState == ClientState.Connected)
                                     mServerProxy.StopService();
                             }
                             catch
@@ -596,7 +598,7 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     }
                     
                     // Establish the connection
-                    if (mServerProxy != null && mServerProxy.ClientState != ClientState.Opened)
+                    if (mServerProxy != null && mServerProxy.ClientState != ClientState.Connected)
                     {
                         // A failed connect discards the proxy. While a server name is set, the
                         // next pass builds a new proxy because it is null.
@@ -666,9 +668,7 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     // Tell agent to start working
                     mAgent.DoServerJob(
                         mRunningJob.QueuedJobID,
-                        mRunningJob.Details.ProjectFiles,
-                        mRunningJob.Details.Jobs,
-                        mRunningJob.Details.JobOptions);
+                        mRunningJob.Details);
 
                     // Update running job flag
                     UpdateRunningJobState(QueuedJobState.Running);
@@ -979,7 +979,7 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// Returns the state of our controller's own host service
         /// </summary>
         public ServiceState OwnServerState 
-            => OwnServerProxy == null ? ServiceState.Stopped : OwnServerProxy.State;
+            => OwnServerProxy == null ? ServiceState.Closed : OwnServerProxy.State;
 
         /// <summary>
         /// Clean up

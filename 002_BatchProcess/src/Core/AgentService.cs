@@ -116,10 +116,9 @@ namespace BatchProcess.Core
 		#endregion
 
 		#region job lifetime linking
-		public void DoServerJob(Guid queuedJobID, RawProjectFile[] projectFiles, object[] jobs, 
-			QuickJobOptions jobOptions)
+		public void DoServerJob(Guid queuedJobID, RunJobDetails details)
 		{
-			string report = DoJob(projectFiles, jobs, jobOptions);
+			string report = DoJob(details.ProjectFiles, details.Jobs, details.JobOptions);
 
 			// record current time as last run time in registry
 			try
@@ -135,7 +134,8 @@ namespace BatchProcess.Core
 			{
 			}
 
-			mServerProxy.RealChannel.JobReport(queuedJobID, report);
+			// DoJob gives the report's path on this machine; the requester may be on another
+			mServerProxy.RealChannel.JobReport(queuedJobID, report == null ? null : System.IO.File.ReadAllText(report));
 		}
 
 		public void CancelCurrentJob()
@@ -158,6 +158,9 @@ namespace BatchProcess.Core
 			}
 			else
 			{
+				// Asked off the callback's thread: under Mono a call made while a callback is being
+				// dispatched never gets its reply
+				System.Threading.ThreadPool.QueueUserWorkItem(delegate {
 				try
 				{
 					if (RemoteServerStateChanged != null)
@@ -169,6 +172,7 @@ namespace BatchProcess.Core
 				catch
 				{
 				}
+				});
 			}
 		}
 

@@ -126,11 +126,11 @@ namespace BatchProcess.Core
         /// Give a job to the server/agent for processing
         /// </summary>
         /// <param name="queuedJobID">Unique identifier given to this request</param>
-        /// <param name="projectFiles">Files to run jobs on (Top Level Assemblies, Parts or Drawings)</param>
-        /// <param name="jobs">Jobs to process on each part, assembly or drawing</param>
-        /// <param name="quickOptions">Any customer user options for the job</param>
+        /// <param name="details">Files to run jobs on (Top Level Assemblies, Parts or Drawings), the jobs to
+        /// process on each, and any customer user options; in one data contract, which carries the job types
+        /// of its object[] under Mono, where a bare object[] parameter cannot</param>
         [OperationContract(IsOneWay = true)]
-        void DoServerJob(Guid queuedJobID, RawProjectFile[] projectFiles, Object[] jobs, QuickJobOptions quickOptions);
+        void DoServerJob(Guid queuedJobID, RunJobDetails details);
 
         /// <summary>
         /// Cancels the currently running job
@@ -151,11 +151,8 @@ namespace BatchProcess.Core
         [OperationContract(IsOneWay = true)]
         void RemoteServerState(bool connected);
 
-        /// <summary>
-        /// Checks if SolidWorks is available on this machine
-        /// </summary>
-        /// <returns>True if available, false otherwise</returns>
-        [OperationContract]
-        bool IsSolidWorksAvailable();
+        // No request-reply operations here: under Mono a callback's reply reaches the caller's
+        // dispatcher as a new request (or as the reply to the agent's own pending call), so
+        // whether SolidWorks is available is known from the agent answering at all.
     }
 }

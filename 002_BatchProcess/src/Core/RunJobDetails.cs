@@ -1,10 +1,19 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace BatchProcess.Core
 {
     [DataContract]
+    [KnownType("GetKnownTypes")]
     public class RunJobDetails
     {
+        // The job types Jobs holds: Mono's WCF takes known types only from the data contract
+        static Type[] GetKnownTypes()
+        {
+            return NetHelper.GetKnownTypes();
+        }
+
+
         public RunJobDetails(
             string agentName,
             RawProjectFile[] projectFiles,

@@ -9,7 +9,8 @@ namespace BatchProcess.Core
     // on call of StartService: created?, opening, opened
     // on call of StopService: closing, closed
     // if an exception occurrs: faulted
-    public class WcfGenericClient<T> : ClientBase<T>, IDisposable
+    // Duplex: Mono's ClientBase drops every callback that arrives on the InstanceContext given to it
+    public class WcfGenericClient<T> : DuplexClientBase<T>, IDisposable
         where T : class
     {
         ClientState mState;
@@ -21,13 +22,6 @@ namespace BatchProcess.Core
                                 EndpointAddress endpoint,
                                 Type[] knownTypes)
             : base(ctx, binding, endpoint)
-        {
-            Initialize(binding, endpoint, knownTypes);
-        }
-        public WcfGenericClient(System.ServiceModel.Channels.Binding binding,
-                                EndpointAddress endpoint,
-                                Type[] knownTypes)
-            : base(binding, endpoint)
         {
             Initialize(binding, endpoint, knownTypes);
         }
@@ -118,7 +112,8 @@ namespace BatchProcess.Core
             {
                 try
                 {
-                    ((System.ServiceModel.ICommunicationObject)InnerChannel).Close();
+                    // Abort: under Mono, Close of a duplex channel blocks 60 s and then throws
+                    ((System.ServiceModel.ICommunicationObject)InnerChannel).Abort();
 
                     ClientState = ClientState.Closed;
                 }

@@ -17,8 +17,8 @@ namespace BatchProcess.Core.Support
         }
 
         /// <summary>
-        /// Broadcasts one request and gathers controller locations from every reply until none
-        /// arrives within the 1500 ms receive timeout. Returns an empty array if nobody answers.
+        /// Sends one request to the settings' discovery address (WCF_DiscoveryAddress) and gathers
+        /// controller locations from every reply until none arrives within the 1500 ms receive timeout. Returns an empty array if nobody answers.
         /// </summary>
         public static string[] Discover()
         {
@@ -31,7 +31,7 @@ namespace BatchProcess.Core.Support
                 ReceiveTimeout = 1500
             };
 
-            socket.SendTo(new byte[] { 2 }, new IPEndPoint(IPAddress.Broadcast, 6025));
+            socket.SendTo(new byte[] { 2 }, new IPEndPoint(IPAddress.Parse(new SettingsStore().WCF_DiscoveryAddress), 6025));
             while (true)
             {
                 var message = new MessageBuffer();

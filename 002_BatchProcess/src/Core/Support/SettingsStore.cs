@@ -26,6 +26,12 @@ namespace BatchProcess.Core.Support
         public string WCF_ServerName { get; set; }
 
         /// <summary>
+        /// Where ControllerDiscovery sends its request: 127.0.0.1 finds the controller on this machine,
+        /// 255.255.255.255 (broadcast) those on the local network.
+        /// </summary>
+        public string WCF_DiscoveryAddress { get; set; }
+
+        /// <summary>
         /// Where the online job catalogue (list.xml and the files it names) is read from.
         /// </summary>
         public string Online_CatalogueLocation { get; set; }
@@ -67,6 +73,7 @@ namespace BatchProcess.Core.Support
             PDM_Username = PDM_Password = PDM_Vault = string.Empty;
 
             WCF_ServerName = "localhost";
+            WCF_DiscoveryAddress = "127.0.0.1";
             Online_CatalogueLocation = "http://www.jobcatalog.example/onlinecontent/";
 
             General_SkipEmptyJobListItems = true;
@@ -155,6 +162,9 @@ namespace BatchProcess.Core.Support
                                 case "WCFServerName":
                                     WCF_ServerName = value;
                                     break;
+                                case "WCFDiscoveryAddress":
+                                    WCF_DiscoveryAddress = value;
+                                    break;
                                 case "OnlineCatalogueLocation":
                                     Online_CatalogueLocation = value;
                                     break;
@@ -218,6 +228,7 @@ namespace BatchProcess.Core.Support
                         storeManager.SetValue("GeneralSkipEmptyJobListProjectItems", General_SkipEmptyJobListItems);
                         storeManager.SetValue("GeneralAllowDuplicateEntries", General_AllowDuplicateEntries);
                         storeManager.SetValue("WCFServerName", WCF_ServerName);
+                        storeManager.SetValue("WCFDiscoveryAddress", WCF_DiscoveryAddress);
                         storeManager.SetValue("OnlineCatalogueLocation", Online_CatalogueLocation);
                     }
                 }
