@@ -18,7 +18,8 @@ namespace BatchProcess.Core.Support
 
         /// <summary>
         /// Sends one request to the settings' discovery address (WCF_DiscoveryAddress) and gathers
-        /// controller locations from every reply until none arrives within the 1500 ms receive timeout. Returns an empty array if nobody answers.
+        /// controller locations from every reply until none arrives within the 1500 ms receive
+        /// timeout. Returns an empty array if nobody answers.
         /// </summary>
         public static string[] Discover()
         {
