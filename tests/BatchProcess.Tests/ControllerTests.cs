@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using BatchProcess.Core;
+using BatchProcess.Core.Support;
+using BatchProcess.Jobs;
+using BatchProcess.SolidWorksIntegration.Controller;
+using Microsoft.Win32;
+using Xunit;
+
+namespace BatchProcess.Tests
+{
+    /// <summary>
+    /// The controller (its server on 6000, its coordinator on 6001, discovery on UDP 6025) with the pane's agent, in
+    /// this process on 127.0.0.1. Setup binds UDP 6025 for the process's lifetime, so one test sets a controller up.
+    /// </summary>
+    public class ControllerTests
+    {
+        const string ClsidKey = @"SldWorks.Application\CLSID";
+        const string TestClsid = "{5E7A11C0-0000-4000-8000-000000000001}";
+
+        /// <summary>
+        /// Setup reads the install path as SolidWorksHelpers does: HKCR SldWorks.Application\CLSID names the class,
+        /// CLSID\{class}\LocalServer32 the program. Mono keeps HKCR for the whole machine, so what was there is put back
+        /// as soon as Setup has read it.
+        /// </summary>
+        static void SetupWithInstallPath(Controller controller, string program)
+        {
+            string before;
+            using (var key = Registry.ClassesRoot.OpenSubKey(ClsidKey))
+                before = key == null ? null : key.GetValue(null) as string;
+            try
+            {
+                using (var key = Registry.ClassesRoot.CreateSubKey(ClsidKey))
+                    key.SetValue(null, TestClsid);
+                using (var key = Registry.ClassesRoot.CreateSubKey(@"CLSID\" + TestClsid + @"\LocalServer32"))
+                    key.SetValue(null, program);
+                controller.Setup();
+            }
+            finally
+            {
+                Registry.ClassesRoot.DeleteSubKeyTree(@"CLSID\" + TestClsid, false);
+                if (before == null)
+                    Registry.ClassesRoot.DeleteSubKeyTree(ClsidKey, false);
+                else
+                    using (var key = Registry.ClassesRoot.CreateSubKey(ClsidKey))
+                        key.SetValue(null, before);
+            }
+        }
+
+        [Fact]
+        public void JobQueuedByTheAgentRunsOnItAndItsReportComesBack()
+        {
+            var controller = new Controller();
+            var agent = new AgentService(null);
+            var states = new List<QueuedJobState>();
+            var serverReady = new ManualResetEvent(false);
+            var reportBack = new ManualResetEvent(false);
+            string report = null;
+            RunJobDetails ran = null;
+            var reportFile = Path.GetTempFileName();
+            File.WriteAllText(reportFile, "<html><body>3 files done</body></html>");
+            try
+            {
+                Assert.Equal(ServiceState.Closed, controller.OwnServerState);
+                controller.JobStateChanged += job => { lock (states) states.Add(job.State); };
+                controller.JobReportCompleted += (id, html) => { report = html; reportBack.Set(); };
+                SetupWithInstallPath(controller, typeof(ControllerTests).Assembly.Location);
+                controller.StartServer();
+                Assert.Equal(ServiceState.Opened, controller.OwnServerState);
+
+                // As the pane: name the server once connected; Run is enabled when the server allows and has SOLIDWORKS
+                agent.StateChanged += (s, e) =>
+                {
+                    if (agent.State == ClientState.Connected)
+                        ThreadPool.QueueUserWorkItem(_ => agent.Proxy.SetServer("localhost"));
+                };
+                agent.RemoteServerStateChanged += (connected, state) =>
+                {
+                    if (connected && state.RemoteAllowed && state.SolidWorksIsAvailable)
+                        serverReady.Set();
+                };
+                agent.DoJob += (files, jobs, options) =>
+                {
+                    ran = new RunJobDetails(null, files, jobs, options);
+                    return reportFile;
+                };
+                agent.Start();
+                Assert.True(serverReady.WaitOne(TimeSpan.FromSeconds(30)), "the agent never heard that the server takes jobs");
+
+                var job = new RunMacroItem(Guid.NewGuid(), Guid.NewGuid(), "Stamp", "", "", "/macros/stamp.swp", "main", true, false, false);
+                var details = new RunJobDetails(Environment.MachineName,
+                    new[] { new RawProjectFile(false, false, 0, "/parts/bracket.sldprt") }, new object[] { job },
+                    new QuickJobOptions(true, false, false));
+                var queuedID = agent.Proxy.QueueNewJobToServer(Environment.MachineName, details, true);
+                Assert.NotEqual(Guid.Empty, queuedID);
+
+                Assert.True(reportBack.WaitOne(TimeSpan.FromSeconds(30)), "no report came back");
+                Assert.Equal("<html><body>3 files done</body></html>", report);
+                Assert.Equal("/parts/bracket.sldprt", ran.ProjectFiles.Single().Path);
+                Assert.Equal(ProjectFileType.swDocPART, ran.ProjectFiles.Single().ModelType);
+                Assert.Equal("/macros/stamp.swp", Assert.IsType<RunMacroItem>(ran.Jobs.Single()).Location);
+                Assert.True(ran.JobOptions.QuickView);
+                lock (states)
+                    Assert.Equal(new[] { QueuedJobState.Running, QueuedJobState.Done }, states.ToArray());
+
+                // Discovery answers on the address the settings name; a run here asks only 127.0.0.1
+                if (new SettingsStore().WCF_DiscoveryAddress == "127.0.0.1")
+                    Assert.Contains(Environment.MachineName, ControllerDiscovery.Discover());
+
+                controller.StopServer();
+                Assert.Equal(ServiceState.Closed, controller.OwnServerState);
+                controller.StartServer();
+                Assert.Equal(ServiceState.Opened, controller.OwnServerState);
+            }
+            finally
+            {
+                agent.Stop(false);
+                controller.Dispose();
+                File.Delete(reportFile);
+            }
+        }
+
+        [Fact]
+        public void ServerTakesJobsFromThisMachineUnlessRemoteIsAllowed()
+        {
+            var controller = new Controller();
+            Assert.True(controller.WillAccept(Environment.MachineName.ToLowerInvariant()));
+            Assert.False(controller.WillAccept("other-machine"));
+            controller.SetAllowRemote(true);
+            Assert.True(controller.WillAccept("other-machine"));
+            // No server proxy yet: nothing is asked over the network
+            Assert.False(controller.WillServerAccept(Environment.MachineName));
+            Assert.False(controller.IsServerSolidWorksAvailable());
+        }
+    }
+}
