@@ -5,6 +5,8 @@ using System.Runtime.Serialization;
 using BatchProcess.Core;
 using BatchProcess.Jobs;
 using Newtonsoft.Json;
+using SolidWorks.Interop.sldworks;
+using SolidWorks.Interop.swconst;
 using Xunit;
 
 namespace BatchProcess.Tests
@@ -77,6 +79,39 @@ namespace BatchProcess.Tests
 
             // An imported macro clears only the types it excludes.
             Assert.True(new RunMacroItem { ActOnPart = false }.ActsOn(ProjectFileType.swDocDRAWING));
+        }
+
+        [Fact]
+        public void RuleActsWhereItsConditionHolds()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".sldprt");
+            File.WriteAllText(path, "<document><property name=\"Material\" type=\"30\" value=\"Steel\" />"
+                + "<configuration name=\"Default\"><property name=\"Finish\" type=\"30\" value=\"Paint\" /></configuration></document>");
+            int errors = 0, warnings = 0;
+            var extension = new SldWorks().OpenDoc6(path, (int)swDocumentTypes_e.swDocPART, 0, "", ref errors, ref warnings).Extension;
+            File.Delete(path);
+
+            var rule = new CustomPropertyRule { ActOnPart = true };
+            Assert.True(rule.ActsOn(ProjectFileType.swDocPART, extension));
+            Assert.False(rule.ActsOn(ProjectFileType.swDocDRAWING, null));
+
+            rule.WhereName = "Material";
+            rule.WhereValue = "steel";
+            Assert.True(rule.ActsOn(ProjectFileType.swDocPART, extension));
+            Assert.False(rule.ActsOn(ProjectFileType.swDocASSEMBLY, extension));
+            rule.WhereValue = "Brass";
+            Assert.False(rule.ActsOn(ProjectFileType.swDocPART, extension));
+            // Without a document (the pre-check of a run) only the type counts.
+            Assert.True(rule.ActsOn(ProjectFileType.swDocPART, null));
+            rule.WhereTrue = false;
+            Assert.True(rule.ActsOn(ProjectFileType.swDocPART, extension));
+
+            rule.WhereTrue = true;
+            rule.WhereName = "Finish";
+            rule.WhereValue = "Paint";
+            Assert.False(rule.ActsOn(ProjectFileType.swDocPART, extension));
+            rule.WhereConfiguration = "Default";
+            Assert.True(rule.ActsOn(ProjectFileType.swDocPART, extension));
         }
 
         [Fact]
