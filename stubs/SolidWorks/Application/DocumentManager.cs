@@ -104,7 +104,7 @@ namespace SolidWorks.Interop.swdocumentmgr
         public object GetPreviewBitmap(out SwDmPreviewError result)
         {
             result = SwDmPreviewError.swDmPreviewErrorNone;
-            return new System.Drawing.Bitmap(64, 64);
+            return new PreviewPicture();
         }
     }
 

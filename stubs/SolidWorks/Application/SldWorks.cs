@@ -141,9 +141,12 @@ namespace SolidWorks.Interop.sldworks
                 Close(doc);
         }
 
+        /// <summary>Closes the document; closing a visible one also unloads the hidden ones (components loaded for it).</summary>
         void Close(ModelDoc2 doc)
         {
             mDocuments.Remove(doc);
+            if (doc.Visible)
+                mDocuments.RemoveAll(d => !d.Visible);
             doc.RaiseDestroyNotify();
             if (mActiveDoc == doc)
             {

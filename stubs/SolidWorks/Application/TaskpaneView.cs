@@ -1,4 +1,5 @@
-// Stand-in for the SOLIDWORKS task pane view (TaskpaneView) and preview picture (an IPictureDisp).
+// Stand-in for the SOLIDWORKS task pane view (TaskpaneView) and for the preview pictures (an IPictureDisp) of the
+// application and the Document Manager.
 namespace SolidWorks.Interop.sldworks
 {
     using System;
@@ -34,8 +35,11 @@ namespace SolidWorks.Interop.sldworks
             return true;
         }
     }
+}
 
-    /// <summary>A blank preview picture.</summary>
+namespace SolidWorks.Interop.StandIn
+{
+    /// <summary>A blank preview picture (no picture handle), as the application and the Document Manager give it.</summary>
     internal class PreviewPicture : stdole.IPictureDisp
     {
         public int Handle { get { return 0; } }
