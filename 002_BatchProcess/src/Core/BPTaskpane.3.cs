@@ -50,7 +50,7 @@ namespace BatchProcess.Core
                     {
 
                         // Try to open
-                        if (DocumentManager.OpenDoc(item.Path, silent: true))
+                        if (DocumentManager.OpenDoc(item.Path, readOnly: true))
                         {
 
                             // Get model's external references
@@ -155,7 +155,7 @@ namespace BatchProcess.Core
         {
 
             // Create the file dialog
-            var fileDialog = new SolidWorksFileOpenDialog(multiSelect: true, versionHasVault: true, allowOtherTypes: true, owner: null);
+            var fileDialog = new SolidWorksFileOpenDialog(allowPart: true, allowAsm: true, allowDrawing: true, filename: null);
 
             // The dialog has no owner, so it is not tied to the task pane window.
             if (fileDialog.ShowDialog(null) == DialogResult.OK)
@@ -460,7 +460,7 @@ namespace BatchProcess.Core
                         if (macroItem.ActsOn(projectItem.ModelType))
 
                             // If it opens in SolidWorks
-                            if (OpenDocumentInSolidWorks(projectItem.Path, silent: false))
+                            if (OpenDocumentInSolidWorks(projectItem.Path, quickView: false))
                             {
                                 // Run the macro
                                 SolidWorksInstance.RunMacro(macroItem.Location, macroItem.MethodName, macroItem.ProcedureName);

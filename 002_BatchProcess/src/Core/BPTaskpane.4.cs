@@ -765,7 +765,7 @@ namespace BatchProcess.Core
                                             // Switching to the drawing sheet's own page setup lets
                                             // the per-profile overrides below apply to this sheet.
                                             // The previous value is restored after printing.
-                                            CurrentModelExtension.UsePageSetup = (int)swPageSetupInfo_e.swPageSetupInfo_DrawingSheet;
+                                            CurrentModelExtension.UsePageSetup = (int)swPageSetupInUse_e.swPageSetupInUse_DrawingSheet;
 
                                             // Fetch current page setup and save settings
                                             var currentPageSetup = (PageSetup)CurrentModel.PageSetup;

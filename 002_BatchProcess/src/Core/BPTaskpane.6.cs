@@ -12,8 +12,6 @@ using Messir.Windows.Forms;
 
 namespace BatchProcess.Core
 {
-    [Guid("CC82D634-1BB7-47d3-BAD2-295F9D407A01")]
-    [ComVisible(true), ProgId("BelnoTra.BatchProcess.2.Taskpane")]
     public partial class BPTaskpane : UserControl, IBatchProcessTaskpane
     {
         #region InitializeComponent

@@ -783,8 +783,7 @@ namespace BatchProcess.Core
                 try
                 {
                     // Start the controller if it is not currently running
-                    string file = typeof(BatchProcess.Core.BPTaskpane).Assembly.CodeBase;
-                    file = file.Replace(@"file:///", "");
+                    string file = typeof(BatchProcess.Core.BPTaskpane).Assembly.Location;
                     file = Path.Combine(Path.GetDirectoryName(file), "BatchProcess.Controller.exe");
 
                     // If the file does not exist, the plugin is probably installed wrong
@@ -811,32 +810,36 @@ namespace BatchProcess.Core
                         }));
                     }
 
+                    // The controller started here, if any
+                    Process proc = null;
+
                     // Keep trying until the controller is running
                     while (true)
                     {
-                        // Matched by process name only, so any process with that name counts as
-                        // running.
+                        // Under Mono the controller runs as "mono-sgen", so a controller this pane
+                        // started and is still alive, or one that answers on its agent port, counts
+                        // as running too.
                         var process = Process.GetProcessesByName("BatchProcess.Controller");
 
                         // If it is not running...
-                        if (process == null || process.Length == 0)
+                        if ((process == null || process.Length == 0) && (proc == null || proc.HasExited) && !IsControllerListening())
                         {
                             // Start the process
-                            var proc = Process.Start(file);
+                            proc = Process.Start(file);
 
-                            // Wait up to 10 seconds for the main window to be created (so we know it started properly)
+                            // Wait up to 10 seconds for the controller to listen (so we know it started properly)
                             int attempts = 10;
 
-                            // Polls once a second for up to 10 tries; MainWindowHandle stays zero
-                            // until the controller has created its window.
-                            while (proc.MainWindowHandle == IntPtr.Zero && attempts-- > 0)
+                            // Polls once a second for up to 10 tries (MainWindowHandle is always
+                            // zero under Mono, so the agent port is asked instead).
+                            while (!IsControllerListening() && attempts-- > 0)
                                 Thread.Sleep(1000);
 
                             // If it's sat still, something went wrong, but still try again
-                            if (proc.MainWindowHandle == IntPtr.Zero)
+                            if (!IsControllerListening())
                             {
-                                // A controller that shows no window is treated as failed and the
-                                // loop starts it again, with no upper limit on retries.
+                                // A controller that does not listen is reported; the loop starts it
+                                // again only once the process has exited.
                                 Invoke((MethodInvoker)(() =>
                                 {
                                     // Make label visible

@@ -18,9 +18,6 @@ namespace SolidWorks.Interop.swconst
 
     public enum swPageSetupInUse_e { swPageSetupInUse_DrawingSheet = 2 }
 
-    /// <summary>The project names the drawing-sheet page setup through this enum too (same value).</summary>
-    public enum swPageSetupInfo_e { swPageSetupInfo_DrawingSheet = 2 }
-
     public enum swSaveAsOptions_e { swSaveAsOptions_Silent = 1, swSaveAsOptions_SaveReferenced = 4 }
 
     public enum swSaveAsVersion_e { swSaveAsCurrentVersion = 0 }
