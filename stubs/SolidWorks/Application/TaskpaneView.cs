@@ -25,6 +25,8 @@ namespace SolidWorks.Interop.sldworks
             var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetExportedTypes(); } catch (Exception) { return new Type[0]; } })
                 .FirstOrDefault(t => typeof(Control).IsAssignableFrom(t) && (string.Equals((Attribute.GetCustomAttribute(t, typeof(ProgIdAttribute)) as ProgIdAttribute)?.Value, ProgId, StringComparison.OrdinalIgnoreCase) || t.FullName == ProgId));
             Control = type == null ? null : (Control)Activator.CreateInstance(type);
+            // SOLIDWORKS hosts the control in its pane window at once, so it has a window handle
+            Control?.CreateControl();
             return Control;
         }
 
