@@ -405,10 +405,14 @@ namespace BatchProcess.Core
         {
             // If we changed the settings successfully
             if (mSettingsForm.ShowDialog(this) == DialogResult.OK)
-
+            {
                 // If the agent is connected, pass it the new server name
                 if (mAgentService != null && mAgentService.State == ClientState.Connected)
                     mAgentService.Proxy.SetServer(SettingsStore.WCF_ServerName);
+
+                // Log in to the vault the settings now name, as at start
+                PDMSetup();
+            }
 
         }
 
