@@ -72,7 +72,7 @@ namespace BatchProcess.Tests
             Assert.Equal(project.ProjectID, mStore.ProjectIdFromName("GEARBOX"));
             Assert.Equal("changed", mStore.GetProjectNamesAndDescriptions()["gearbox"]);
             ProjectStore loaded = mStore.LoadProject(project.ProjectID, false);
-            Assert.Equal(new[] { "/p/box.slddrw", "/p/shaft.sldprt" }, loaded.ProjectFiles.Select(f => f.Path).OrderBy(p => p));
+            Assert.Equal(new[] { "/p/box.slddrw", "/p/shaft.sldprt" }, loaded.ProjectFiles.Select(f => f.Path));
 
             SaveModelAsItem step = new SaveModelAsItem(Guid.NewGuid(), Guid.NewGuid(), "Step", "", "f", "l", false, ".step");
             SaveModelAsItem igs = new SaveModelAsItem(Guid.NewGuid(), Guid.NewGuid(), "Igs", "", "f", "l", false, ".igs");
