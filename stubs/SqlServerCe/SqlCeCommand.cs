@@ -76,10 +76,7 @@ namespace System.Data.SqlServerCe
             foreach (SqlCeParameter parameter in Parameters.Items)
             {
                 string name = parameter.ParameterName.StartsWith("@") ? parameter.ParameterName : "@" + parameter.ParameterName;
-                object value = parameter.Value ?? DBNull.Value;
-                if (value is Enum)
-                    value = value.ToString();
-                command.Parameters.Add(new SqliteParameter(name, value));
+                command.Parameters.Add(new SqliteParameter(name, parameter.Value ?? DBNull.Value));
             }
             return command;
         }
