@@ -203,6 +203,13 @@ namespace BatchProcess.Tests
             JobStore store = mStore.LoadJobStore(mStore.JobStoreIdFromName("Info").Value);
             Assert.Equal(new[] { "Kept" }, store.JobItemsInOrder.Select(j => j.Name));
             Assert.Null(mStore.GetFileInfoJobItem(Row(byID)));
+
+            // a rule deleted from the library leaves the jobs that used it
+            CustomPropertyRule rule = new CustomPropertyRule { Name = "R" };
+            CustomPropertyItem props = new CustomPropertyItem(Guid.NewGuid(), Guid.NewGuid(), "Props", "", new[] { rule });
+            Assert.True(mStore.AddCustomPropertyRule(rule) && mStore.AddCustomPropertiesJobItem(props));
+            mStore.DeleteCustomPropertyRule(rule.ID);
+            Assert.Empty(mStore.GetCustomPropertyJobItem(Row(props)).Rules);
         }
 
         [Fact]

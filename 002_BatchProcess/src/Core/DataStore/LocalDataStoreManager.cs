@@ -1632,6 +1632,8 @@ namespace BatchProcess.Core.DataStore {
         List<CustomPropertyRule> rules = new List<CustomPropertyRule>();
         foreach (Guid ruleGuid in guids)
           rules.Add(GetCustomPropertyRule(ruleGuid));
+        // a rule deleted from the library is left out of the job
+        rules.RemoveAll(rule => rule == null);
 
         // return the CustomPropertyItem
         return new CustomPropertyItem(id, jobItem.JobID, jobItem.Name, jobItem.Description, rules.ToArray());
