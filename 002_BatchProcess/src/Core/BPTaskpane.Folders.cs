@@ -6,9 +6,6 @@ using BatchProcess.Core.Settings;
 
 namespace BatchProcess.Core
 {
-    /// <summary>
-    /// The pane's folders and formats; they build on their own so that the helpers reading them do too
-    /// </summary>
     public partial class BPTaskpane
     {
         #region Folders & Formats
