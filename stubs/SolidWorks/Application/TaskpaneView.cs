@@ -1,4 +1,5 @@
-// Stand-in for the SOLIDWORKS task pane view (TaskpaneView) and preview picture (an IPictureDisp).
+// Stand-in for the SOLIDWORKS task pane view (TaskpaneView) and for the preview pictures (an IPictureDisp) of the
+// application and the Document Manager.
 namespace SolidWorks.Interop.sldworks
 {
     using System;
@@ -24,6 +25,8 @@ namespace SolidWorks.Interop.sldworks
             var type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetExportedTypes(); } catch (Exception) { return new Type[0]; } })
                 .FirstOrDefault(t => typeof(Control).IsAssignableFrom(t) && (string.Equals((Attribute.GetCustomAttribute(t, typeof(ProgIdAttribute)) as ProgIdAttribute)?.Value, ProgId, StringComparison.OrdinalIgnoreCase) || t.FullName == ProgId));
             Control = type == null ? null : (Control)Activator.CreateInstance(type);
+            // SOLIDWORKS hosts the control in its pane window at once, so it has a window handle
+            Control?.CreateControl();
             return Control;
         }
 
@@ -34,8 +37,11 @@ namespace SolidWorks.Interop.sldworks
             return true;
         }
     }
+}
 
-    /// <summary>A blank preview picture.</summary>
+namespace SolidWorks.Interop.StandIn
+{
+    /// <summary>A blank preview picture (no picture handle), as the application and the Document Manager give it.</summary>
     internal class PreviewPicture : stdole.IPictureDisp
     {
         public int Handle { get { return 0; } }
