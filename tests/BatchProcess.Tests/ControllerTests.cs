@@ -58,6 +58,8 @@ namespace BatchProcess.Tests
             var states = new List<QueuedJobState>();
             var serverReady = new ManualResetEvent(false);
             var reportBack = new ManualResetEvent(false);
+            var queueReturned = new ManualResetEvent(false);
+            bool ranAfterQueueReturned = false;
             string report = null;
             RunJobDetails ran = null;
             var reportFile = Path.GetTempFileName();
@@ -82,8 +84,10 @@ namespace BatchProcess.Tests
                     if (connected && state.RemoteAllowed && state.SolidWorksIsAvailable)
                         serverReady.Set();
                 };
+                // As the pane, whose DoJob waits for the UI thread that is waiting for QueueNewJobToServer to return
                 agent.DoJob += (files, jobs, options) =>
                 {
+                    ranAfterQueueReturned = queueReturned.WaitOne(TimeSpan.FromSeconds(10));
                     ran = new RunJobDetails(null, files, jobs, options);
                     return reportFile;
                 };
@@ -95,9 +99,11 @@ namespace BatchProcess.Tests
                     new[] { new RawProjectFile(false, false, 0, "/parts/bracket.sldprt") }, new object[] { job },
                     new QuickJobOptions(true, false, false));
                 var queuedID = agent.Proxy.QueueNewJobToServer(Environment.MachineName, details, true);
+                queueReturned.Set();
                 Assert.NotEqual(Guid.Empty, queuedID);
 
                 Assert.True(reportBack.WaitOne(TimeSpan.FromSeconds(30)), "no report came back");
+                Assert.True(ranAfterQueueReturned, "DoJob ran while the queueing call still waited for its reply");
                 Assert.Equal("<html><body>3 files done</body></html>", report);
                 Assert.Equal("/parts/bracket.sldprt", ran.ProjectFiles.Single().Path);
                 Assert.Equal(ProjectFileType.swDocPART, ran.ProjectFiles.Single().ModelType);

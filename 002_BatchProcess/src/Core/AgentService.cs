@@ -118,6 +118,10 @@ namespace BatchProcess.Core
 		#region job lifetime linking
 		public void DoServerJob(Guid queuedJobID, RunJobDetails details)
 		{
+			// Run off the callback's thread: under Mono the channel reads nothing else until a callback
+			// returns, and the pane's DoJob waits for the UI thread, which may be waiting for the reply
+			// to its QueueNewJobToServer
+			System.Threading.ThreadPool.QueueUserWorkItem(delegate {
 			string report = DoJob(details.ProjectFiles, details.Jobs, details.JobOptions);
 
 			// record current time as last run time in registry
@@ -136,6 +140,7 @@ namespace BatchProcess.Core
 
 			// DoJob gives the report's path on this machine; the requester may be on another
 			mServerProxy.RealChannel.JobReport(queuedJobID, report == null ? null : System.IO.File.ReadAllText(report));
+			});
 		}
 
 		public void CancelCurrentJob()
@@ -158,8 +163,8 @@ namespace BatchProcess.Core
 			}
 			else
 			{
-				// Asked off the callback's thread: under Mono a call made while a callback is being
-				// dispatched never gets its reply
+				// Asked off the callback's thread: under Mono the channel reads no reply until the
+				// callback returns
 				System.Threading.ThreadPool.QueueUserWorkItem(delegate {
 				try
 				{
