@@ -97,12 +97,6 @@ namespace BatchProcess.Core.Online
                 if (mStoreManager.CustomPropertyRuleNameExists(name)) return LocalizedResources.CustomPropertyRuleNameExists;
                 rule.ID = id;
                 rule.Name = name;
-                // The catalogue leaves out the named configuration and the condition, which the
-                // store reads back as text.
-                rule.NamedConfiguration = rule.NamedConfiguration ?? string.Empty;
-                rule.WhereName = rule.WhereName ?? string.Empty;
-                rule.WhereValue = rule.WhereValue ?? string.Empty;
-                rule.WhereConfiguration = rule.WhereConfiguration ?? string.Empty;
                 return mStoreManager.AddCustomPropertyRule(rule) ? null : "Failed";
             }
 

@@ -59,7 +59,7 @@ namespace BatchProcess.Core.Settings
             mSettings.Online_CatalogueLocation = tbCatalogueLocation.Text.Trim();
 
             // Rows without a name are dropped; a repeated name adds its folders to the first.
-            mSettings.Locations = new Dictionary<string, List<string>>();
+            mSettings.Locations = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
             foreach (DataGridViewRow row in gridLocations.Rows)
             {
                 string name = ((string)row.Cells[0].Value ?? string.Empty).Trim();

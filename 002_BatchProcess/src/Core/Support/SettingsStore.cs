@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using BatchProcess.Support;
 using Microsoft.Win32;
 
@@ -76,7 +77,9 @@ namespace BatchProcess.Core.Support
             General_DefaultContentLocation = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "BatchProcess\\OnlineContent\\");
             General_InstallLocation = string.Empty;
 
-            Locations = new Dictionary<string, List<string>>();
+            // Registry key names ignore case (Mono's registry also hands them back lower-cased), so
+            // location names do too.
+            Locations = new Dictionary<string, List<string>>(System.StringComparer.OrdinalIgnoreCase);
 
             try
             {
@@ -113,7 +116,9 @@ namespace BatchProcess.Core.Support
                                 {
                                     var paths = new List<string>();
 
-                                    foreach (var pathIndex in regLocation.GetValueNames())
+                                    // Value names are "1", "2" ... in list order, which the
+                                    // registry need not keep.
+                                    foreach (var pathIndex in regLocation.GetValueNames().OrderBy(n => n.Length).ThenBy(n => n))
                                         paths.Add((string)regLocation.GetValue(pathIndex));
 
                                     Locations.Add(locationName, paths);

@@ -127,7 +127,7 @@ namespace BatchProcess.Core.Jobs.Controls
 				tbName.Text = mCurrentItem.Name;
 				tbDescription.Text = mCurrentItem.Description;
 				// Rules the library no longer holds come back as null and are skipped.
-				Guid[] ruleIDs = (mCurrentItem.Rules ?? new CustomPropertyRule[0]).Where(r => r != null).Select(r => r.ID).ToArray();
+				Guid[] ruleIDs = mCurrentItem.Rules.Where(r => r != null).Select(r => r.ID).ToArray();
 				foreach (ListViewItem item in listRules.Items)
 					item.Checked = ruleIDs.Contains(((CustomPropertyRule)item.Tag).ID);
 			}
@@ -176,10 +176,9 @@ namespace BatchProcess.Core.Jobs.Controls
 			// The store reads every text column back as a string, so none is left null.
 			CustomPropertyRule rule = new CustomPropertyRule
 			{
-				ID = Guid.NewGuid(), Name = "New Rule " + (mRules.Count + 1), Description = string.Empty, Group = string.Empty,
+				Name = "New Rule " + (mRules.Count + 1), Description = string.Empty, Group = string.Empty,
 				Action = CustomPropertyAction.Add, PropertyType = CustomPropertyType.Text, FieldName = string.Empty, NewFieldName = string.Empty,
-				ValueRule = string.Empty, ActOnPart = true, ActOnAssembly = true, ActOnDrawing = true, SetCustomProperty = true,
-				NamedConfiguration = string.Empty, WhereName = string.Empty, WhereValue = string.Empty, WhereConfiguration = string.Empty
+				ValueRule = string.Empty, ActOnPart = true, ActOnAssembly = true, ActOnDrawing = true, SetCustomProperty = true
 			};
 			mRules.Add(rule);
 			ListViewItem item = CreateRuleItem(rule);
