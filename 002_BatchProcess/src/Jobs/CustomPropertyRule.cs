@@ -1,5 +1,7 @@
 using System;
 using System.Runtime.Serialization;
+using BatchProcess.Core;
+using SolidWorks.Interop.sldworks;
 
 namespace BatchProcess.Jobs
 {
@@ -9,7 +11,7 @@ namespace BatchProcess.Jobs
     /// WhereName is set, only where that property has (WhereTrue) or has not the value WhereValue.
     /// </summary>
     [DataContract]
-    public partial class CustomPropertyRule
+    public class CustomPropertyRule
     {
         [DataMember]
         public Guid ID { get; set; }
@@ -70,11 +72,13 @@ namespace BatchProcess.Jobs
         }
 
         /// <summary>
-        /// A new rule has a fresh ID and no named configuration or Where condition.
+        /// A new rule has a fresh ID, a text type (the enum has no 0) and no named configuration or
+        /// Where condition.
         /// </summary>
         public CustomPropertyRule()
         {
             ID = Guid.NewGuid();
+            PropertyType = CustomPropertyType.Text;
             NamedConfiguration = WhereName = WhereValue = WhereConfiguration = string.Empty;
             WhereTrue = true;
         }
@@ -110,6 +114,25 @@ namespace BatchProcess.Jobs
             WhereValue = whereValue;
             WhereConfiguration = whereConfiguration;
             WhereTrue = whereTrue;
+        }
+
+        /// <summary>
+        /// Whether the rule acts on a document of this type. With a document extension and a
+        /// WhereName, the property WhereName of WhereConfiguration ("" = file level) must equal
+        /// WhereValue (ignoring case) when WhereTrue, or differ from it when not. A null extension
+        /// checks the type only.
+        /// </summary>
+        public bool ActsOn(ProjectFileType type, ModelDocExtension extension)
+        {
+            bool acts = type == ProjectFileType.swDocPART ? ActOnPart
+                : type == ProjectFileType.swDocASSEMBLY ? ActOnAssembly
+                : type == ProjectFileType.swDocDRAWING && ActOnDrawing;
+            if (!acts || extension == null || WhereName.Trim() == string.Empty)
+                return acts;
+
+            string value, resolvedValue;
+            extension.get_CustomPropertyManager(WhereConfiguration).Get3(WhereName, false, out value, out resolvedValue);
+            return string.Equals(resolvedValue, WhereValue, StringComparison.InvariantCultureIgnoreCase) == WhereTrue;
         }
     }
 }
