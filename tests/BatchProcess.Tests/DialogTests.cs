@@ -249,7 +249,10 @@ namespace BatchProcess.Tests
             var before = new SettingsStore();
             try
             {
-                Assert.Equal(SettingsStore.ReportTemplateFolder, before.Locations["ReporterTemplates"].Single());
+                // With no locations stored, the form shows the report templates folder.
+                var empty = new SettingsStore();
+                empty.Locations.Clear();
+                empty.Save();
                 var form = new SettingsForm(mHost, new SettingsStore());
                 form.Show();
                 Get<TextBox>(form, "tbServerName").Text = "127.0.0.1";
@@ -265,7 +268,7 @@ namespace BatchProcess.Tests
                 Assert.Equal("secret", after.PDM_Password);
                 Assert.True(after.General_AllowDuplicateEntries);
                 Assert.Equal(new[] { "/a", "/b" }, after.Locations["Macros"]);
-                Assert.Equal(SettingsStore.ReportTemplateFolder, after.Locations["ReporterTemplates"].Single());
+                Assert.Equal(BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER, after.Locations["ReporterTemplates"].Single());
                 var again = new SettingsForm(mHost, after);
                 again.Show();
                 Assert.Equal("127.0.0.1", Get<TextBox>(again, "tbServerName").Text);

@@ -31,12 +31,6 @@ namespace BatchProcess.Core.Support
         /// </summary>
         public string Online_CatalogueLocation { get; set; }
 
-        /// <summary>
-        /// The folder the embedded report templates are extracted to, and the default
-        /// "ReporterTemplates" location.
-        /// </summary>
-        public static readonly string ReportTemplateFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "BatchProcess", "ReportTemplates") + Path.DirectorySeparatorChar;
-
         public Dictionary<string, List<string>> Locations { get; set; }
 
         public SettingsStore()
@@ -173,9 +167,10 @@ namespace BatchProcess.Core.Support
                 //Use defaults for invalid settings
             }
 
-            // The assembly reporter reads this location, so it always has one.
+            // The assembly reporter reads this location, so it always has one: by default the
+            // folder the report templates are extracted to.
             if (!Locations.ContainsKey("ReporterTemplates"))
-                Locations.Add("ReporterTemplates", new List<string> { ReportTemplateFolder });
+                Locations.Add("ReporterTemplates", new List<string> { BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER });
         }
 
         /// <summary>
