@@ -200,7 +200,7 @@ namespace BatchProcess.Tests
             Assert.Equal(25, grid.Rows.Count);
             Get<TextBox>(form, "tbName").Text = "Plotter";
             Get<NumericUpDown>(form, "nudCopies").Value = 3;
-            grid.Rows[10].Cells[3].Value = 2;
+            grid.Rows[10].Cells[3].Value = LocalizedResources.Landscape;
             grid.Rows[10].Cells[2].Value = false;
             grid.Rows[20].Cells[7].Value = "420";
             Call(form, "bOK_Click");

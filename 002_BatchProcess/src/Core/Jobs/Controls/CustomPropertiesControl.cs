@@ -270,6 +270,7 @@ namespace BatchProcess.Core.Jobs.Controls
 			tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
 			tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 60F));
 			tableLayoutPanel1.Controls.Add(label1, 0, 0);
+			tableLayoutPanel1.SetColumnSpan(label1, 2);
 			tableLayoutPanel1.Controls.Add(label2, 0, 1);
 			tableLayoutPanel1.Controls.Add(tbName, 1, 1);
 			tableLayoutPanel1.Controls.Add(pNameWarning, 2, 1);

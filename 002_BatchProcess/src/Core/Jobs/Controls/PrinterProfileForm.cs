@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -18,6 +17,14 @@ namespace BatchProcess.Core.Jobs.Controls
 	/// </summary>
 	class PrinterProfileForm : Form
 	{
+		/// <summary>
+		/// The page setup values the lists offer and their names; -1 leaves the drawing's own
+		/// setting in place.
+		/// </summary>
+		static readonly int[] OrientationValues = { -1, 1, 2 }, ColorValues = { -1, 1, 2, 3 };
+		readonly string[] mOrientationNames = { "(Default)", LocalizedResources.Portrait, LocalizedResources.Landscape };
+		readonly string[] mColorNames = { "(Default)", "Automatic", "Color / Gray", "Black and White" };
+
 		readonly IDataStoreManager mStoreManager;
 
 		PrinterProfile mProfile;
@@ -51,12 +58,8 @@ namespace BatchProcess.Core.Jobs.Controls
 			InitializeComponent();
 
 			mStoreManager = storeManager;
-
-			// -1 leaves the drawing's own page setup value in place.
-			colOrientation.DataSource = new List<KeyValuePair<int, string>> { new KeyValuePair<int, string>(-1, "(Default)"),
-				new KeyValuePair<int, string>(1, LocalizedResources.Portrait), new KeyValuePair<int, string>(2, LocalizedResources.Landscape) };
-			colColor.DataSource = new List<KeyValuePair<int, string>> { new KeyValuePair<int, string>(-1, "(Default)"),
-				new KeyValuePair<int, string>(1, "Automatic"), new KeyValuePair<int, string>(2, "Color / Gray"), new KeyValuePair<int, string>(3, "Black and White") };
+			colOrientation.Items.AddRange(mOrientationNames);
+			colColor.Items.AddRange(mColorNames);
 		}
 
 		/// <summary>
@@ -98,8 +101,8 @@ namespace BatchProcess.Core.Jobs.Controls
 			gridPapers.Rows.Clear();
 			foreach (PrinterProfileItem item in mProfile.PrinterProfiles)
 			{
-				int row = gridPapers.Rows.Add(item.Type.ToString(), item.Printer ?? string.Empty, item.ScaleToFit, item.Orientation, item.PaperSizeKind.ToString(),
-					item.SourceTray.ToString(), item.DrawingColor, item.Width.ToString(), item.Height.ToString());
+				int row = gridPapers.Rows.Add(item.Type.ToString(), item.Printer ?? string.Empty, item.ScaleToFit, mOrientationNames[Math.Max(0, Array.IndexOf(OrientationValues, item.Orientation))],
+					item.PaperSizeKind.ToString(), item.SourceTray.ToString(), mColorNames[Math.Max(0, Array.IndexOf(ColorValues, item.DrawingColor))], item.Width.ToString(), item.Height.ToString());
 				gridPapers.Rows[row].Tag = item;
 				// Only the user sizes have a size of their own to match drawing sheets against.
 				gridPapers.Rows[row].Cells[colWidth.Index].ReadOnly = gridPapers.Rows[row].Cells[colHeight.Index].ReadOnly = !item.EditableSize;
@@ -117,10 +120,10 @@ namespace BatchProcess.Core.Jobs.Controls
 				PrinterProfileItem item = (PrinterProfileItem)row.Tag;
 				item.Printer = (string)row.Cells[colPrinter.Index].Value ?? string.Empty;
 				item.ScaleToFit = (bool)row.Cells[colScaleToFit.Index].Value;
-				item.Orientation = (int)row.Cells[colOrientation.Index].Value;
+				item.Orientation = OrientationValues[Array.IndexOf(mOrientationNames, row.Cells[colOrientation.Index].Value)];
 				item.PaperSizeKind = int.Parse((string)row.Cells[colPaper.Index].Value);
 				item.SourceTray = int.Parse((string)row.Cells[colTray.Index].Value);
-				item.DrawingColor = (int)row.Cells[colColor.Index].Value;
+				item.DrawingColor = ColorValues[Array.IndexOf(mColorNames, row.Cells[colColor.Index].Value)];
 				item.Width = double.Parse((string)row.Cells[colWidth.Index].Value);
 				item.Height = double.Parse((string)row.Cells[colHeight.Index].Value);
 			}
@@ -345,10 +348,8 @@ namespace BatchProcess.Core.Jobs.Controls
 			// 
 			// colOrientation
 			// 
-			colOrientation.DisplayMember = "Value";
 			colOrientation.HeaderText = "Orientation";
 			colOrientation.Name = "colOrientation";
-			colOrientation.ValueMember = "Key";
 			colOrientation.Width = 80;
 			// 
 			// colPaper
@@ -367,10 +368,8 @@ namespace BatchProcess.Core.Jobs.Controls
 			// 
 			// colColor
 			// 
-			colColor.DisplayMember = "Value";
 			colColor.HeaderText = "Color";
 			colColor.Name = "colColor";
-			colColor.ValueMember = "Key";
 			colColor.Width = 100;
 			// 
 			// colWidth

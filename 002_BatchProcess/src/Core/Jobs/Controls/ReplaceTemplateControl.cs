@@ -264,6 +264,7 @@ namespace BatchProcess.Core.Jobs.Controls
 			tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
 			tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 60F));
 			tableLayoutPanel1.Controls.Add(label1, 0, 0);
+			tableLayoutPanel1.SetColumnSpan(label1, 2);
 			tableLayoutPanel1.Controls.Add(label2, 0, 1);
 			tableLayoutPanel1.Controls.Add(tbName, 1, 1);
 			tableLayoutPanel1.Controls.Add(pNameWarning, 2, 1);
@@ -368,6 +369,7 @@ namespace BatchProcess.Core.Jobs.Controls
 			rbSet.AutoSize = true;
 			rbSet.Location = new Point(3, 3);
 			rbSet.Name = "rbSet";
+			rbSet.Size = new Size(80, 17);
 			rbSet.TabIndex = 0;
 			rbSet.Text = "Set";
 			toolTip1.SetToolTip(rbSet, "Set the new template on every sheet.");
@@ -379,6 +381,7 @@ namespace BatchProcess.Core.Jobs.Controls
 			rbReload.AutoSize = true;
 			rbReload.Location = new Point(93, 3);
 			rbReload.Name = "rbReload";
+			rbReload.Size = new Size(80, 17);
 			rbReload.TabIndex = 1;
 			rbReload.Text = "Reload";
 			toolTip1.SetToolTip(rbReload, "Reload the template each sheet already uses.");
@@ -390,6 +393,7 @@ namespace BatchProcess.Core.Jobs.Controls
 			rbReplace.AutoSize = true;
 			rbReplace.Location = new Point(183, 3);
 			rbReplace.Name = "rbReplace";
+			rbReplace.Size = new Size(80, 17);
 			rbReplace.TabIndex = 2;
 			rbReplace.Text = "Replace";
 			toolTip1.SetToolTip(rbReplace, "Replace the current template with the new one where a sheet uses it.");

@@ -13,10 +13,9 @@ namespace BatchProcess.Core.Jobs.Controls
 	class SaveDrawingAsControl : UserControl, IJobControl
 	{
 		/// <summary>
-		/// The export formats offered; SaveDrawingAsItem.IsValidFormat skips at run time the ones the
-		/// model type cannot take.
+		/// The formats a drawing can be saved to.
 		/// </summary>
-		internal static readonly string[] Formats = { ".sldprt", ".sldasm", ".step", ".igs", ".x_t", ".x_b", ".sat", ".stl", ".wrl", ".3dxml", ".eprt", ".easm", ".pdf", ".dxf", ".dwg", ".jpg", ".tif" };
+		internal static readonly string[] Formats = { ".slddrw", ".pdf", ".dxf", ".dwg", ".edrw", ".jpg", ".tif" };
 
 		readonly IDataStoreManager mStoreManager;
 
@@ -226,6 +225,7 @@ namespace BatchProcess.Core.Jobs.Controls
 			tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
 			tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 60F));
 			tableLayoutPanel1.Controls.Add(label1, 0, 0);
+			tableLayoutPanel1.SetColumnSpan(label1, 2);
 			tableLayoutPanel1.Controls.Add(label2, 0, 1);
 			tableLayoutPanel1.Controls.Add(tbName, 1, 1);
 			tableLayoutPanel1.Controls.Add(pNameWarning, 2, 1);
