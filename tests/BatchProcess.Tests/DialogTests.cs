@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -16,6 +17,7 @@ using BatchProcess.Core.Project;
 using BatchProcess.Core.Settings;
 using BatchProcess.Core.Support;
 using BatchProcess.Jobs;
+using BatchProcess.SolidWorksIntegration.Controller;
 using SolidWorks.Interop.sldworks;
 using Xunit;
 
@@ -253,9 +255,17 @@ namespace BatchProcess.Tests
                 var empty = new SettingsStore();
                 empty.Locations.Clear();
                 empty.Save();
-                var form = new SettingsForm(mHost, new SettingsStore());
+                var form = new SettingsForm(mHost, new SettingsStore { WCF_DiscoveryAddress = "127.0.0.1" });
                 form.Show();
-                Get<TextBox>(form, "tbServerName").Text = "127.0.0.1";
+                // The controller program answers the request to find controllers.
+                var controller = new ControllerBroadcaster();
+                controller.Start();
+                Call(form, "bFindServers_Click");
+                controller.Stop();
+                Thread.Sleep(500);
+                ((UdpClient)controller.GetType().GetField("mClient", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controller)).Close();
+                Assert.Equal(new[] { Environment.MachineName }, Get<ComboBox>(form, "cbServerName").Items.Cast<string>());
+                Get<ComboBox>(form, "cbServerName").Text = "127.0.0.1";
                 Get<TextBox>(form, "tbPassword").Text = "secret";
                 Get<CheckBox>(form, "cbAllowDuplicateEntries").Checked = true;
                 var grid = Get<DataGridView>(form, "gridLocations");
@@ -271,7 +281,7 @@ namespace BatchProcess.Tests
                 Assert.Equal(BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER, after.Locations["ReporterTemplates"].Single());
                 var again = new SettingsForm(mHost, after);
                 again.Show();
-                Assert.Equal("127.0.0.1", Get<TextBox>(again, "tbServerName").Text);
+                Assert.Equal("127.0.0.1", Get<ComboBox>(again, "cbServerName").Text);
                 again.Close();
             }
             finally

@@ -32,7 +32,7 @@ namespace BatchProcess.Core.Settings
         /// </summary>
         private void LoadSettingsToUI()
         {
-            tbServerName.Text = mSettings.WCF_ServerName;
+            cbServerName.Text = mSettings.WCF_ServerName;
             tbVault.Text = mSettings.PDM_Vault;
             tbUsername.Text = mSettings.PDM_Username;
             tbPassword.Text = mSettings.PDM_Password;
@@ -49,7 +49,7 @@ namespace BatchProcess.Core.Settings
 
         private void LoadUIToSettings()
         {
-            mSettings.WCF_ServerName = tbServerName.Text.Trim();
+            mSettings.WCF_ServerName = cbServerName.Text.Trim();
             mSettings.PDM_Vault = tbVault.Text;
             mSettings.PDM_Username = tbUsername.Text;
             mSettings.PDM_Password = tbPassword.Text;
@@ -88,6 +88,15 @@ namespace BatchProcess.Core.Settings
             DialogResult = DialogResult.OK;
         }
 
+        private void bFindServers_Click(object sender, EventArgs e)
+        {
+            // The controllers that answer are offered in the list; the typed name stays.
+            Cursor = Cursors.WaitCursor;
+            cbServerName.Items.Clear();
+            cbServerName.Items.AddRange(ControllerDiscovery.Discover(mSettings.WCF_DiscoveryAddress));
+            Cursor = Cursors.Default;
+        }
+
         private void bStoreLocation_Click(object sender, EventArgs e)
         {
             openFileDialog1.FileName = tbStoreLocation.Text;
@@ -108,7 +117,8 @@ namespace BatchProcess.Core.Settings
         private Label label6;
         private Label label7;
         private Label label8;
-        private TextBox tbServerName;
+        private ComboBox cbServerName;
+        private Button bFindServers;
         private TextBox tbVault;
         private TextBox tbUsername;
         private TextBox tbPassword;
@@ -148,7 +158,8 @@ namespace BatchProcess.Core.Settings
             this.label6 = new System.Windows.Forms.Label();
             this.label7 = new System.Windows.Forms.Label();
             this.label8 = new System.Windows.Forms.Label();
-            this.tbServerName = new System.Windows.Forms.TextBox();
+            this.cbServerName = new System.Windows.Forms.ComboBox();
+            this.bFindServers = new System.Windows.Forms.Button();
             this.tbVault = new System.Windows.Forms.TextBox();
             this.tbUsername = new System.Windows.Forms.TextBox();
             this.tbPassword = new System.Windows.Forms.TextBox();
@@ -177,7 +188,8 @@ namespace BatchProcess.Core.Settings
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 40F));
             this.tableLayoutPanel1.Controls.Add(this.label1, 0, 0);
-            this.tableLayoutPanel1.Controls.Add(this.tbServerName, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.cbServerName, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.bFindServers, 2, 0);
             this.tableLayoutPanel1.Controls.Add(this.label2, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this.tbVault, 1, 1);
             this.tableLayoutPanel1.Controls.Add(this.label3, 0, 2);
@@ -213,12 +225,21 @@ namespace BatchProcess.Core.Settings
             this.label1.Name = "label1";
             this.label1.Text = "Controller Server";
             // 
-            // tbServerName
+            // cbServerName
             // 
-            this.tbServerName.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tbServerName.Name = "tbServerName";
-            this.tbServerName.TabIndex = 1;
-            this.toolTip1.SetToolTip(this.tbServerName, "The machine whose controller runs the jobs; localhost for this one.");
+            this.cbServerName.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.cbServerName.Name = "cbServerName";
+            this.cbServerName.TabIndex = 1;
+            this.toolTip1.SetToolTip(this.cbServerName, "The machine whose controller runs the jobs; localhost for this one.");
+            // 
+            // bFindServers
+            // 
+            this.bFindServers.Name = "bFindServers";
+            this.bFindServers.Size = new System.Drawing.Size(34, 22);
+            this.bFindServers.TabIndex = 2;
+            this.bFindServers.Text = "...";
+            this.toolTip1.SetToolTip(this.bFindServers, "Find the controllers on the network");
+            this.bFindServers.Click += new System.EventHandler(this.bFindServers_Click);
             // 
             // label2
             // 

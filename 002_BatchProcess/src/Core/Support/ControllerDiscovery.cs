@@ -17,10 +17,11 @@ namespace BatchProcess.Core.Support
         }
 
         /// <summary>
-        /// Broadcasts one request and gathers controller locations from every reply until none
-        /// arrives within the 1500 ms receive timeout. Returns an empty array if nobody answers.
+        /// Sends one request to the given address (the broadcast address reaches the whole
+        /// network) and gathers controller locations from every reply until none arrives within
+        /// the 1500 ms receive timeout. Returns an empty array if nobody answers.
         /// </summary>
-        public static string[] Discover()
+        public static string[] Discover(string address)
         {
             var response = new List<string>();
 
@@ -31,7 +32,7 @@ namespace BatchProcess.Core.Support
                 ReceiveTimeout = 1500
             };
 
-            socket.SendTo(new byte[] { 2 }, new IPEndPoint(IPAddress.Broadcast, 6025));
+            socket.SendTo(new byte[] { 2 }, new IPEndPoint(IPAddress.Parse(address), 6025));
             while (true)
             {
                 var message = new MessageBuffer();

@@ -27,6 +27,11 @@ namespace BatchProcess.Core.Support
         public string WCF_ServerName { get; set; }
 
         /// <summary>
+        /// Where the settings dialog sends its request to find controllers.
+        /// </summary>
+        public string WCF_DiscoveryAddress { get; set; }
+
+        /// <summary>
         /// Where the online job catalogue (list.xml and the files it names) is read from.
         /// </summary>
         public string Online_CatalogueLocation { get; set; }
@@ -62,6 +67,7 @@ namespace BatchProcess.Core.Support
             PDM_Username = PDM_Password = PDM_Vault = string.Empty;
 
             WCF_ServerName = "localhost";
+            WCF_DiscoveryAddress = System.Net.IPAddress.Broadcast.ToString();
             Online_CatalogueLocation = "http://www.jobcatalog.example/onlinecontent/";
 
             General_SkipEmptyJobListItems = true;
@@ -154,6 +160,9 @@ namespace BatchProcess.Core.Support
                                 case "WCFServerName":
                                     WCF_ServerName = value;
                                     break;
+                                case "WCFDiscoveryAddress":
+                                    WCF_DiscoveryAddress = value;
+                                    break;
                                 case "OnlineCatalogueLocation":
                                     Online_CatalogueLocation = value;
                                     break;
@@ -218,6 +227,7 @@ namespace BatchProcess.Core.Support
                         storeManager.SetValue("GeneralSkipEmptyJobListProjectItems", General_SkipEmptyJobListItems);
                         storeManager.SetValue("GeneralAllowDuplicateEntries", General_AllowDuplicateEntries);
                         storeManager.SetValue("WCFServerName", WCF_ServerName);
+                        storeManager.SetValue("WCFDiscoveryAddress", WCF_DiscoveryAddress);
                         storeManager.SetValue("OnlineCatalogueLocation", Online_CatalogueLocation);
                     }
                 }
