@@ -40,6 +40,7 @@ namespace BatchProcess.Core.Settings
             cbAllowDuplicateEntries.Checked = mSettings.General_AllowDuplicateEntries;
             tbStoreLocation.Text = mSettings.StoreManager_StoreLocation;
             tbCatalogueLocation.Text = mSettings.Online_CatalogueLocation;
+            tbDiscoveryAddress.Text = mSettings.WCF_DiscoveryAddress;
 
             // Each location is one row, its folders joined by ';'.
             gridLocations.Rows.Clear();
@@ -57,6 +58,7 @@ namespace BatchProcess.Core.Settings
             mSettings.General_AllowDuplicateEntries = cbAllowDuplicateEntries.Checked;
             mSettings.StoreManager_StoreLocation = tbStoreLocation.Text.Trim();
             mSettings.Online_CatalogueLocation = tbCatalogueLocation.Text.Trim();
+            mSettings.WCF_DiscoveryAddress = tbDiscoveryAddress.Text.Trim();
 
             // Rows without a name are dropped; a repeated name adds its folders to the first.
             mSettings.Locations = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
@@ -93,7 +95,7 @@ namespace BatchProcess.Core.Settings
             // The controllers that answer are offered in the list; the typed name stays.
             Cursor = Cursors.WaitCursor;
             cbServerName.Items.Clear();
-            cbServerName.Items.AddRange(ControllerDiscovery.Discover(mSettings.WCF_DiscoveryAddress));
+            cbServerName.Items.AddRange(ControllerDiscovery.Discover(tbDiscoveryAddress.Text.Trim()));
             Cursor = Cursors.Default;
         }
 
@@ -127,6 +129,8 @@ namespace BatchProcess.Core.Settings
         private TextBox tbStoreLocation;
         private Button bStoreLocation;
         private TextBox tbCatalogueLocation;
+        private Label label9;
+        private TextBox tbDiscoveryAddress;
         private DataGridView gridLocations;
         private DataGridViewTextBoxColumn colName;
         private DataGridViewTextBoxColumn colPaths;
@@ -168,6 +172,8 @@ namespace BatchProcess.Core.Settings
             this.tbStoreLocation = new System.Windows.Forms.TextBox();
             this.bStoreLocation = new System.Windows.Forms.Button();
             this.tbCatalogueLocation = new System.Windows.Forms.TextBox();
+            this.label9 = new System.Windows.Forms.Label();
+            this.tbDiscoveryAddress = new System.Windows.Forms.TextBox();
             this.gridLocations = new System.Windows.Forms.DataGridView();
             this.colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colPaths = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -203,16 +209,18 @@ namespace BatchProcess.Core.Settings
             this.tableLayoutPanel1.Controls.Add(this.bStoreLocation, 2, 6);
             this.tableLayoutPanel1.Controls.Add(this.label6, 0, 7);
             this.tableLayoutPanel1.Controls.Add(this.tbCatalogueLocation, 1, 7);
-            this.tableLayoutPanel1.Controls.Add(this.label7, 0, 8);
-            this.tableLayoutPanel1.Controls.Add(this.label8, 1, 8);
-            this.tableLayoutPanel1.Controls.Add(this.gridLocations, 0, 9);
+            this.tableLayoutPanel1.Controls.Add(this.label9, 0, 8);
+            this.tableLayoutPanel1.Controls.Add(this.tbDiscoveryAddress, 1, 8);
+            this.tableLayoutPanel1.Controls.Add(this.label7, 0, 9);
+            this.tableLayoutPanel1.Controls.Add(this.label8, 1, 9);
+            this.tableLayoutPanel1.Controls.Add(this.gridLocations, 0, 10);
             this.tableLayoutPanel1.SetColumnSpan(this.gridLocations, 3);
-            this.tableLayoutPanel1.Controls.Add(this.panel1, 0, 10);
+            this.tableLayoutPanel1.Controls.Add(this.panel1, 0, 11);
             this.tableLayoutPanel1.SetColumnSpan(this.panel1, 3);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
-            this.tableLayoutPanel1.RowCount = 11;
-            for (int i = 0; i < 9; i++)
+            this.tableLayoutPanel1.RowCount = 12;
+            for (int i = 0; i < 10; i++)
                 this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 35F));
@@ -333,6 +341,20 @@ namespace BatchProcess.Core.Settings
             this.tbCatalogueLocation.Name = "tbCatalogueLocation";
             this.tbCatalogueLocation.TabIndex = 14;
             this.toolTip1.SetToolTip(this.tbCatalogueLocation, "The address of the online job catalogue (the folder holding list.xml).");
+            // 
+            // label9
+            // 
+            this.label9.Anchor = System.Windows.Forms.AnchorStyles.Left;
+            this.label9.AutoSize = true;
+            this.label9.Name = "label9";
+            this.label9.Text = "Find Controllers At";
+            // 
+            // tbDiscoveryAddress
+            // 
+            this.tbDiscoveryAddress.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tbDiscoveryAddress.Name = "tbDiscoveryAddress";
+            this.tbDiscoveryAddress.TabIndex = 15;
+            this.toolTip1.SetToolTip(this.tbDiscoveryAddress, "The address the search for controllers is sent to: 255.255.255.255 for the whole network, or one machine's address.");
             // 
             // label7
             // 
