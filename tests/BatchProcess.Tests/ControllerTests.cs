@@ -112,9 +112,8 @@ namespace BatchProcess.Tests
                 lock (states)
                     Assert.Equal(new[] { QueuedJobState.Running, QueuedJobState.Done }, states.ToArray());
 
-                // Discovery answers on the address the settings name; a run here asks only 127.0.0.1
-                if (new SettingsStore().WCF_DiscoveryAddress == "127.0.0.1")
-                    Assert.Contains(Environment.MachineName, ControllerDiscovery.Discover());
+                // Discovery answers (asked on this machine only)
+                Assert.Contains(Environment.MachineName, ControllerDiscovery.Discover("127.0.0.1"));
 
                 controller.StopServer();
                 Assert.Equal(ServiceState.Closed, controller.OwnServerState);

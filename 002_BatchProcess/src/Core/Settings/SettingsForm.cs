@@ -32,7 +32,7 @@ namespace BatchProcess.Core.Settings
         /// </summary>
         private void LoadSettingsToUI()
         {
-            tbServerName.Text = mSettings.WCF_ServerName;
+            cbServerName.Text = mSettings.WCF_ServerName;
             tbVault.Text = mSettings.PDM_Vault;
             tbUsername.Text = mSettings.PDM_Username;
             tbPassword.Text = mSettings.PDM_Password;
@@ -40,6 +40,7 @@ namespace BatchProcess.Core.Settings
             cbAllowDuplicateEntries.Checked = mSettings.General_AllowDuplicateEntries;
             tbStoreLocation.Text = mSettings.StoreManager_StoreLocation;
             tbCatalogueLocation.Text = mSettings.Online_CatalogueLocation;
+            tbDiscoveryAddress.Text = mSettings.WCF_DiscoveryAddress;
 
             // Each location is one row, its folders joined by ';'.
             gridLocations.Rows.Clear();
@@ -49,7 +50,7 @@ namespace BatchProcess.Core.Settings
 
         private void LoadUIToSettings()
         {
-            mSettings.WCF_ServerName = tbServerName.Text.Trim();
+            mSettings.WCF_ServerName = cbServerName.Text.Trim();
             mSettings.PDM_Vault = tbVault.Text;
             mSettings.PDM_Username = tbUsername.Text;
             mSettings.PDM_Password = tbPassword.Text;
@@ -57,9 +58,10 @@ namespace BatchProcess.Core.Settings
             mSettings.General_AllowDuplicateEntries = cbAllowDuplicateEntries.Checked;
             mSettings.StoreManager_StoreLocation = tbStoreLocation.Text.Trim();
             mSettings.Online_CatalogueLocation = tbCatalogueLocation.Text.Trim();
+            mSettings.WCF_DiscoveryAddress = tbDiscoveryAddress.Text.Trim();
 
             // Rows without a name are dropped; a repeated name adds its folders to the first.
-            mSettings.Locations = new Dictionary<string, List<string>>();
+            mSettings.Locations = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
             foreach (DataGridViewRow row in gridLocations.Rows)
             {
                 string name = ((string)row.Cells[0].Value ?? string.Empty).Trim();
@@ -88,6 +90,15 @@ namespace BatchProcess.Core.Settings
             DialogResult = DialogResult.OK;
         }
 
+        private void bFindServers_Click(object sender, EventArgs e)
+        {
+            // The controllers that answer are offered in the list; the typed name stays.
+            Cursor = Cursors.WaitCursor;
+            cbServerName.Items.Clear();
+            cbServerName.Items.AddRange(ControllerDiscovery.Discover(tbDiscoveryAddress.Text.Trim()));
+            Cursor = Cursors.Default;
+        }
+
         private void bStoreLocation_Click(object sender, EventArgs e)
         {
             openFileDialog1.FileName = tbStoreLocation.Text;
@@ -108,7 +119,8 @@ namespace BatchProcess.Core.Settings
         private Label label6;
         private Label label7;
         private Label label8;
-        private TextBox tbServerName;
+        private ComboBox cbServerName;
+        private Button bFindServers;
         private TextBox tbVault;
         private TextBox tbUsername;
         private TextBox tbPassword;
@@ -117,6 +129,8 @@ namespace BatchProcess.Core.Settings
         private TextBox tbStoreLocation;
         private Button bStoreLocation;
         private TextBox tbCatalogueLocation;
+        private Label label9;
+        private TextBox tbDiscoveryAddress;
         private DataGridView gridLocations;
         private DataGridViewTextBoxColumn colName;
         private DataGridViewTextBoxColumn colPaths;
@@ -148,7 +162,8 @@ namespace BatchProcess.Core.Settings
             this.label6 = new System.Windows.Forms.Label();
             this.label7 = new System.Windows.Forms.Label();
             this.label8 = new System.Windows.Forms.Label();
-            this.tbServerName = new System.Windows.Forms.TextBox();
+            this.cbServerName = new System.Windows.Forms.ComboBox();
+            this.bFindServers = new System.Windows.Forms.Button();
             this.tbVault = new System.Windows.Forms.TextBox();
             this.tbUsername = new System.Windows.Forms.TextBox();
             this.tbPassword = new System.Windows.Forms.TextBox();
@@ -157,6 +172,8 @@ namespace BatchProcess.Core.Settings
             this.tbStoreLocation = new System.Windows.Forms.TextBox();
             this.bStoreLocation = new System.Windows.Forms.Button();
             this.tbCatalogueLocation = new System.Windows.Forms.TextBox();
+            this.label9 = new System.Windows.Forms.Label();
+            this.tbDiscoveryAddress = new System.Windows.Forms.TextBox();
             this.gridLocations = new System.Windows.Forms.DataGridView();
             this.colName = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colPaths = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -177,7 +194,8 @@ namespace BatchProcess.Core.Settings
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 40F));
             this.tableLayoutPanel1.Controls.Add(this.label1, 0, 0);
-            this.tableLayoutPanel1.Controls.Add(this.tbServerName, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.cbServerName, 1, 0);
+            this.tableLayoutPanel1.Controls.Add(this.bFindServers, 2, 0);
             this.tableLayoutPanel1.Controls.Add(this.label2, 0, 1);
             this.tableLayoutPanel1.Controls.Add(this.tbVault, 1, 1);
             this.tableLayoutPanel1.Controls.Add(this.label3, 0, 2);
@@ -191,16 +209,18 @@ namespace BatchProcess.Core.Settings
             this.tableLayoutPanel1.Controls.Add(this.bStoreLocation, 2, 6);
             this.tableLayoutPanel1.Controls.Add(this.label6, 0, 7);
             this.tableLayoutPanel1.Controls.Add(this.tbCatalogueLocation, 1, 7);
-            this.tableLayoutPanel1.Controls.Add(this.label7, 0, 8);
-            this.tableLayoutPanel1.Controls.Add(this.label8, 1, 8);
-            this.tableLayoutPanel1.Controls.Add(this.gridLocations, 0, 9);
+            this.tableLayoutPanel1.Controls.Add(this.label9, 0, 8);
+            this.tableLayoutPanel1.Controls.Add(this.tbDiscoveryAddress, 1, 8);
+            this.tableLayoutPanel1.Controls.Add(this.label7, 0, 9);
+            this.tableLayoutPanel1.Controls.Add(this.label8, 1, 9);
+            this.tableLayoutPanel1.Controls.Add(this.gridLocations, 0, 10);
             this.tableLayoutPanel1.SetColumnSpan(this.gridLocations, 3);
-            this.tableLayoutPanel1.Controls.Add(this.panel1, 0, 10);
+            this.tableLayoutPanel1.Controls.Add(this.panel1, 0, 11);
             this.tableLayoutPanel1.SetColumnSpan(this.panel1, 3);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
-            this.tableLayoutPanel1.RowCount = 11;
-            for (int i = 0; i < 9; i++)
+            this.tableLayoutPanel1.RowCount = 12;
+            for (int i = 0; i < 10; i++)
                 this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle());
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Absolute, 35F));
@@ -213,12 +233,21 @@ namespace BatchProcess.Core.Settings
             this.label1.Name = "label1";
             this.label1.Text = "Controller Server";
             // 
-            // tbServerName
+            // cbServerName
             // 
-            this.tbServerName.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.tbServerName.Name = "tbServerName";
-            this.tbServerName.TabIndex = 1;
-            this.toolTip1.SetToolTip(this.tbServerName, "The machine whose controller runs the jobs; localhost for this one.");
+            this.cbServerName.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.cbServerName.Name = "cbServerName";
+            this.cbServerName.TabIndex = 1;
+            this.toolTip1.SetToolTip(this.cbServerName, "The machine whose controller runs the jobs; localhost for this one.");
+            // 
+            // bFindServers
+            // 
+            this.bFindServers.Name = "bFindServers";
+            this.bFindServers.Size = new System.Drawing.Size(34, 22);
+            this.bFindServers.TabIndex = 2;
+            this.bFindServers.Text = "...";
+            this.toolTip1.SetToolTip(this.bFindServers, "Find the controllers on the network");
+            this.bFindServers.Click += new System.EventHandler(this.bFindServers_Click);
             // 
             // label2
             // 
@@ -312,6 +341,20 @@ namespace BatchProcess.Core.Settings
             this.tbCatalogueLocation.Name = "tbCatalogueLocation";
             this.tbCatalogueLocation.TabIndex = 14;
             this.toolTip1.SetToolTip(this.tbCatalogueLocation, "The address of the online job catalogue (the folder holding list.xml).");
+            // 
+            // label9
+            // 
+            this.label9.Anchor = System.Windows.Forms.AnchorStyles.Left;
+            this.label9.AutoSize = true;
+            this.label9.Name = "label9";
+            this.label9.Text = "Find Controllers At";
+            // 
+            // tbDiscoveryAddress
+            // 
+            this.tbDiscoveryAddress.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tbDiscoveryAddress.Name = "tbDiscoveryAddress";
+            this.tbDiscoveryAddress.TabIndex = 15;
+            this.toolTip1.SetToolTip(this.tbDiscoveryAddress, "The address the search for controllers is sent to: 255.255.255.255 for the whole network, or one machine's address.");
             // 
             // label7
             // 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using BatchProcess.Support;
 using Microsoft.Win32;
 
@@ -26,8 +27,8 @@ namespace BatchProcess.Core.Support
         public string WCF_ServerName { get; set; }
 
         /// <summary>
-        /// Where ControllerDiscovery sends its request: 127.0.0.1 finds the controller on this machine,
-        /// 255.255.255.255 (broadcast) those on the local network.
+        /// Where the settings dialog sends its request to find controllers: 127.0.0.1 finds the
+        /// controller on this machine, 255.255.255.255 (broadcast) those on the local network.
         /// </summary>
         public string WCF_DiscoveryAddress { get; set; }
 
@@ -35,12 +36,6 @@ namespace BatchProcess.Core.Support
         /// Where the online job catalogue (list.xml and the files it names) is read from.
         /// </summary>
         public string Online_CatalogueLocation { get; set; }
-
-        /// <summary>
-        /// The folder the embedded report templates are extracted to, and the default
-        /// "ReporterTemplates" location.
-        /// </summary>
-        public static readonly string ReportTemplateFolder = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), "BatchProcess", "ReportTemplates") + Path.DirectorySeparatorChar;
 
         public Dictionary<string, List<string>> Locations { get; set; }
 
@@ -83,7 +78,9 @@ namespace BatchProcess.Core.Support
             General_DefaultContentLocation = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "BatchProcess\\OnlineContent\\");
             General_InstallLocation = string.Empty;
 
-            Locations = new Dictionary<string, List<string>>();
+            // Registry key names ignore case (Mono's registry also hands them back lower-cased), so
+            // location names do too.
+            Locations = new Dictionary<string, List<string>>(System.StringComparer.OrdinalIgnoreCase);
 
             try
             {
@@ -120,7 +117,9 @@ namespace BatchProcess.Core.Support
                                 {
                                     var paths = new List<string>();
 
-                                    foreach (var pathIndex in regLocation.GetValueNames())
+                                    // Value names are "1", "2" ... in list order, which the
+                                    // registry need not keep.
+                                    foreach (var pathIndex in regLocation.GetValueNames().OrderBy(n => n.Length).ThenBy(n => n))
                                         paths.Add((string)regLocation.GetValue(pathIndex));
 
                                     Locations.Add(locationName, paths);
@@ -178,9 +177,10 @@ namespace BatchProcess.Core.Support
                 //Use defaults for invalid settings
             }
 
-            // The assembly reporter reads this location, so it always has one.
+            // The assembly reporter reads this location, so it always has one: by default the
+            // folder the report templates are extracted to.
             if (!Locations.ContainsKey("ReporterTemplates"))
-                Locations.Add("ReporterTemplates", new List<string> { ReportTemplateFolder });
+                Locations.Add("ReporterTemplates", new List<string> { BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER });
         }
 
         /// <summary>
