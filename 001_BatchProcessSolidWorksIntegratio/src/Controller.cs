@@ -992,8 +992,8 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             // Whilst waiting for a job, release the waiter manually
             mManualResetEvent.Set();
 
-            // Stop broadcaster
-            mControllerBroadcaster?.Stop();
+            // Stop broadcaster and free its port
+            mControllerBroadcaster?.Dispose();
 
             // Stop our server
             OwnServerProxy?.Stop();

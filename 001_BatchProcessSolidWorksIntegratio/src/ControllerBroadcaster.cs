@@ -48,6 +48,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         public void Start()
         {
             mDisposing = false;
+            // A thread still running (Setup and StartServer both start) goes on answering
+            if(mDiscoverThread != null && mDiscoverThread.IsAlive)
+                return;
             mDiscoverThread = new Thread(StartDiscover)
                                                     {
                                                         Priority = ThreadPriority.Lowest
@@ -100,6 +103,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         {
             mDisposing = true;
             Stop();
+            // Frees UDP 6025 once the thread has left
+            mDiscoverThread?.Join();
+            mClient.Close();
         }
 
         #endregion

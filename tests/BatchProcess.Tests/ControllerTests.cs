@@ -14,8 +14,9 @@ namespace BatchProcess.Tests
 {
     /// <summary>
     /// The controller (its server on 6000, its coordinator on 6001, discovery on UDP 6025) with the pane's agent, in
-    /// this process on 127.0.0.1. Setup binds UDP 6025 for the process's lifetime, so one test sets a controller up.
+    /// this process on 127.0.0.1. Tests that answer discovery on UDP 6025 share a collection, so they run one at a time.
     /// </summary>
+    [Collection("UDP 6025")]
     public class ControllerTests
     {
         const string ClsidKey = @"SldWorks.Application\CLSID";
@@ -126,6 +127,11 @@ namespace BatchProcess.Tests
                 controller.Dispose();
                 File.Delete(reportFile);
             }
+
+            // Disposing freed the discovery port, so another controller sets up in this process
+            var next = new Controller();
+            SetupWithInstallPath(next, typeof(ControllerTests).Assembly.Location);
+            next.Dispose();
         }
 
         [Fact]

@@ -20,6 +20,7 @@ using BatchProcess.Jobs;
 using BatchProcess.SolidWorksIntegration.Controller;
 using SolidWorks.Interop.sldworks;
 using Xunit;
+using LocalizedResources = BatchProcess.Core.LocalizedResources;
 
 namespace BatchProcess.Tests
 {
@@ -27,6 +28,7 @@ namespace BatchProcess.Tests
     /// The dialogs and job editors, driven through their own handlers against a store in a
     /// temporary folder.
     /// </summary>
+    [Collection("UDP 6025")]
     public class DialogTests : IDisposable
     {
         /// <summary>
