@@ -13,7 +13,6 @@ namespace BatchProcess.Core
             return NetHelper.GetKnownTypes();
         }
 
-
         public RunJobDetails(
             string agentName,
             RawProjectFile[] projectFiles,
