@@ -1,10 +1,17 @@
+using System;
+using System.IO;
+using BatchProcess.Core;
 using BatchProcess.Core.Settings;
+using BatchProcess.Support;
 using SolidWorks.Interop.sldworks;
+using SolidWorks.Interop.swconst;
+using SolidWorks.Interop.swdocumentmgr;
 using Xunit;
+using static BatchProcess.Tests.StandInDocuments;
 
 namespace BatchProcess.Tests
 {
-    public partial class SolidWorksTests
+    public class SolidWorksTests
     {
         [Fact]
         public void InteractionSettingsDisableTheDialogsThenRestoreTheUsersPreferences()
@@ -36,6 +43,54 @@ namespace BatchProcess.Tests
             Assert.Equal(0, app.GetUserPreferenceIntegerValue(306));
             Assert.Equal(2, app.GetUserPreferenceIntegerValue(4));
             Assert.Equal(0, app.GetUserPreferenceIntegerValue(214));
+        }
+
+        [Fact]
+        public void DocumentManagerReadsReferencesAndPropertiesOfAnAssembly()
+        {
+            var folder = NewFolder();
+            var assembly = Write(Path.Combine(folder, "top.sldasm"),
+                Property("Material", "Steel"), Property("Weight", "12", 3),
+                Configuration("Default", Property("PartNo", "A-100"), Component("bolt-1", "bolt.sldprt"), Component("sub-1", Path.Combine(folder, "sub", "sub.sldasm"))),
+                Configuration("Long", Property("PartNo", "A-200"), Component("bolt-1", "bolt.sldprt")));
+            var manager = new SWDocumentManager(null);
+
+            Assert.True(manager.OpenDoc(assembly, true));
+
+            Assert.Equal(new[] { Path.Combine(folder, "bolt.sldprt"), Path.Combine(folder, "sub", "sub.sldasm") }, manager.GetExternalReferences());
+            Assert.Equal(new[] { "Material", "Weight" }, manager.CustomPropertyNames());
+            Assert.Equal("Steel", manager.GetCustomProperty(string.Empty, "Material"));
+            Assert.Equal("A-200", manager.GetCustomProperty("Long", "PartNo"));
+            // An unknown configuration reads as empty rather than failing.
+            Assert.Equal(string.Empty, manager.GetCustomProperty("Short", "PartNo"));
+            manager.CloseDoc(false);
+            Assert.Equal(string.Empty, manager.GetCustomProperty(string.Empty, "Material"));
+        }
+
+        [Fact]
+        public void DocumentManagerDoesNotOpenMissingOrForeignFiles()
+        {
+            var folder = NewFolder();
+            var manager = new SWDocumentManager(null);
+
+            Assert.False(manager.OpenDoc(Path.Combine(folder, "missing.sldprt"), true));
+            Assert.False(manager.OpenDoc(Write(Path.Combine(folder, "drawing.step")), true));
+        }
+
+        [Fact]
+        public void SolidWorksHelpersClassifyPathsByExtension()
+        {
+            Assert.Equal(SwDmDocumentType.swDmDocumentAssembly, SolidWorksHelpers.GetSolidWorksDMTypeFromPath(@"C:\Test\Top.SLDASM"));
+            Assert.Equal(SwDmDocumentType.swDmDocumentPart, SolidWorksHelpers.GetSolidWorksDMTypeFromPath(".sldprt"));
+            Assert.Equal(SwDmDocumentType.swDmDocumentDrawing, SolidWorksHelpers.GetSolidWorksDMTypeFromPath("/x/sheet.slddrw"));
+            Assert.Equal(SwDmDocumentType.swDmDocumentUnknown, SolidWorksHelpers.GetSolidWorksDMTypeFromPath("sldprt"));
+            Assert.Equal(SwDmDocumentType.swDmDocumentUnknown, SolidWorksHelpers.GetSolidWorksDMTypeFromPath(string.Empty));
+            Assert.Throws<ArgumentNullException>(() => SolidWorksHelpers.GetSolidWorksDMTypeFromPath(null));
+
+            Assert.Equal(ProjectFileType.swDocDRAWING, SolidWorksHelpers.GetSolidWorksTypeFromPath("/x/Sheet.SLDDRW"));
+            Assert.Equal(ProjectFileType.swDocNONE, SolidWorksHelpers.GetSolidWorksTypeFromPath(string.Empty));
+            Assert.Equal(".sldasm", SolidWorksHelpers.GetExtensionFromSolidWorksType(swDocumentTypes_e.swDocASSEMBLY));
+            Assert.Equal(string.Empty, SolidWorksHelpers.GetExtensionFromSolidWorksType(swDocumentTypes_e.swDocNONE));
         }
     }
 }
