@@ -14,9 +14,9 @@ namespace BatchProcess.Tests
 {
     /// <summary>
     /// The controller (its server on 6000, its coordinator on 6001, discovery on UDP 6025) with the pane's agent, in
-    /// this process on 127.0.0.1. Tests that answer discovery on UDP 6025 share a collection, so they run one at a time.
+    /// this process on 127.0.0.1. Tests that bind the controller's ports share a collection, so they run one at a time.
     /// </summary>
-    [Collection("UDP 6025")]
+    [Collection("Controller ports")]
     public class ControllerTests
     {
         const string ClsidKey = @"SldWorks.Application\CLSID";

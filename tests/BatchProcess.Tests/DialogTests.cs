@@ -28,7 +28,7 @@ namespace BatchProcess.Tests
     /// The dialogs and job editors, driven through their own handlers against a store in a
     /// temporary folder.
     /// </summary>
-    [Collection("UDP 6025")]
+    [Collection("Controller ports")]
     public class DialogTests : IDisposable
     {
         /// <summary>
