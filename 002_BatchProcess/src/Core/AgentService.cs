@@ -122,6 +122,8 @@ namespace BatchProcess.Core
 			// returns, and the pane's DoJob waits for the UI thread, which may be waiting for the reply
 			// to its QueueNewJobToServer
 			System.Threading.ThreadPool.QueueUserWorkItem(delegate {
+			try
+			{
 			string report = DoJob(details.ProjectFiles, details.Jobs, details.JobOptions);
 
 			// record current time as last run time in registry
@@ -140,6 +142,11 @@ namespace BatchProcess.Core
 
 			// DoJob gives the report's path on this machine; the requester may be on another
 			mServerProxy.RealChannel.JobReport(queuedJobID, report == null ? null : System.IO.File.ReadAllText(report));
+			}
+			catch
+			{
+				// as when the callback's dispatcher ran it: a job that throws sends no report
+			}
 			});
 		}
 
