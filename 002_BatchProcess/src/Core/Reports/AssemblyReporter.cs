@@ -25,6 +25,7 @@ namespace BatchProcess.Core.Reports
         #region Members
 
         private string mTempReportPath;
+        private string mReportFile;
         public string TempPreviewImagePath;
         private readonly AssemblyStructure mAssemblyStructure;
         private ReportTemplate mReportTemplate;
@@ -190,6 +191,8 @@ namespace BatchProcess.Core.Reports
                         // not start a second, nested refresh.
                         StyleCombo.SelectedIndexChanged -= StyleCombo_SelectedIndexChanged;
                         StyleCombo.SelectedItem = mReportTemplate.StyleName;
+                        if (!mStyleSheets.ContainsKey(mReportTemplate.StyleName ?? string.Empty))
+                            StyleCombo.SelectedIndex = 0;
                         StyleCombo.SelectedIndexChanged += StyleCombo_SelectedIndexChanged;
                     }
 
@@ -322,7 +325,7 @@ namespace BatchProcess.Core.Reports
                             assColI++;
                         }
 
-                        tableValues.Add(new ColumnData(Guid.NewGuid(), mAssemblyStructure.AssemblyComponent.ID, colValues.ToArray(), null, mAssemblyStructure.AssemblyPath, 0, 1, isFilteredOut));
+                        tableValues.Add(new ColumnData(topLevelLookup, mAssemblyStructure.AssemblyComponent.ID, colValues.ToArray(), null, mAssemblyStructure.AssemblyPath, 0, 1, isFilteredOut));
                         // The top-level row is keyed by assembly name, not by path.
                         mColumnValuesFromPath.Add(mAssemblyStructure.AssemblyName, colValues.ToArray());
                         colValues.Clear();
@@ -333,10 +336,6 @@ namespace BatchProcess.Core.Reports
             // Start the traversal
             while (mAssemblyStructure.MoveNext() == true)
             {
-                // One lookup per component, shared by all tables, so expressions registered for
-                // this component carry the same id in every table.
-                Guid lookup = Guid.NewGuid();
-
                 // The component's document is held open only while its columns are read and is
                 // released at the end of this pass.
                 mAssemblyStructure.CurrentComponent.AccessDocument();
@@ -344,6 +343,8 @@ namespace BatchProcess.Core.Reports
                 // Create the values per table
                 foreach (ReportTable table in template.Tables)
                 {
+                    // One lookup per component and table, so each expression finds its own table's row.
+                    Guid lookup = Guid.NewGuid();
                     List<ColumnData> tableValues = tableData[table];
                     bool isFilteredOut = table.IsFilteredOut(mReportTemplate, mAssemblyStructure.CurrentComponent, false);
                     // Filtered-out components are dropped unless the template asks for them to be
@@ -419,8 +420,6 @@ namespace BatchProcess.Core.Reports
             {
                 foreach (List<ColumnData> columns in tableData.Values)
                 {
-                    // Tables are searched in dictionary order and the first row with the lookup is
-                    // used.
                     ColumnData foundData = columns.FirstOrDefault(g => g.LookupID == expression.OutputColumnLookup);
                     if (foundData != null)
                     {
@@ -564,6 +563,7 @@ namespace BatchProcess.Core.Reports
             // Output it to the file
             string reportPath = mTempReportPath + String.Format("\\{0}.htm", FileHelper.MakeValidFileName(template.HTMLTitle));
             File.WriteAllText(reportPath, reportOutput.ToString());
+            mReportFile = reportPath;
 
             // The browser loads the file from disk rather than from a string.
             webBrowser1.Url = new Uri(reportPath);
@@ -616,20 +616,27 @@ namespace BatchProcess.Core.Reports
                         }
                     case ReportColumnMode.Last:
                         {
-                            existingColumnData.Columns[colVisibleI] = columnValue;
+                            if (existingColumnData == null)
+                                columnValues.Add(columnValue);
+                            else
+                                existingColumnData.Columns[colVisibleI] = columnValue;
                             break;
                         }
                     case ReportColumnMode.Min:
                         {
                             // Min and Max change the stored value only when both old and new
                             // values parse as numbers; otherwise the stored value is kept.
-                            if (MathHelper.IsNumber(columnValue) == true && MathHelper.IsNumber(existingColumnData.Columns[colVisibleI]) == true)
+                            if (existingColumnData == null)
+                                columnValues.Add(columnValue);
+                            else if (MathHelper.IsNumber(columnValue) == true && MathHelper.IsNumber(existingColumnData.Columns[colVisibleI]) == true)
                                 existingColumnData.Columns[colVisibleI] = Math.Min(decimal.Parse(columnValue), decimal.Parse(existingColumnData.Columns[colVisibleI])).ToString();
                             break;
                         }
                     case ReportColumnMode.Max:
                         {
-                            if (MathHelper.IsNumber(columnValue) == true && MathHelper.IsNumber(existingColumnData.Columns[colVisibleI]) == true)
+                            if (existingColumnData == null)
+                                columnValues.Add(columnValue);
+                            else if (MathHelper.IsNumber(columnValue) == true && MathHelper.IsNumber(existingColumnData.Columns[colVisibleI]) == true)
                                 existingColumnData.Columns[colVisibleI] = Math.Max(decimal.Parse(columnValue), decimal.Parse(existingColumnData.Columns[colVisibleI])).ToString();
                             break;
                         }
@@ -851,11 +858,11 @@ namespace BatchProcess.Core.Reports
                 sfd.FileName += " " + DateTime.Now.ToString("yyyy-MM-dd HH-mm");
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
-                    File.WriteAllText(sfd.FileName, webBrowser1.DocumentText);
+                    File.WriteAllText(sfd.FileName, File.ReadAllText(mReportFile));
                     // The log entry stores the prompt results gathered by the DoPrompts call just
                     // above.
                     if (mReportTemplate.HistoricLogOfSaves == true)
-                        LogSaveData(sfd.FileName, webBrowser1.DocumentText);
+                        LogSaveData(sfd.FileName, File.ReadAllText(mReportFile));
                 }
             }
         }
@@ -904,7 +911,7 @@ namespace BatchProcess.Core.Reports
             DoPrompts(true, false);
             webBrowser1.ShowPrintDialog();
             if (mReportTemplate.HistoricLogOfPrints == true)
-                LogPrintData(webBrowser1.DocumentText);
+                LogPrintData(File.ReadAllText(mReportFile));
         }
 
         /// <summary>
@@ -914,9 +921,9 @@ namespace BatchProcess.Core.Reports
         {
             // Clear the URL to be safe
             webBrowser1.Url = new Uri(mTempReportPath);
-            // Lets the browser handle the navigation before its text is read.
             Application.DoEvents();
-            string documentText = webBrowser1.DocumentText;
+            // The text is read from the file the browser shows.
+            string documentText = File.ReadAllText(mReportFile);
             mPromptResults.Clear();
 
             // A prompt runs if it is marked for the action being done; one marked for both runs
@@ -935,7 +942,7 @@ namespace BatchProcess.Core.Reports
                     case ReportPromptType.Custom:
                         // Do nothing
                         break;
-                    case ReportPromptType.Combobox:
+                    case ReportPromptType.Select:
                         {
                             ComboBox combo = new ComboBox() { DropDownStyle = ComboBoxStyle.DropDownList };
                             mPromptForm.ControlHost.Controls.Add(combo);
@@ -952,7 +959,7 @@ namespace BatchProcess.Core.Reports
                             int tmpFoundLastPromptValueIndex = 0;
                             foreach (var kvp in inputValues)
                             {
-                                if (string.Equals(kvp.Key, lastPromptValue, StringComparison.InvariantCulture))
+                                if (string.Equals(kvp.Value, lastPromptValue, StringComparison.InvariantCulture))
                                 {
                                     foundLastPromptValueIndex = tmpFoundLastPromptValueIndex;
                                     break;
@@ -981,7 +988,7 @@ namespace BatchProcess.Core.Reports
                                 combo.SelectedIndex = 0;
 
                             if (prompt.RememberLast == true)
-                                combo.SelectedItem = lastPromptValue;
+                                combo.SelectedItem = inputValues[foundLastPromptValueIndex].Key;
 
                             mPromptForm.ShowDialog(this);
                             string selectedItem = combo.SelectedItem as string;
@@ -1030,6 +1037,7 @@ namespace BatchProcess.Core.Reports
             filePath = filePath + "\\" + FileHelper.MakeValidFileName(webBrowser1.DocumentTitle) + ".htm";
 
             File.WriteAllText(filePath, documentText);
+            mReportFile = filePath;
 
             webBrowser1.Url = new Uri(filePath);
             Application.DoEvents();

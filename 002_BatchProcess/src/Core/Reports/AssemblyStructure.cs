@@ -107,7 +107,7 @@ namespace BatchProcess.Core.Reports
             // RefreshConfiguration later rebuilds the tree for this same name.
             var activeConfig = mConfigurationManager.ActiveConfiguration;
             mLastConfigName = activeConfig.Name;
-            Marshal.FinalReleaseComObject(activeConfig);
+            if (Marshal.IsComObject(activeConfig)) Marshal.FinalReleaseComObject(activeConfig);
             activeConfig = null;
             mAssemblyConfigurationPropertyManager = mModelExtension[mLastConfigName];
 
@@ -145,7 +145,7 @@ namespace BatchProcess.Core.Reports
         /// into that component's own features one indent level deeper. The tree order follows the
         /// feature tree rather than GetChildren.
         /// </summary>
-        private void TraverseFeatures(Feature firstfeature, int indentLevel)
+        private void TraverseFeatures(Feature firstfeature, int indentLevel, ComponentObject parentComponent)
         {
             var ftr = firstfeature;
             while (ftr != null)
@@ -153,8 +153,9 @@ namespace BatchProcess.Core.Reports
                 if (string.Equals(ftr.GetTypeName2(), "Reference", StringComparison.InvariantCultureIgnoreCase))
                 {
                     var comp = (Component2) ftr.GetSpecificFeature2();
-                    ProcessComponent(comp, indentLevel);
-                    TraverseFeatures(comp.FirstFeature(), indentLevel + 1);
+                    var node = ProcessComponent(comp, indentLevel, parentComponent);
+                    if (node != null)
+                        TraverseFeatures(comp.FirstFeature(), indentLevel + 1, node);
                 }
 
                 ftr = (Feature) ftr.GetNextFeature();
@@ -162,23 +163,21 @@ namespace BatchProcess.Core.Reports
         }
 
         /// <summary>
-        /// Adds one component to the tree under the component handled just before it. Suppressed
-        /// components, and BOM-excluded ones when ObeyExcludeFromBOM is set, are skipped and leave
-        /// the parent unchanged.
+        /// Adds one component to the tree under its parent and returns its node. Suppressed
+        /// components, and BOM-excluded ones when ObeyExcludeFromBOM is set, are skipped with
+        /// their children: null is returned.
         /// </summary>
-        private void ProcessComponent(Component2 comp, int indentLevel)
+        private ComponentObject ProcessComponent(Component2 comp, int indentLevel, ComponentObject parentComponent)
         {
-            var parentComponent = mNextComponent;
-
             // Skip Suppressed Components (Added in Level 2.0)
             if (comp.IsSuppressed())
-                return;
+                return null;
 
             var compPath = comp.GetPathName();
             var compModel = (ModelDoc2) comp.GetModelDoc2();
 
             //If the BOM option to 'Obey Exclude From Bill of Materials' (Added for Level 2.0) is checked, then exclude these items parts.
-            if (comp.ExcludeFromBOM && ObeyExcludeFromBOM) return;
+            if (comp.ExcludeFromBOM && ObeyExcludeFromBOM) return null;
 
             // Repeats are matched across the whole tree by path (case-sensitive) and referenced
             // configuration (case-insensitive). A second bolt.sldprt in config "Default" raises
@@ -187,8 +186,6 @@ namespace BatchProcess.Core.Reports
 
             if (mNextComponent != null)
             {
-                // After a repeat, mNextComponent is the existing node, so the next component
-                // processed is attached as its child.
                 mNextComponent.ItemCount++;
             }
             else
@@ -204,22 +201,24 @@ namespace BatchProcess.Core.Reports
                 mFlatComponents.Add(mNextComponent);
             }
 
-            if (compModel != null)
+            if (compModel != null && Marshal.IsComObject(compModel))
                 Marshal.ReleaseComObject(compModel);
+            return mNextComponent;
         }
 
         /// <summary>
         /// The legacy traversal uses GetChildren, recursing depth-first with the indent level one
         /// deeper per level.
         /// </summary>
-        private void TraverseComponent(Component2 component, int indentLevel)
+        private void TraverseComponent(Component2 component, int indentLevel, ComponentObject parentComponent)
         {
             var children = (object[])component.GetChildren();
             if (children.Length == 0) return;
             foreach (Component2 child in children)
             {
-                ProcessComponent(child, indentLevel);
-                TraverseComponent(child, indentLevel + 1);
+                var node = ProcessComponent(child, indentLevel, parentComponent);
+                if (node != null)
+                    TraverseComponent(child, indentLevel + 1, node);
             }
         }
 
@@ -261,7 +260,7 @@ namespace BatchProcess.Core.Reports
         /// </summary>
         public void SetConfiguration(string configuration, bool traverseOldStyle)
         {
-            if (CurrentConfiguration != null)
+            if (CurrentConfiguration != null && Marshal.IsComObject(CurrentConfiguration))
                 Marshal.FinalReleaseComObject(CurrentConfiguration);
 
             CurrentConfiguration = (Configuration)mModel.GetConfigurationByName(configuration);
@@ -270,15 +269,13 @@ namespace BatchProcess.Core.Reports
             mUnfilteredItems.Clear();
             var rootComponent = CurrentConfiguration.GetRootComponent3(true);
             AssemblyName = rootComponent.Name2;
-            // Clearing this first makes the first component processed a top-level entry in
-            // Components.
             mNextComponent = null;
 
             // Work through the root component first to build the tree
             if (traverseOldStyle)
-                TraverseComponent(rootComponent, 0);
+                TraverseComponent(rootComponent, 0, null);
             else
-                TraverseFeatures((Feature) AssemblyComponent.Model.FeatureByPositionReverse(AssemblyComponent.Model.GetFeatureCount() - 1), 0);
+                TraverseFeatures((Feature) AssemblyComponent.Model.FeatureByPositionReverse(AssemblyComponent.Model.GetFeatureCount() - 1), 0, null);
         }
 
         /// <summary>
@@ -340,9 +337,9 @@ namespace BatchProcess.Core.Reports
 
         public void Dispose()
         {
-            if (mConfigurationManager != null) Marshal.FinalReleaseComObject(mConfigurationManager);
-            if (mAssemblyCustomPropertyManager != null) Marshal.FinalReleaseComObject(mAssemblyCustomPropertyManager);
-            if (mAssemblyConfigurationPropertyManager != null) Marshal.FinalReleaseComObject(mAssemblyConfigurationPropertyManager);
+            if (mConfigurationManager != null && Marshal.IsComObject(mConfigurationManager)) Marshal.FinalReleaseComObject(mConfigurationManager);
+            if (mAssemblyCustomPropertyManager != null && Marshal.IsComObject(mAssemblyCustomPropertyManager)) Marshal.FinalReleaseComObject(mAssemblyCustomPropertyManager);
+            if (mAssemblyConfigurationPropertyManager != null && Marshal.IsComObject(mAssemblyConfigurationPropertyManager)) Marshal.FinalReleaseComObject(mAssemblyConfigurationPropertyManager);
 
             mModel = null;
             mModelExtension = null;

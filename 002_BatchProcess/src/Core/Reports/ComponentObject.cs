@@ -68,7 +68,7 @@ namespace BatchProcess.Core.Reports
                 if (parentModel != null)
                 {
                     mParentCPM = parentModel.Extension[string.Empty];
-                    Marshal.ReleaseComObject(parentModel);
+                    if (Marshal.IsComObject(parentModel)) Marshal.ReleaseComObject(parentModel);
                 }
             }
 
@@ -118,8 +118,8 @@ namespace BatchProcess.Core.Reports
         /// </summary>
         public void SetConfiguration(string configuration)
         {
-            if (mCPM != null) Marshal.FinalReleaseComObject(mCPM);
-            if (mConfigPM != null) Marshal.FinalReleaseComObject(mConfigPM);
+            if (mCPM != null && Marshal.IsComObject(mCPM)) Marshal.FinalReleaseComObject(mCPM);
+            if (mConfigPM != null && Marshal.IsComObject(mConfigPM)) Marshal.FinalReleaseComObject(mConfigPM);
 
             if (mModelExtension != null)
             {
@@ -135,13 +135,13 @@ namespace BatchProcess.Core.Reports
 
         public void Dispose()
         {
-            if (mComponent != null) Marshal.FinalReleaseComObject(mComponent);
-            if (mModelExtension != null) Marshal.FinalReleaseComObject(mModelExtension);
-            if (mModel != null) Marshal.ReleaseComObject(mModel);
-            if (mCPM != null) Marshal.FinalReleaseComObject(mCPM);
-            if (mConfigPM != null) Marshal.FinalReleaseComObject(mConfigPM);
-            if (mParentComponent != null) Marshal.ReleaseComObject(mParentComponent);
-            if (mParentCPM != null) Marshal.ReleaseComObject(mParentCPM);
+            if (mComponent != null && Marshal.IsComObject(mComponent)) Marshal.FinalReleaseComObject(mComponent);
+            if (mModelExtension != null && Marshal.IsComObject(mModelExtension)) Marshal.FinalReleaseComObject(mModelExtension);
+            if (mModel != null && Marshal.IsComObject(mModel)) Marshal.ReleaseComObject(mModel);
+            if (mCPM != null && Marshal.IsComObject(mCPM)) Marshal.FinalReleaseComObject(mCPM);
+            if (mConfigPM != null && Marshal.IsComObject(mConfigPM)) Marshal.FinalReleaseComObject(mConfigPM);
+            if (mParentComponent != null && Marshal.IsComObject(mParentComponent)) Marshal.ReleaseComObject(mParentComponent);
+            if (mParentCPM != null && Marshal.IsComObject(mParentCPM)) Marshal.ReleaseComObject(mParentCPM);
 
             foreach (var comp in ChildComponents)
                 comp.Dispose();

@@ -28,7 +28,7 @@ namespace BatchProcess.Core.Reports
                         defined = false;
                     // Each sketch is a COM object fetched per feature, so it is released
                     // immediately rather than left for the finalizer.
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(sketch);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(sketch)) System.Runtime.InteropServices.Marshal.ReleaseComObject(sketch);
                 }
                 return defined;
             });

@@ -6,8 +6,13 @@ namespace BatchProcess.Core.Reports
     public enum ReportPromptType
     {
         /// <summary>
-        /// Defines a string input field
+        /// Defines a prompt with no input control of its own
         /// </summary>
-        ComboBoxInput
+        Custom,
+
+        /// <summary>
+        /// Defines a combo box of display texts and values
+        /// </summary>
+        Select
     }
 }

@@ -100,7 +100,7 @@ namespace BatchProcess.Core.Reports
                 // The preview is read while the document is open, and it is closed again before
                 // any file work starts.
                 object swImg = mDM.GetPreviewImage();
-                System.Drawing.Image image = swImg.GetImageFromSWImage();
+                System.Drawing.Image image = SolidWorksHelpers.GetImageFromSWImage(swImg);
                 mDM.CloseDoc(false);
 
                 if(image != null)
@@ -117,7 +117,7 @@ namespace BatchProcess.Core.Reports
                         // A Filter name that does not parse leaves filterType at
                         // default(ImageFilterType).
                         string filterStr = reportValueElement.Element("PreviewImage").Attribute("Filter")?.Value;
-                        bool invert = reportValueElement.Element("PreviewImage").Attribute("Invert")?.Value == null;
+                        bool invert = reportValueElement.Element("PreviewImage").Attribute("Invert")?.Value != null;
                         if (filterStr != null)
                             Enum.TryParse(filterStr, out filterType);
 
@@ -565,7 +565,7 @@ namespace BatchProcess.Core.Reports
                     // ShowLast looks up the last value logged for this assembly and prompt. If one
                     // exists, prompt "Rev" with last value "B" gives "<!--
                     // ###HIDDENPROMPT###Rev### -->B<!--END-->".
-                    string lastValue = mReportTemplate.Log.GetLastPrompt(mAssemblyStructure.AssemblyPath, prompt);
+                    string lastValue = mReportTemplate.Log.GetLastPrompt(mAssemblyStructure.AssemblyPath, prompt, null);
                     if (lastValue != String.Empty)
                     {
                         returnValue = string.Format(PROMPT_VALUE_HIDDEN_HOLDER, prompt, lastValue);

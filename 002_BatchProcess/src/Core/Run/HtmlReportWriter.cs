@@ -70,8 +70,8 @@ namespace BatchProcess.Core.Run
 				htmlOutput.AppendLine("<tr style=\"background:black; color:white\"><th width=\"100%\">Description</th><th>Level</th></tr>");
 				foreach (ReportItem ri in rc.Entries)
 				{
-					// Info rows are green, Warning rows yellow, and any other level red.
-					String color = ri.Level == VerboseLevel.Info ? "lightgreen" : ri.Level == VerboseLevel.Warning ? "#FF9" : "#F99";
+					// Information rows are green, Warning rows yellow, and any other level red.
+					String color = ri.Level == VerboseLevel.Information ? "lightgreen" : ri.Level == VerboseLevel.Warning ? "#FF9" : "#F99";
 
 					// Descriptions are inserted as raw HTML without escaping.
 					htmlOutput.AppendLine("<tr style=\"background:" + color + "\"><td>" + ri.Description + "</td><td>" + ri.Level + "</td></tr>");
