@@ -152,10 +152,6 @@ namespace BatchProcess.Core.Support
             {
                 //Use defaults for invalid settings
             }
-
-            // The reporter finds the templates extracted from the add-in when no folder is set.
-            if (!Locations.ContainsKey("ReporterTemplates"))
-                Locations.Add("ReporterTemplates", new List<string> { BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER });
         }
 
         /// <summary>
