@@ -107,7 +107,7 @@ namespace BatchProcess.Core.Reports
             // RefreshConfiguration later rebuilds the tree for this same name.
             var activeConfig = mConfigurationManager.ActiveConfiguration;
             mLastConfigName = activeConfig.Name;
-            if (Marshal.IsComObject(activeConfig)) Marshal.FinalReleaseComObject(activeConfig);
+            ComObjects.FinalRelease(activeConfig);
             activeConfig = null;
             mAssemblyConfigurationPropertyManager = mModelExtension[mLastConfigName];
 
@@ -201,8 +201,8 @@ namespace BatchProcess.Core.Reports
                 mFlatComponents.Add(mNextComponent);
             }
 
-            if (compModel != null && Marshal.IsComObject(compModel))
-                Marshal.ReleaseComObject(compModel);
+            if (compModel != null)
+                ComObjects.Release(compModel);
             return mNextComponent;
         }
 
@@ -260,8 +260,8 @@ namespace BatchProcess.Core.Reports
         /// </summary>
         public void SetConfiguration(string configuration, bool traverseOldStyle)
         {
-            if (CurrentConfiguration != null && Marshal.IsComObject(CurrentConfiguration))
-                Marshal.FinalReleaseComObject(CurrentConfiguration);
+            if (CurrentConfiguration != null)
+                ComObjects.FinalRelease(CurrentConfiguration);
 
             CurrentConfiguration = (Configuration)mModel.GetConfigurationByName(configuration);
 
@@ -337,9 +337,9 @@ namespace BatchProcess.Core.Reports
 
         public void Dispose()
         {
-            if (mConfigurationManager != null && Marshal.IsComObject(mConfigurationManager)) Marshal.FinalReleaseComObject(mConfigurationManager);
-            if (mAssemblyCustomPropertyManager != null && Marshal.IsComObject(mAssemblyCustomPropertyManager)) Marshal.FinalReleaseComObject(mAssemblyCustomPropertyManager);
-            if (mAssemblyConfigurationPropertyManager != null && Marshal.IsComObject(mAssemblyConfigurationPropertyManager)) Marshal.FinalReleaseComObject(mAssemblyConfigurationPropertyManager);
+            if (mConfigurationManager != null) ComObjects.FinalRelease(mConfigurationManager);
+            if (mAssemblyCustomPropertyManager != null) ComObjects.FinalRelease(mAssemblyCustomPropertyManager);
+            if (mAssemblyConfigurationPropertyManager != null) ComObjects.FinalRelease(mAssemblyConfigurationPropertyManager);
 
             mModel = null;
             mModelExtension = null;
