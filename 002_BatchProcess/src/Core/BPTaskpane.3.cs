@@ -1,5 +1,4 @@
 using BatchProcess.Jobs;
-using BatchProcess.Core.Extensions;
 using BatchProcess.Core.PDM;
 using BatchProcess.Core.Project;
 using SolidWorks.Interop.swconst;
@@ -51,7 +50,7 @@ namespace BatchProcess.Core
                     {
 
                         // Try to open
-                        if (DocumentManager.OpenDoc(item.Path, silent: true))
+                        if (DocumentManager.OpenDoc(item.Path, readOnly: true))
                         {
 
                             // Get model's external references
@@ -156,7 +155,7 @@ namespace BatchProcess.Core
         {
 
             // Create the file dialog
-            var fileDialog = new SolidWorksFileOpenDialog(multiSelect: true, versionHasVault: true, allowOtherTypes: true, owner: null);
+            var fileDialog = new SolidWorksFileOpenDialog(allowPart: true, allowAsm: true, allowDrawing: true, filename: null);
 
             // The dialog has no owner, so it is not tied to the task pane window.
             if (fileDialog.ShowDialog(null) == DialogResult.OK)
@@ -405,10 +404,14 @@ namespace BatchProcess.Core
         {
             // If we changed the settings successfully
             if (mSettingsForm.ShowDialog(this) == DialogResult.OK)
-
+            {
                 // If the agent is connected, pass it the new server name
                 if (mAgentService != null && mAgentService.State == ClientState.Connected)
                     mAgentService.Proxy.SetServer(SettingsStore.WCF_ServerName);
+
+                // Log in to the vault the settings now name, as at start
+                PDMSetup();
+            }
 
         }
 
@@ -461,7 +464,7 @@ namespace BatchProcess.Core
                         if (macroItem.ActsOn(projectItem.ModelType))
 
                             // If it opens in SolidWorks
-                            if (OpenDocumentInSolidWorks(projectItem.Path, silent: false))
+                            if (OpenDocumentInSolidWorks(projectItem.Path, quickView: false))
                             {
                                 // Run the macro
                                 SolidWorksInstance.RunMacro(macroItem.Location, macroItem.MethodName, macroItem.ProcedureName);

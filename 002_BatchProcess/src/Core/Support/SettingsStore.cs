@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using BatchProcess.Support;
 using Microsoft.Win32;
 
@@ -24,6 +25,16 @@ namespace BatchProcess.Core.Support
         public string PDM_Password { get; set; }
 
         public string WCF_ServerName { get; set; }
+
+        /// <summary>
+        /// Where the settings dialog sends its request to find controllers.
+        /// </summary>
+        public string WCF_DiscoveryAddress { get; set; }
+
+        /// <summary>
+        /// Where the online job catalogue (list.xml and the files it names) is read from.
+        /// </summary>
+        public string Online_CatalogueLocation { get; set; }
 
         public Dictionary<string, List<string>> Locations { get; set; }
 
@@ -56,6 +67,8 @@ namespace BatchProcess.Core.Support
             PDM_Username = PDM_Password = PDM_Vault = string.Empty;
 
             WCF_ServerName = "localhost";
+            WCF_DiscoveryAddress = System.Net.IPAddress.Broadcast.ToString();
+            Online_CatalogueLocation = "http://www.jobcatalog.example/onlinecontent/";
 
             General_SkipEmptyJobListItems = true;
             General_AllowDuplicateEntries = false;
@@ -64,7 +77,9 @@ namespace BatchProcess.Core.Support
             General_DefaultContentLocation = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "BatchProcess\\OnlineContent\\");
             General_InstallLocation = string.Empty;
 
-            Locations = new Dictionary<string, List<string>>();
+            // Registry key names ignore case (Mono's registry also hands them back lower-cased), so
+            // location names do too.
+            Locations = new Dictionary<string, List<string>>(System.StringComparer.OrdinalIgnoreCase);
 
             try
             {
@@ -101,7 +116,9 @@ namespace BatchProcess.Core.Support
                                 {
                                     var paths = new List<string>();
 
-                                    foreach (var pathIndex in regLocation.GetValueNames())
+                                    // Value names are "1", "2" ... in list order, which the
+                                    // registry need not keep.
+                                    foreach (var pathIndex in regLocation.GetValueNames().OrderBy(n => n.Length).ThenBy(n => n))
                                         paths.Add((string)regLocation.GetValue(pathIndex));
 
                                     Locations.Add(locationName, paths);
@@ -143,6 +160,12 @@ namespace BatchProcess.Core.Support
                                 case "WCFServerName":
                                     WCF_ServerName = value;
                                     break;
+                                case "WCFDiscoveryAddress":
+                                    WCF_DiscoveryAddress = value;
+                                    break;
+                                case "OnlineCatalogueLocation":
+                                    Online_CatalogueLocation = value;
+                                    break;
                             }
                         }
                     }
@@ -152,6 +175,11 @@ namespace BatchProcess.Core.Support
             {
                 //Use defaults for invalid settings
             }
+
+            // The assembly reporter reads this location, so it always has one: by default the
+            // folder the report templates are extracted to.
+            if (!Locations.ContainsKey("ReporterTemplates"))
+                Locations.Add("ReporterTemplates", new List<string> { BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER });
         }
 
         /// <summary>
@@ -199,6 +227,8 @@ namespace BatchProcess.Core.Support
                         storeManager.SetValue("GeneralSkipEmptyJobListProjectItems", General_SkipEmptyJobListItems);
                         storeManager.SetValue("GeneralAllowDuplicateEntries", General_AllowDuplicateEntries);
                         storeManager.SetValue("WCFServerName", WCF_ServerName);
+                        storeManager.SetValue("WCFDiscoveryAddress", WCF_DiscoveryAddress);
+                        storeManager.SetValue("OnlineCatalogueLocation", Online_CatalogueLocation);
                     }
                 }
             }
