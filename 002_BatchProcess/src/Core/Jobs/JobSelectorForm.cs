@@ -72,7 +72,8 @@ namespace BatchProcess.Core.Jobs
             mSolidWorks = solidWorksInstance;
             mSettings = settings;
 
-            // Create the Job types
+            // Create the Job types (laid out once, when all are added)
+            JobTypeListView.BeginUpdate();
             JobTypeListView.Groups.Clear();
             JobTypeListView.Groups.Add(localGroup);
             JobTypeListView.Groups.Add(onlineGroup);
@@ -87,6 +88,7 @@ namespace BatchProcess.Core.Jobs
             JobTypeListView.Items.Add(CreateJobListViewItem("Drawing Templates", JobType.ReplaceTemplateJobs.ToString())).Group = localGroup;
             JobTypeListView.Items.Add(CreateJobListViewItem("Macros", JobType.MacroJobs.ToString())).Group = localGroup;
             JobTypeListView.Items.Add(CreateJobListViewItem("Download", JobType.DownloadJobs.ToString())).Group = onlineGroup;
+            JobTypeListView.EndUpdate();
 
             mDataStoreManager = storeManager;
 
