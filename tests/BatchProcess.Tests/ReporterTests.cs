@@ -11,15 +11,17 @@ using BatchProcess.Core.Reports;
 using BatchProcess.Core.Support;
 using SolidWorks.Interop.sldworks;
 using Xunit;
+using static BatchProcess.Tests.StandInDocuments;
 
 namespace BatchProcess.Tests
 {
     public class ReporterTests : IDisposable
     {
-        readonly string mDir = Path.Combine(Path.GetTempPath(), "reporter-" + Guid.NewGuid().ToString("N"));
+        readonly string mDir = StandInDocuments.NewFolder();
         readonly string mTemplates;
         readonly string mAssembly;
         readonly BPTaskpane mPane;
+        readonly Form mHost = new Form();
         readonly ModalDialogs mDialogs = new ModalDialogs();
 
         const string RulesTemplate = @"<Root><HTMLHead><Text>HtmlTransitional</Text></HTMLHead><HTMLTitle><Text>Rules</Text></HTMLTitle>
@@ -63,19 +65,25 @@ namespace BatchProcess.Tests
             Part("bolt.sldprt", "Bolt M6", "0.5", "Steel");
             Part("plate.sldprt", "Plate", "2", "Steel");
             Part("washer.sldprt", "Washer", "0.1", "Brass");
-            Assembly("sub.sldasm", "", Component("plate-1", "plate.sldprt"), Component("bolt-1", "bolt.sldprt"));
-            Assembly("kit.sldasm", "", Component("washer-1", "washer.sldprt"));
-            mAssembly = Assembly("top.sldasm", "10", Component("sub-1", "sub.sldasm"), Component("bolt-1", "bolt.sldprt"),
-                Component("bolt-2", "bolt.sldprt"), Component("kit-1", "kit.sldasm", new XAttribute("excludeFromBOM", "true")));
+            Write(Path.Combine(mDir, "sub.sldasm"), Configuration("Default", Component("plate-1", "plate.sldprt"), Component("bolt-1", "bolt.sldprt")));
+            Write(Path.Combine(mDir, "kit.sldasm"), Configuration("Default", Component("washer-1", "washer.sldprt")));
+            mAssembly = Write(Path.Combine(mDir, "top.sldasm"), Property("Weight", "10"), Configuration("Default", Component("sub-1", "sub.sldasm"),
+                Component("bolt-1", "bolt.sldprt"), Component("bolt-2", "bolt.sldprt"), Component("kit-1", "kit.sldasm", excludeFromBOM: true)));
 
-            mPane = new BPTaskpane();
+            // The pane as the add-in connects it, in a window, past the licence panel (trial).
+            mPane = new BPTaskpane { Dock = DockStyle.Fill };
+            mHost.Controls.Add(mPane);
+            mHost.Show();
             mPane.Connect(new AddIn(), null);
+            Application.DoEvents();
+            if (mPane.ProjectManager == null)
+                ((Button)typeof(BPTaskpane).GetField("FreeTrialButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(mPane)).PerformClick();
         }
 
         public void Dispose()
         {
             mDialogs.Dispose();
-            mPane.Dispose();
+            mHost.Dispose();
             try { Directory.Delete(mDir, true); } catch (IOException) { }
             // No error box came up.
             Assert.Empty(mDialogs.Unexpected);
@@ -83,25 +91,7 @@ namespace BatchProcess.Tests
 
         void Part(string file, string description, string weight, string material)
         {
-            new XElement("document", Property("Description", description), Property("Weight", weight), Property("Material", material),
-                new XElement("configuration", new XAttribute("name", "Default"))).Save(Path.Combine(mDir, file));
-        }
-
-        string Assembly(string file, string weight, params XElement[] components)
-        {
-            string path = Path.Combine(mDir, file);
-            new XElement("document", Property("Weight", weight), new XElement("configuration", new XAttribute("name", "Default"), components)).Save(path);
-            return path;
-        }
-
-        static XElement Property(string name, string value)
-        {
-            return new XElement("property", new XAttribute("name", name), new XAttribute("type", "30"), new XAttribute("value", value));
-        }
-
-        static XElement Component(string name, string path, params XAttribute[] more)
-        {
-            return new XElement("component", new XAttribute("name", name), new XAttribute("path", path), new XAttribute("configuration", "Default"), more);
+            Write(Path.Combine(mDir, file), Property("Description", description), Property("Weight", weight), Property("Material", material));
         }
 
         static List<string> Names(AssemblyStructure structure)
