@@ -103,7 +103,7 @@ namespace BatchProcess.Tests
             return names;
         }
 
-        /// <summary>Builds the report with the template and returns each table's rows as cell texts (header first).</summary>
+        /// <summary>The report the reporter last wrote: each table's rows as cell texts (header first).</summary>
         static List<string[][]> Tables(AssemblyReporter reporter)
         {
             string html = File.ReadAllText((string)typeof(AssemblyReporter).GetField("mReportFile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reporter));
