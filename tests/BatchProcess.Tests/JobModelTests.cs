@@ -151,10 +151,7 @@ namespace BatchProcess.Tests
         [Fact]
         public void EveryJobTypeSurvivesTheWcfSerializer()
         {
-            // The job types NetHelper.GetKnownTypes registers (NetHelper itself waits on RawProjectFile).
-            var knownTypes = new[] { typeof(DrawingTemplateItem), typeof(PrinterProfile), typeof(PrinterProfileItem), typeof(CustomPropertyItem),
-                typeof(CustomPropertyRule), typeof(JobItem), typeof(PrintItem), typeof(ReplaceTemplateItem), typeof(RunMacroItem),
-                typeof(SaveDrawingAsItem), typeof(ImportFileItem), typeof(SaveModelAsItem), typeof(FileInfoItem) };
+            var knownTypes = NetHelper.GetKnownTypes();
             var rule = new CustomPropertyRule { Name = "r", WhereName = "Material", WhereTrue = false };
             object[] jobs =
             {
