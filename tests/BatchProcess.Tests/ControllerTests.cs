@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using BatchProcess.Core;
@@ -63,8 +62,6 @@ namespace BatchProcess.Tests
             bool ranAfterQueueReturned = false;
             string report = null;
             RunJobDetails ran = null;
-            var reportFile = Path.GetTempFileName();
-            File.WriteAllText(reportFile, "<html><body>3 files done</body></html>");
             try
             {
                 Assert.Equal(ServiceState.Closed, controller.OwnServerState);
@@ -85,12 +82,13 @@ namespace BatchProcess.Tests
                     if (connected && state.RemoteAllowed && state.SolidWorksIsAvailable)
                         serverReady.Set();
                 };
-                // As the pane, whose DoJob waits for the UI thread that is waiting for QueueNewJobToServer to return
+                // As the pane, whose DoJob gives the report's HTML (HtmlReportWriter.End) and waits for the UI thread,
+                // which is waiting for QueueNewJobToServer to return
                 agent.DoJob += (files, jobs, options) =>
                 {
                     ranAfterQueueReturned = queueReturned.WaitOne(TimeSpan.FromSeconds(10));
                     ran = new RunJobDetails(null, files, jobs, options);
-                    return reportFile;
+                    return "<html><body>3 files done</body></html>";
                 };
                 agent.Start();
                 Assert.True(serverReady.WaitOne(TimeSpan.FromSeconds(30)), "the agent never heard that the server takes jobs");
@@ -125,7 +123,6 @@ namespace BatchProcess.Tests
             {
                 agent.Stop(false);
                 controller.Dispose();
-                File.Delete(reportFile);
             }
 
             // Disposing freed the discovery port, so another controller sets up in this process

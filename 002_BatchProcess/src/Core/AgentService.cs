@@ -140,8 +140,7 @@ namespace BatchProcess.Core
 			{
 			}
 
-			// DoJob gives the report's path on this machine; the requester may be on another
-			mServerProxy.RealChannel.JobReport(queuedJobID, report == null ? null : System.IO.File.ReadAllText(report));
+			mServerProxy.RealChannel.JobReport(queuedJobID, report);
 			}
 			catch
 			{
