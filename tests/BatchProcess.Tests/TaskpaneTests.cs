@@ -3,6 +3,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using BatchProcess.Core;
+using BatchProcess.SolidWorksIntegration;
+using SolidWorks.Interop.sldworks;
 using Xunit;
 
 namespace BatchProcess.Tests
@@ -19,20 +21,28 @@ namespace BatchProcess.Tests
         /// </summary>
         static void WithPane(Action<BPTaskpane> action)
         {
+            OnOwnThread(() =>
+            {
+                using (var form = new Form())
+                {
+                    var pane = new BPTaskpane { Dock = DockStyle.Fill };
+                    form.Controls.Add(pane);
+                    form.Show();
+                    pane.Connect(null, null);
+                    Application.DoEvents();
+                    action(pane);
+                }
+            });
+        }
+
+        static void OnOwnThread(Action action)
+        {
             Exception error = null;
             var thread = new Thread(() =>
             {
                 try
                 {
-                    using (var form = new Form())
-                    {
-                        var pane = new BPTaskpane { Dock = DockStyle.Fill };
-                        form.Controls.Add(pane);
-                        form.Show();
-                        pane.Connect(null, null);
-                        Application.DoEvents();
-                        action(pane);
-                    }
+                    action();
                 }
                 catch (Exception ex)
                 {
@@ -70,6 +80,26 @@ namespace BatchProcess.Tests
                 Assert.True(pane.IsTrial);
                 Assert.NotNull(pane.ProjectManager);
                 Assert.NotNull(pane.StoreManager);
+            });
+        }
+
+        [Fact]
+        public void TheAddInShowsThePaneInItsViewAndDisconnectsItWhenSolidWorksExits()
+        {
+            OnOwnThread(() =>
+            {
+                var app = new SldWorks();
+                Assert.Equal(0, app.LoadAddIn(typeof(SwAddin).Assembly.Location));
+                var view = Assert.Single(app.TaskpaneViews);
+                var pane = Assert.IsType<BPTaskpane>(view.Control);
+                Assert.Same(app, pane.SolidWorksInstance);
+                Assert.IsType<SwAddin>(app.GetAddInObject("BelnoTra.BatchProcess.2"));
+
+                app.ExitApp();
+
+                Assert.Null(pane.SolidWorksInstance);
+                Assert.Null(pane.StoreManager);
+                Assert.Null(view.Control);
             });
         }
     }
