@@ -57,7 +57,7 @@ namespace BatchProcess.Core.PDM
             this.pButtons.Controls.Add(this.bImport);
             this.pButtons.Controls.Add(this.bCancel);
             this.pButtons.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.pButtons.Height = 40;
+            this.pButtons.Size = new System.Drawing.Size(380, 40);
             this.pButtons.Name = "pButtons";
             this.pButtons.TabIndex = 1;
             // 
