@@ -116,10 +116,15 @@ namespace BatchProcess.Core
 		#endregion
 
 		#region job lifetime linking
-		public void DoServerJob(Guid queuedJobID, RawProjectFile[] projectFiles, object[] jobs, 
-			QuickJobOptions jobOptions)
+		public void DoServerJob(Guid queuedJobID, RunJobDetails details)
 		{
-			string report = DoJob(projectFiles, jobs, jobOptions);
+			// Run off the callback's thread: under Mono the channel reads nothing else until a callback
+			// returns, and the pane's DoJob waits for the UI thread, which may be waiting for the reply
+			// to its QueueNewJobToServer
+			System.Threading.ThreadPool.QueueUserWorkItem(delegate {
+			try
+			{
+			string report = DoJob(details.ProjectFiles, details.Jobs, details.JobOptions);
 
 			// record current time as last run time in registry
 			try
@@ -135,7 +140,14 @@ namespace BatchProcess.Core
 			{
 			}
 
-			mServerProxy.RealChannel.JobReport(queuedJobID, report);
+			// DoJob gives the report's path on this machine; the requester may be on another
+			mServerProxy.RealChannel.JobReport(queuedJobID, report == null ? null : System.IO.File.ReadAllText(report));
+			}
+			catch
+			{
+				// as when the callback's dispatcher ran it: a job that throws sends no report
+			}
+			});
 		}
 
 		public void CancelCurrentJob()
@@ -158,6 +170,9 @@ namespace BatchProcess.Core
 			}
 			else
 			{
+				// Asked off the callback's thread: under Mono the channel reads no reply until the
+				// callback returns
+				System.Threading.ThreadPool.QueueUserWorkItem(delegate {
 				try
 				{
 					if (RemoteServerStateChanged != null)
@@ -169,6 +184,7 @@ namespace BatchProcess.Core
 				catch
 				{
 				}
+				});
 			}
 		}
 
