@@ -941,8 +941,7 @@ namespace BatchProcess.Core
                         // Print the default view.
                         int[] pageRange = new int[] { 1, 1 };
 
-                        if (OpenDocumentInSolidWorks(item.Path, false))
-                            CurrentModelExtension.PrintOut2(pageRange, 1, false, defaultPrinterName, string.Empty);
+                        CurrentModelExtension.PrintOut2(pageRange, 1, false, defaultPrinterName, string.Empty);
                     }
                     else
                     {

@@ -1022,6 +1022,9 @@ namespace BatchProcess.Core
 
                                     // -------------------------------------------------------- EXPORT ALL
 
+                                    // Select the sheet, so that the rules read this sheet
+                                    mSWDrawing.ActivateSheet(sheetsToProcess[index]);
+
                                     // Filename
                                     var filename = EvaluateFilenameRule(saveDrawingAsItem.FilenameRule, false, reportWriter);
 
@@ -1038,9 +1041,6 @@ namespace BatchProcess.Core
                                     // the .slddrw branch ORs bits into them. Those bits then carry
                                     // over to any formats that come after it in the same sheet.
                                     var fileAlignment = 0;
-
-                                    // Select the sheet
-                                    mSWDrawing.ActivateSheet(sheetsToProcess[index]);
 
                                     // Grab the sheet and drawing properties
                                     var activeDrawingSheet = (Sheet)mSWDrawing.GetCurrentSheet();

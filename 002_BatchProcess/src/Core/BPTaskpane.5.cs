@@ -549,7 +549,7 @@ namespace BatchProcess.Core
 
             // Check if it's relative
             if (location.Trim() == string.Empty ||
-                (!location.StartsWith(@"\\") && !(location.Length > 1 && location[1] == ':')))
+                !Path.IsPathRooted(location))
                 location = string.IsNullOrWhiteSpace(mSWModelPath) ? "" : Path.Combine(Path.GetDirectoryName(mSWModelPath), location);
 
             return location;

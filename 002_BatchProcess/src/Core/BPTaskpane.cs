@@ -897,6 +897,9 @@ namespace BatchProcess.Core
             // Save settings
             SettingsStore.Save();
 
+            // Stop looking for the controller
+            mAgentService?.Stop(false);
+
             // Clear up data
             mIntegration = null;
             // After Disconnect, StoreManager, SolidWorksInstance and the rules engine are null, so
