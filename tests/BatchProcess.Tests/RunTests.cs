@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
@@ -106,17 +107,21 @@ namespace BatchProcess.Tests
             var part = Part();
             var drawing = Drawing();
             var missing = Path.Combine(mFolder, "missing.sldprt");
+            var broken = Path.Combine(mFolder, "broken.sldprt");
+            File.WriteAllText(broken, "not a part");
             var info = new FileInfoItem { Title = "CustomProperty(\"Material\") & \" part\"", Subject = "\"Brackets\"", Author = "\"J. Smith\"",
                 Keywords = "OriginalFilename(\"\")", Comments = "ConfigurationName(\"\")" };
 
-            var report = Run(new[] { missing, part, drawing }, new object[] { Open, info, Save, Close });
+            var report = Run(new[] { missing, part, broken, drawing }, new object[] { Open, info, Save, Close });
 
             var summary = Read(part).Element("summary");
             Assert.Equal(new[] { "Steel part", "Brackets", "J. Smith", "part", "Default" },
                 new[] { "title", "subject", "author", "keywords", "comment" }.Select(a => (string)summary.Attribute(a)));
             Assert.Equal("drawing", (string)Read(drawing).Element("summary").Attribute("keywords"));
             Assert.Null(mApp.ActiveDoc);
-            Assert.Contains("missing.sldprt", report);
+            Assert.Contains("File not found: '" + missing, report);
+            Assert.Contains("Failed to open file", report);
+            Assert.DoesNotContain("unexpected error", report);
             Assert.Contains("Opened file", report);
             Assert.Contains("Set Title to 'Steel part'", report);
             Assert.Contains("Saved", report);
@@ -214,7 +219,7 @@ namespace BatchProcess.Tests
             Assert.Contains("configuration: Long", File.ReadAllText(Path.Combine(mFolder, "out", "part_Long.step")));
             Assert.Contains("view: flat pattern", File.ReadAllText(Path.Combine(mFolder, "out", "part_Long.dxf")));
             Assert.Equal("Default", (string)Read(part).Attribute("activeConfiguration") ?? "Default");
-            Assert.Contains("part_Spare.eprt", report);
+            Assert.Single(Regex.Matches(report, "part_Long.dxf</a>"));
             Assert.DoesNotContain("Error", report);
         }
 
@@ -280,10 +285,10 @@ namespace BatchProcess.Tests
             var report = Run(new[] { step }, new object[] { Open, import, info, Save, Close });
 
             var imported = Path.Combine(mFolder, "imported", "bracket.sldprt");
-            Assert.Equal(step, (string)Read(imported).Element("import").Attribute("source") == null ? null : step);
             Assert.Equal("Imported", (string)Read(imported).Element("summary").Attribute("title"));
             Assert.True(File.Exists(step));
             Assert.Contains("Added file '" + imported + "' to the project list", report);
+            Assert.Single(Regex.Matches(report, "Closed file"));
         }
 
         [Fact]

@@ -280,9 +280,9 @@ namespace BatchProcess.Core
             // share a file name, the first match may be activated.
             SolidWorksInstance.IActivateDoc3(System.IO.Path.GetFileName(componentPath), false, ref retVal);
 
-            // A null result still counts as success when activation reported a non-zero status,
-            // which covers documents that were already open.
-            return swComp != null || (retVal != 0);
+            // A null result still counts as success when the activation reported no error, which
+            // covers documents that were already open.
+            return swComp != null || (retVal == 0);
         }
 
         public void CloseDocument()

@@ -505,8 +505,8 @@ namespace BatchProcess.Core
                                 // are both skipped and the loop moves on to the next job.
                                 case ESpecialJob.Close:
                                     {
-                                        // No need to close a previously opened document
-                                        if (LastFileWasAlreadyOpen)
+                                        // No need to close a previously opened document, nor an external file, which is never opened
+                                        if (LastFileWasAlreadyOpen || currentFile.ModelType == ProjectFileType.swDocExternalFile)
                                             continue;
 
                                         // Set the description to tell the user the file is being closed

@@ -140,8 +140,11 @@ namespace BatchProcess.Core
                 }
                 else
                 {
-                    writer.WriteEntry(string.Format(LocalizedResources.RptSaveModelAsFailed, path), Run.VerboseLevel.Information);
+                    writer.WriteEntry(string.Format(LocalizedResources.RptSaveModelAsFailed, path), Run.VerboseLevel.Error);
                 }
+
+                // Reported above
+                return;
             }
             else
             {
@@ -163,7 +166,7 @@ namespace BatchProcess.Core
             }
             else
             {
-                writer.WriteEntry(string.Format(LocalizedResources.RptSaveModelAsFailed, path, ((swFileSaveError_e)err).ToString(), ((swFileSaveWarning_e)warn).ToString()), Run.VerboseLevel.Information);
+                writer.WriteEntry(string.Format(LocalizedResources.RptSaveModelAsFailed, path, ((swFileSaveError_e)err).ToString(), ((swFileSaveWarning_e)warn).ToString()), Run.VerboseLevel.Error);
             }
         }
 
