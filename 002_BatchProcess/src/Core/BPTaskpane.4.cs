@@ -26,8 +26,8 @@ namespace BatchProcess.Core
         #region Jobs
 
         /// <summary>
-        /// Runs every job in order against every file in projectFiles and returns the path of the
-        /// HTML report written by reportWriter.End(). Must run on the UI thread because it drives
+        /// Runs every job in order against every file in projectFiles and returns the HTML text of
+        /// the report that reportWriter.End() makes (not a path). Must run on the UI thread because it drives
         /// the progress dialog and pumps messages with Application.DoEvents between steps. The
         /// queue can grow while running, because import jobs may append the files they create.
         /// </summary>

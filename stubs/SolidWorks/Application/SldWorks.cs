@@ -148,11 +148,9 @@ namespace SolidWorks.Interop.sldworks
             if (doc.Visible)
                 mDocuments.RemoveAll(d => !d.Visible);
             doc.RaiseDestroyNotify();
+            // the next visible document (or none) becomes active, with the event
             if (mActiveDoc == doc)
-            {
-                mActiveDoc = null;
                 Activate(mDocuments.LastOrDefault(d => d.Visible));
-            }
         }
 
         public bool CloseAllDocuments(bool IncludeUnsaved)
