@@ -67,7 +67,6 @@ namespace BatchProcess.Tests
                 var files = paths.Select(p => new RawProjectFile(false, false, 0, p)).ToArray();
                 report = (string)typeof(BPTaskpane).GetMethod("DoJob", BindingFlags.Instance | BindingFlags.NonPublic)
                     .Invoke(pane, new object[] { Wire(files), Wire(jobs), Wire(new QuickJobOptions(false, false, false)) });
-                File.WriteAllText("/tmp/rt/" + Path.GetFileName(mFolder) + ".html", report);//DEBUG
             }, mApp);
             return report;
         }
@@ -209,13 +208,14 @@ namespace BatchProcess.Tests
             var part = Part();
             var assembly = Write(Path.Combine(mFolder, "asm.sldasm"), Configuration("Default", Component("part-1", "part.sldprt")));
             var save = new SaveModelAsItem { FilenameRule = "OriginalFilename(\"\") & \"_\" & ConfigurationName(\"\")", SaveLocation = "\"out\"",
-                SaveAllConfigurations = true, SaveAsFormats = ".step;.dxf;.eprt" };
+                SaveAllConfigurations = true, SaveAsFormats = ".step;.dxf;.eprt;.sldprt" };
 
             var report = Run(new[] { part, assembly }, new object[] { Open, save, Close });
 
             var written = Directory.GetFiles(Path.Combine(mFolder, "out")).Select(Path.GetFileName).OrderBy(f => f);
-            Assert.Equal(new[] { "asm_Default.step", "part_Default.dxf", "part_Default.eprt", "part_Default.step", "part_Long.dxf", "part_Long.eprt",
-                "part_Long.step", "part_Spare.dxf", "part_Spare.eprt", "part_Spare.step" }, written);
+            Assert.Equal(new[] { "asm_Default.sldprt", "asm_Default.step", "part_Default.dxf", "part_Default.eprt", "part_Default.sldprt", "part_Default.step", "part_Long.dxf", "part_Long.eprt",
+                "part_Long.sldprt", "part_Long.step", "part_Spare.dxf", "part_Spare.eprt", "part_Spare.sldprt", "part_Spare.step" }, written);
+            Assert.Null(mApp.ActiveDoc);
             Assert.Contains("configuration: Long", File.ReadAllText(Path.Combine(mFolder, "out", "part_Long.step")));
             Assert.Contains("view: flat pattern", File.ReadAllText(Path.Combine(mFolder, "out", "part_Long.dxf")));
             Assert.Equal("Default", (string)Read(part).Attribute("activeConfiguration") ?? "Default");
@@ -323,6 +323,8 @@ namespace BatchProcess.Tests
                 pane.StoreManager.AddRunMacroJobItem(run);
                 try
                 {
+                    // as the pane's imports do, out of auto-reference mode
+                    Field<CheckBox>(pane, "cbReferenceMode").Checked = false;
                     pane.ProjectManager.Add(new ProjectStoreFile(part));
                     pane.ProjectManager.Add(new ProjectStoreFile(drawing));
                     foreach (DataGridViewRow row in Field<DataGridView>(pane, "ProjectList").Rows)
@@ -332,7 +334,7 @@ namespace BatchProcess.Tests
 
                     // The macro menu asks whether to save the models: No
                     var answer = new Timer { Interval = 200 };
-                    answer.Tick += (s, e) => { foreach (var form in Application.OpenForms.OfType<Form>().Where(f => f.Modal).ToArray()) form.DialogResult = DialogResult.No; };
+                    answer.Tick += (s, e) => { foreach (var form in Application.OpenForms.OfType<Form>().Where(f => f.Modal && !f.InvokeRequired).ToArray()) form.DialogResult = DialogResult.No; };
                     answer.Start();
                     Field<Button>(pane, "bQuickRunMacro").PerformClick();
                     Field<ContextMenuStrip>(pane, "mMacroContextMenu").Items.Cast<ToolStripItem>().Single(i => ((RunMacroItem)i.Tag).JobID == run.JobID).PerformClick();

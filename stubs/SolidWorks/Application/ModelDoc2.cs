@@ -346,7 +346,7 @@ namespace SolidWorks.Interop.sldworks
                 SldWorks.AppendToSpool("printer.txt", string.Join("|", mModel.Document.Path, page, Printer ?? "(default)", Copies));
         }
 
-        /// <summary>A native extension of the document's type writes the document (and it takes the new path); other extensions write an export file.</summary>
+        /// <summary>A native extension of the document's type writes the document (and it takes the new path, unless saved as a copy); an assembly may be saved as a part; other extensions write an export file.</summary>
         public bool SaveAs(string Name, int Version, int Options, object ExportData, ref int Errors, ref int Warnings)
         {
             if (string.IsNullOrEmpty(Name))
@@ -359,7 +359,7 @@ namespace SolidWorks.Interop.sldworks
             {
                 if (native == swDocumentTypes_e.swDocNONE)
                     File.WriteAllText(Name, mModel.ExportText(Name, ExportData as ExportPdfData));
-                else if (native != mModel.Document.Type)
+                else if (native != mModel.Document.Type && !(native == swDocumentTypes_e.swDocPART && mModel.Document.Type == swDocumentTypes_e.swDocASSEMBLY))
                 {
                     Errors |= (int)swFileSaveError_e.swFileSaveAsInvalidFileExtension;
                     return false;
@@ -367,8 +367,11 @@ namespace SolidWorks.Interop.sldworks
                 else
                 {
                     mModel.Document.Save(Name);
-                    mModel.Document.Path = Path.GetFullPath(Name);
-                    mModel.Unsaved = false;
+                    if ((Options & (int)swSaveAsOptions_e.swSaveAsOptions_Copy) == 0 && native == mModel.Document.Type)
+                    {
+                        mModel.Document.Path = Path.GetFullPath(Name);
+                        mModel.Unsaved = false;
+                    }
                 }
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)

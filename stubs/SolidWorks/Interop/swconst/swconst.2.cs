@@ -18,7 +18,7 @@ namespace SolidWorks.Interop.swconst
 
     public enum swPageSetupInUse_e { swPageSetupInUse_DrawingSheet = 2 }
 
-    public enum swSaveAsOptions_e { swSaveAsOptions_Silent = 1, swSaveAsOptions_SaveReferenced = 4 }
+    public enum swSaveAsOptions_e { swSaveAsOptions_Silent = 1, swSaveAsOptions_Copy = 2, swSaveAsOptions_SaveReferenced = 4 }
 
     public enum swSaveAsVersion_e { swSaveAsCurrentVersion = 0 }
 
