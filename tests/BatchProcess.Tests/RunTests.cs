@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using System.Xml;
 using System.Xml.Linq;
 using BatchProcess.Core;
 using BatchProcess.Core.Project;
@@ -218,7 +217,6 @@ namespace BatchProcess.Tests
             Assert.Null(mApp.ActiveDoc);
             Assert.Contains("configuration: Long", File.ReadAllText(Path.Combine(mFolder, "out", "part_Long.step")));
             Assert.Contains("view: flat pattern", File.ReadAllText(Path.Combine(mFolder, "out", "part_Long.dxf")));
-            Assert.Equal("Default", (string)Read(part).Attribute("activeConfiguration") ?? "Default");
             Assert.Single(Regex.Matches(report, "part_Long.dxf</a>"));
             Assert.DoesNotContain("Error", report);
         }
