@@ -350,5 +350,19 @@ namespace BatchProcess.Tests
             Assert.Equal(string.Join("|", macro, "Module1", "main", part) + Environment.NewLine, Spool("macros.txt"));
             Assert.Null(mApp.ActiveDoc);
         }
+
+        [Fact]
+        public void JobsAddedWithoutSavingGoBetweenOpenAndClose()
+        {
+            WithPane(pane =>
+            {
+                StartTrial(pane);
+                Field<CheckBox>(pane, "cbSaveFilesBeforeClose").Checked = false;
+                var jobs = Field<JobManager>(pane, "mJobStoreManager");
+                jobs.Add(new FileInfoItem { Name = "Info" });
+
+                Assert.Equal(new[] { "Open", "FileInfoJobs", "Close" }, jobs.JobItemsInOrder.Select(j => j.Type));
+            }, mApp);
+        }
     }
 }

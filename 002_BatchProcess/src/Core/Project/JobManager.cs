@@ -231,8 +231,8 @@ namespace BatchProcess.Core.Project
 
             TreeNode node = new TreeNode(item.DisplayName) {Tag = item};
             node.SelectedImageKey = node.ImageKey = item.Type.ToString();
-            // New jobs go in ahead of the last two nodes.
-            mJobTree.Nodes.Insert(mJobTree.Nodes.Count-2, node);
+            // New jobs go in ahead of the [Save] node, or of [Close] when files are not saved.
+            mJobTree.Nodes.Insert(mJobTree.Nodes.Contains(saveNode) ? saveNode.Index : closeNode.Index, node);
         }
         /// <summary>
         /// Removes the selected node from the tree view
