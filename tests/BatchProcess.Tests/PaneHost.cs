@@ -30,13 +30,12 @@ namespace BatchProcess.Tests
         /// </summary>
         public static void WithPane(Action<BPTaskpane> action, SldWorks app = null)
         {
-            Exception error = null;
             var listener = new TcpListener(IPAddress.Loopback, 6001);
             try { listener.Start(); listener.BeginAcceptSocket(Accept, listener); }
             catch (SocketException) { listener = null; }
-            var thread = new Thread(() =>
+            try
             {
-                try
+                OnOwnThread(() =>
                 {
                     using (var form = new Form())
                     {
@@ -72,6 +71,23 @@ namespace BatchProcess.Tests
                                 addin.DisconnectFromSW();
                         }
                     }
+                });
+            }
+            finally
+            {
+                listener?.Stop();
+            }
+        }
+
+        /// <summary>Runs the action on its own STA thread and fails when it does not finish within a minute.</summary>
+        public static void OnOwnThread(Action action)
+        {
+            Exception error = null;
+            var thread = new Thread(() =>
+            {
+                try
+                {
+                    action();
                 }
                 catch (Exception ex)
                 {
@@ -81,9 +97,7 @@ namespace BatchProcess.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
-            var finished = thread.Join(TimeSpan.FromSeconds(60));
-            listener?.Stop();
-            Assert.True(finished, "the pane did not finish (a dialog may be open)");
+            Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "the pane did not finish (a dialog may be open)");
             if (error != null)
                 throw new Exception("The pane failed", error);
         }

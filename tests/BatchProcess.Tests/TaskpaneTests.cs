@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 using BatchProcess.Core;
+using BatchProcess.SolidWorksIntegration;
+using SolidWorks.Interop.sldworks;
 using Xunit;
 using static BatchProcess.Tests.PaneHost;
 
@@ -32,6 +34,26 @@ namespace BatchProcess.Tests
                 Assert.True(pane.IsTrial);
                 Assert.NotNull(pane.ProjectManager);
                 Assert.NotNull(pane.StoreManager);
+            });
+        }
+
+        [Fact]
+        public void TheAddInShowsThePaneInItsViewAndDisconnectsItWhenSolidWorksExits()
+        {
+            OnOwnThread(() =>
+            {
+                var app = new SldWorks();
+                Assert.Equal(0, app.LoadAddIn(typeof(SwAddin).Assembly.Location));
+                var view = Assert.Single(app.TaskpaneViews);
+                var pane = Assert.IsType<BPTaskpane>(view.Control);
+                Assert.Same(app, pane.SolidWorksInstance);
+                Assert.IsType<SwAddin>(app.GetAddInObject("BelnoTra.BatchProcess.2"));
+
+                app.ExitApp();
+
+                Assert.Null(pane.SolidWorksInstance);
+                Assert.Null(pane.StoreManager);
+                Assert.Null(view.Control);
             });
         }
     }

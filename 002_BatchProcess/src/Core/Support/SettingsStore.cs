@@ -27,7 +27,8 @@ namespace BatchProcess.Core.Support
         public string WCF_ServerName { get; set; }
 
         /// <summary>
-        /// Where the settings dialog sends its request to find controllers.
+        /// Where the settings dialog sends its request to find controllers: 127.0.0.1 finds the
+        /// controller on this machine, 255.255.255.255 (broadcast) those on the local network.
         /// </summary>
         public string WCF_DiscoveryAddress { get; set; }
 
@@ -67,7 +68,7 @@ namespace BatchProcess.Core.Support
             PDM_Username = PDM_Password = PDM_Vault = string.Empty;
 
             WCF_ServerName = "localhost";
-            WCF_DiscoveryAddress = System.Net.IPAddress.Broadcast.ToString();
+            WCF_DiscoveryAddress = "127.0.0.1";
             Online_CatalogueLocation = "http://www.jobcatalog.example/onlinecontent/";
 
             General_SkipEmptyJobListItems = true;
