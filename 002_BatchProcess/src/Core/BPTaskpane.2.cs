@@ -280,9 +280,9 @@ namespace BatchProcess.Core
             // share a file name, the first match may be activated.
             SolidWorksInstance.IActivateDoc3(System.IO.Path.GetFileName(componentPath), false, ref retVal);
 
-            // A null result still counts as success when activation reported a non-zero status,
-            // which covers documents that were already open.
-            return swComp != null || (retVal != 0);
+            // A null result still counts as success when the activation reported no error, which
+            // covers documents that were already open.
+            return swComp != null || (retVal == 0);
         }
 
         public void CloseDocument()
@@ -941,8 +941,7 @@ namespace BatchProcess.Core
                         // Print the default view.
                         int[] pageRange = new int[] { 1, 1 };
 
-                        if (OpenDocumentInSolidWorks(item.Path, false))
-                            CurrentModelExtension.PrintOut2(pageRange, 1, false, defaultPrinterName, string.Empty);
+                        CurrentModelExtension.PrintOut2(pageRange, 1, false, defaultPrinterName, string.Empty);
                     }
                     else
                     {

@@ -26,8 +26,8 @@ namespace BatchProcess.Core
         #region Jobs
 
         /// <summary>
-        /// Runs every job in order against every file in projectFiles and returns the path of the
-        /// HTML report written by reportWriter.End(). Must run on the UI thread because it drives
+        /// Runs every job in order against every file in projectFiles and returns the HTML text of
+        /// the report that reportWriter.End() makes (not a path). Must run on the UI thread because it drives
         /// the progress dialog and pumps messages with Application.DoEvents between steps. The
         /// queue can grow while running, because import jobs may append the files they create.
         /// </summary>
@@ -505,8 +505,8 @@ namespace BatchProcess.Core
                                 // are both skipped and the loop moves on to the next job.
                                 case ESpecialJob.Close:
                                     {
-                                        // No need to close a previously opened document
-                                        if (LastFileWasAlreadyOpen)
+                                        // No need to close a previously opened document, nor an external file, which is never opened
+                                        if (LastFileWasAlreadyOpen || currentFile.ModelType == ProjectFileType.swDocExternalFile)
                                             continue;
 
                                         // Set the description to tell the user the file is being closed
@@ -1022,6 +1022,9 @@ namespace BatchProcess.Core
 
                                     // -------------------------------------------------------- EXPORT ALL
 
+                                    // Select the sheet, so that the rules read this sheet
+                                    mSWDrawing.ActivateSheet(sheetsToProcess[index]);
+
                                     // Filename
                                     var filename = EvaluateFilenameRule(saveDrawingAsItem.FilenameRule, false, reportWriter);
 
@@ -1038,9 +1041,6 @@ namespace BatchProcess.Core
                                     // the .slddrw branch ORs bits into them. Those bits then carry
                                     // over to any formats that come after it in the same sheet.
                                     var fileAlignment = 0;
-
-                                    // Select the sheet
-                                    mSWDrawing.ActivateSheet(sheetsToProcess[index]);
 
                                     // Grab the sheet and drawing properties
                                     var activeDrawingSheet = (Sheet)mSWDrawing.GetCurrentSheet();
