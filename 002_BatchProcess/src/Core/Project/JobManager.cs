@@ -13,7 +13,7 @@ namespace BatchProcess.Core.Project
     /// <summary>
     /// Manages the Job treeview
     /// </summary>
-    partial class JobManager
+    class JobManager
     {
         private readonly IDataStoreManager mDataStoreManager;
         private readonly BPTaskpane mTaskPane;
@@ -272,6 +272,29 @@ namespace BatchProcess.Core.Project
                 }
                 mJobTree.Nodes.Add(node);
             }
+        }
+
+        internal static bool IsSpecialJobItem(string jobID)
+        {
+            return !(!string.Equals(jobID, "84B6E110-0969-4989-80C2-0F91C2384E86", StringComparison.InvariantCultureIgnoreCase) &&
+                !string.Equals(jobID, "9E3253D5-AC1A-4a26-9F74-681D8B1EDD9A", StringComparison.InvariantCultureIgnoreCase)) ||
+                    string.Equals(jobID, "B5C92369-64E7-4187-9F00-DEB0B0118ACA", StringComparison.InvariantCultureIgnoreCase);
+        }
+
+        /// <summary>
+        /// Builds the JobItem for one of the three fixed special GUIDs, matched ignoring case. Any
+        /// other string gives null.
+        /// </summary>
+        internal static JobItem CreateSpecialJobItem(string guid)
+        {
+            if(string.Equals(guid, "9E3253D5-AC1A-4a26-9F74-681D8B1EDD9A",StringComparison.InvariantCultureIgnoreCase))
+                return new JobItem(new Guid("9E3253D5-AC1A-4a26-9F74-681D8B1EDD9A"), ESpecialJob.Open.ToString(), "Open", "", true);
+			else if(string.Equals(guid, "B5C92369-64E7-4187-9F00-DEB0B0118ACA",StringComparison.InvariantCultureIgnoreCase))
+                return new JobItem(new Guid("B5C92369-64E7-4187-9F00-DEB0B0118ACA"), ESpecialJob.Save.ToString(), "Save", "", true);
+            else if(string.Equals(guid, "84B6E110-0969-4989-80C2-0F91C2384E86",StringComparison.InvariantCultureIgnoreCase))
+                return new JobItem(new Guid("84B6E110-0969-4989-80C2-0F91C2384E86"), ESpecialJob.Close.ToString(), "Close", "", true);
+
+            return null;
         }
     }
 }
