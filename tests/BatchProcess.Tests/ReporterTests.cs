@@ -210,12 +210,18 @@ namespace BatchProcess.Tests
                 Assert.Equal("B", logged.Prompts.Single(p => p.Name == "Rev").Value);
                 Assert.Equal("first issue", logged.Prompts.Single().Reason);
 
-                // Remember last: the logged value B selects its display text.
+                // Remember last: the logged value B selects its display text. The second save takes C from the report as generated.
                 string remembered = null;
-                dialogs.Prompt = form => remembered = (string)form.ControlHost.Controls.OfType<ComboBox>().Single().SelectedItem;
+                dialogs.Prompt = form =>
+                {
+                    ComboBox combo = form.ControlHost.Controls.OfType<ComboBox>().Single();
+                    remembered = (string)combo.SelectedItem;
+                    combo.SelectedItem = "Rev C";
+                };
                 dialogs.SaveAs = saved + ".2.htm";
                 Click(reporter, "OKButton_Click");
                 Assert.Equal("Rev B", remembered);
+                Assert.Contains("Revision: C", File.ReadAllText(saved + ".2.htm"));
 
                 ListView.ListViewItemCollection history = null;
                 dialogs.History = form => history = form.ReportList.Items;

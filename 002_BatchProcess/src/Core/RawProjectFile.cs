@@ -76,7 +76,7 @@ namespace BatchProcess.Core
 				mPath = value;
 
 				mDrawingPath = (mPath == string.Empty || mPath == null) ? string.Empty
-						: System.IO.Path.ChangeExtension(mPath, ".SLDDRW");
+						: mPath.Substring(0, mPath.Length - 3) + "drw";
 				mName = (mPath == string.Empty || mPath == null) ? string.Empty 
 						: System.IO.Path.GetFileNameWithoutExtension(mPath);
 				mDirectory = (mPath == string.Empty || mPath == null) ? string.Empty 

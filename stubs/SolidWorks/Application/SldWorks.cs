@@ -160,9 +160,10 @@ namespace SolidWorks.Interop.sldworks
             return true;
         }
 
+        /// <summary>Each recent file as a pair: its path, then its file name.</summary>
         public object GetRecentFiles()
         {
-            return mRecentFiles.ToArray();
+            return mRecentFiles.SelectMany(path => new[] { path, Path.GetFileName(path) }).ToArray();
         }
 
         /// <summary>Runs nothing: records the call in macros.txt of the spool folder; false for a missing file.</summary>

@@ -26,6 +26,7 @@ namespace BatchProcess.Core.Reports
 
         private string mTempReportPath;
         private string mReportFile;
+        private string mPromptedReportFile;
         public string TempPreviewImagePath;
         private readonly AssemblyStructure mAssemblyStructure;
         private ReportTemplate mReportTemplate;
@@ -858,11 +859,11 @@ namespace BatchProcess.Core.Reports
                 sfd.FileName += " " + DateTime.Now.ToString("yyyy-MM-dd HH-mm");
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
-                    File.WriteAllText(sfd.FileName, File.ReadAllText(mReportFile));
+                    File.WriteAllText(sfd.FileName, File.ReadAllText(mPromptedReportFile));
                     // The log entry stores the prompt results gathered by the DoPrompts call just
                     // above.
                     if (mReportTemplate.HistoricLogOfSaves == true)
-                        LogSaveData(sfd.FileName, File.ReadAllText(mReportFile));
+                        LogSaveData(sfd.FileName, File.ReadAllText(mPromptedReportFile));
                 }
             }
         }
@@ -911,7 +912,7 @@ namespace BatchProcess.Core.Reports
             DoPrompts(true, false);
             webBrowser1.ShowPrintDialog();
             if (mReportTemplate.HistoricLogOfPrints == true)
-                LogPrintData(File.ReadAllText(mReportFile));
+                LogPrintData(File.ReadAllText(mPromptedReportFile));
         }
 
         /// <summary>
@@ -922,7 +923,7 @@ namespace BatchProcess.Core.Reports
             // Clear the URL to be safe
             webBrowser1.Url = new Uri(mTempReportPath);
             Application.DoEvents();
-            // The text is read from the file the browser shows.
+            // The text is read from the report as generated, so each run finds the prompt markers.
             string documentText = File.ReadAllText(mReportFile);
             mPromptResults.Clear();
 
@@ -1037,7 +1038,7 @@ namespace BatchProcess.Core.Reports
             filePath = filePath + "\\" + FileHelper.MakeValidFileName(webBrowser1.DocumentTitle) + ".htm";
 
             File.WriteAllText(filePath, documentText);
-            mReportFile = filePath;
+            mPromptedReportFile = filePath;
 
             webBrowser1.Url = new Uri(filePath);
             Application.DoEvents();
