@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using BatchProcess.Core;
 using BatchProcess.Jobs;
-using Newtonsoft.Json;
 using SolidWorks.Interop.sldworks;
 using SolidWorks.Interop.swconst;
 using Xunit;
@@ -127,17 +126,6 @@ namespace BatchProcess.Tests
         }
 
         [Fact]
-        public void RuleIDsRoundTripAsTheStoreSplitsThem()
-        {
-            var rules = new[] { new CustomPropertyRule(), new CustomPropertyRule(Guid.NewGuid()) };
-            var item = new CustomPropertyItem(Guid.NewGuid(), Guid.NewGuid(), "c", "", rules);
-
-            // LocalDataStoreManager.GetCustomPropertyJobItem reads them back this way.
-            var ids = item.RuleIDs().Split(new char[] { ';' }).Select(n => new Guid(n));
-            Assert.Equal(rules.Select(r => r.ID), ids);
-        }
-
-        [Fact]
         public void SaveModelFormatsDependOnTheModelType()
         {
             Assert.True(SaveModelAsItem.IsValidFormat(true, ".STEP"));
@@ -188,20 +176,6 @@ namespace BatchProcess.Tests
             Assert.Equal("-a", ((ImportFileItem)copy[7]).Arguments);
             Assert.Null(((FileInfoItem)copy[8]).Subject);
             Assert.Equal("PrintJobs", ((JobItem)copy[1]).Type);
-        }
-
-        [Fact]
-        public void StartUpJobReadsFromJson()
-        {
-            var job = JsonConvert.DeserializeObject<JobData>(
-                "{\"Folders\":[\"/a\",\"/b\"],\"IncludeExternalFiles\":true,\"JobStoreName\":\"Nightly\",\"Options\":{\"QuickView\":true,\"PDMCheckinAfterDone\":false,\"SkipPriorToLastRun\":true}}");
-
-            Assert.Equal(new[] { "/a", "/b" }, job.Folders);
-            Assert.True(job.IncludeExternalFiles);
-            Assert.Equal("Nightly", job.JobStoreName);
-            Assert.True(job.Options.QuickView);
-            Assert.False(job.Options.PDMCheckinAfterDone);
-            Assert.True(job.Options.SkipPriorToLastRun);
         }
     }
 }

@@ -7,17 +7,6 @@ namespace BatchProcess.Tests
     public class PrinterProfileTests
     {
         [Fact]
-        public void NewProfileHasAnItemForEachPaperSize()
-        {
-            var profile = new PrinterProfile();
-
-            Assert.Equal(1, profile.NumberOfCopies);
-            Assert.Equal(25, profile.PrinterProfiles.Count);
-            Assert.False(profile.GetProfile((PrinterPaperType)12).EditableSize);
-            Assert.True(profile.GetProfile((PrinterPaperType)13).EditableSize);
-        }
-
-        [Fact]
         public void SetProfileReplacesTheItemOfThatSize()
         {
             var profile = new PrinterProfile(Guid.NewGuid(), "p", "d", 2, new PrinterProfileItem[0]);

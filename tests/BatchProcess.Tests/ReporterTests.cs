@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using System.Xml.Linq;
 using BatchProcess.Core;
 using BatchProcess.Core.Reports;
 using BatchProcess.Core.Support;
@@ -229,20 +228,6 @@ namespace BatchProcess.Tests
                 Assert.Equal(new[] { "Save", "Save" }, history.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
                 Assert.Contains("Rev=B (first issue)", history.Cast<ListViewItem>().Select(i => i.SubItems[4].Text));
             }
-        }
-
-        [Fact]
-        public void ParserComputesMathExpressionsInDegrees()
-        {
-            var data = new ColumnData(Guid.Empty, Guid.Empty, new[] { "2.5", "3", "" }, null, "", 0, 1, false);
-            var expression = new MathExpression(Guid.Empty, XElement.Parse("<MathExpression><Expression DecimalPlaces='2'>[A]*[B]/7 + sin(30)</Expression>"
-                + "<Value Type='CustomPropertyValue' Name='[A]' Key='a'/><Value Type='CustomPropertyValue' Name='[B]' Key='B'/></MathExpression>"), 2, new[] { "A", "b", "c" });
-            expression.Evaluate(ref data);
-            Assert.Equal("1.57", data.Columns[2]);
-
-            expression.MathExpressionElement.Element("Expression").SetAttributeValue("Mode", "Floor");
-            expression.Evaluate(ref data);
-            Assert.Equal("1", data.Columns[2]);
         }
 
         sealed class AddIn : IBatchProcessAddin

@@ -47,7 +47,7 @@ namespace BatchProcess.Tests
                 var view = Assert.Single(app.TaskpaneViews);
                 var pane = Assert.IsType<BPTaskpane>(view.Control);
                 Assert.Same(app, pane.SolidWorksInstance);
-                Assert.IsType<SwAddin>(app.GetAddInObject("BelnoTra.BatchProcess.2"));
+                Assert.IsType<SwAddin>(app.GetAddInObject(Constants.SWBATCHPROCESSAPP_PROG_ID));
 
                 app.ExitApp();
 

@@ -122,30 +122,30 @@ namespace BatchProcess.Core
 			// returns, and the pane's DoJob waits for the UI thread, which may be waiting for the reply
 			// to its QueueNewJobToServer
 			System.Threading.ThreadPool.QueueUserWorkItem(delegate {
-			try
-			{
-			string report = DoJob(details.ProjectFiles, details.Jobs, details.JobOptions);
-
-			// record current time as last run time in registry
-			try
-			{
-				using (RegistryKey key = Registry.CurrentUser.OpenSubKey(
-					"Software\\BatchProcess\\Controller", true))
+				try
 				{
-					if (key != null)
-						key.SetValue("LastAutoRun", DateTime.UtcNow);
-				}
-			}
-			catch
-			{
-			}
+					string report = DoJob(details.ProjectFiles, details.Jobs, details.JobOptions);
 
-			mServerProxy.RealChannel.JobReport(queuedJobID, report);
-			}
-			catch
-			{
-				// as when the callback's dispatcher ran it: a job that throws sends no report
-			}
+					// record current time as last run time in registry
+					try
+					{
+						using (RegistryKey key = Registry.CurrentUser.OpenSubKey(
+							"Software\\BatchProcess\\Controller", true))
+						{
+							if (key != null)
+								key.SetValue("LastAutoRun", DateTime.UtcNow);
+						}
+					}
+					catch
+					{
+					}
+
+					mServerProxy.RealChannel.JobReport(queuedJobID, report);
+				}
+				catch
+				{
+					// as when the callback's dispatcher ran it: a job that throws sends no report
+				}
 			});
 		}
 
@@ -172,17 +172,17 @@ namespace BatchProcess.Core
 				// Asked off the callback's thread: under Mono the channel reads no reply until the
 				// callback returns
 				System.Threading.ThreadPool.QueueUserWorkItem(delegate {
-				try
-				{
-					if (RemoteServerStateChanged != null)
-						RemoteServerStateChanged
-							(connected, new Server.RemoteServerState 
-								(connected ? Proxy.WillServerAccept(Environment.MachineName) : false,
-								 Proxy.IsServerSolidWorksAvailable()));
-				}
-				catch
-				{
-				}
+					try
+					{
+						if (RemoteServerStateChanged != null)
+							RemoteServerStateChanged
+								(connected, new Server.RemoteServerState 
+									(connected ? Proxy.WillServerAccept(Environment.MachineName) : false,
+									 Proxy.IsServerSolidWorksAvailable()));
+					}
+					catch
+					{
+					}
 				});
 			}
 		}
