@@ -862,6 +862,10 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// <param name="htmlReport"></param>
         public void JobReport(Guid queuedJobID, string htmlReport)
         {
+            // A cancelled run still reports when it stops; the job stays Cancelled
+            if (mRunningJob.State == QueuedJobState.Cancelled)
+                return;
+
             // Update report details
             mRunningJob.JobReport = htmlReport;
             // Moving to Done ends the server worker's polling loop, which then forwards the report
@@ -970,8 +974,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     }
                 }
 
-                // Update job state as cancelled
+                // Update job state as cancelled, and inform of it
                 agent.State = QueuedJobState.Cancelled;
+                JobStateChanged?.Invoke(agent);
             }
         }
 

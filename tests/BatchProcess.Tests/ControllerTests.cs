@@ -132,6 +132,65 @@ namespace BatchProcess.Tests
         }
 
         [Fact]
+        public void CancelledJobsReadCancelled()
+        {
+            var controller = new Controller();
+            var agent = new AgentService(null);
+            var states = new Dictionary<Guid, QueuedJobState>();
+            var serverReady = new ManualResetEvent(false);
+            var running = new ManualResetEvent(false);
+            try
+            {
+                controller.JobStateChanged += job => { lock (states) states[job.QueuedJobID] = job.State; };
+                SetupWithInstallPath(controller, typeof(ControllerTests).Assembly.Location);
+                controller.StartServer();
+                agent.StateChanged += (s, e) =>
+                {
+                    if (agent.State == ClientState.Connected)
+                        ThreadPool.QueueUserWorkItem(_ => agent.Proxy.SetServer("localhost"));
+                };
+                agent.RemoteServerStateChanged += (connected, state) =>
+                {
+                    if (connected && state.RemoteAllowed && state.SolidWorksIsAvailable)
+                        serverReady.Set();
+                };
+                // As the pane: a cancelled run stops and still gives its report
+                var cancelled = new ManualResetEvent(false);
+                agent.CancelJob += (s, e) => cancelled.Set();
+                agent.DoJob += (files, jobs, options) =>
+                {
+                    running.Set();
+                    cancelled.WaitOne(TimeSpan.FromSeconds(10));
+                    return "<html><body>stopped</body></html>";
+                };
+                agent.Start();
+                Assert.True(serverReady.WaitOne(TimeSpan.FromSeconds(30)), "the agent never heard that the server takes jobs");
+
+                var details = new RunJobDetails(Environment.MachineName,
+                    new[] { new RawProjectFile(false, false, 0, "/parts/bracket.sldprt") }, new object[0],
+                    new QuickJobOptions(true, false, false));
+                var first = agent.Proxy.QueueNewJobToServer(Environment.MachineName, details, true);
+                var second = agent.Proxy.QueueNewJobToServer(Environment.MachineName, details, true);
+                Assert.True(running.WaitOne(TimeSpan.FromSeconds(30)), "the first job never ran");
+
+                // As the window's Cancel job, the queued row first
+                controller.CancelJob(second);
+                controller.CancelJob(first);
+                Thread.Sleep(2000); // the stopped run's report comes back meanwhile
+                lock (states)
+                {
+                    Assert.Equal(QueuedJobState.Cancelled, states[first]);
+                    Assert.Equal(QueuedJobState.Cancelled, states[second]);
+                }
+            }
+            finally
+            {
+                agent.Stop(false);
+                controller.Dispose();
+            }
+        }
+
+        [Fact]
         public void ServerTakesJobsFromThisMachineUnlessRemoteIsAllowed()
         {
             var controller = new Controller();
