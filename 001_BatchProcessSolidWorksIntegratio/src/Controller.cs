@@ -203,6 +203,10 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             // Setup our default binding
             mBinding = NetHelper.GetDefaultTCPBinding();
 
+            // Mono's configuration reader is not safe when two threads load the serviceModel section group at once,
+            // as the keep-alive worker's host and StartServer's host would: it is read once here, before either
+            System.Configuration.ConfigurationManager.GetSection("system.serviceModel/services");
+
             // Set up the host/server service
             SetupServerService();
 
