@@ -114,10 +114,12 @@ namespace BatchProcess.Tests
                 // Discovery answers (asked on this machine only)
                 Assert.Contains(Environment.MachineName, ControllerDiscovery.Discover("127.0.0.1"));
 
+                serverReady.Reset();
                 controller.StopServer();
                 Assert.Equal(ServiceState.Closed, controller.OwnServerState);
                 controller.StartServer();
                 Assert.Equal(ServiceState.Opened, controller.OwnServerState);
+                Assert.True(serverReady.WaitOne(TimeSpan.FromSeconds(30)), "the agent never heard that the restarted server takes jobs");
             }
             finally
             {

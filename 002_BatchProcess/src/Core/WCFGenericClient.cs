@@ -1,4 +1,6 @@
 using System;
+using System.Net.Sockets;
+using System.Reflection;
 using System.ServiceModel;
 
 namespace BatchProcess.Core
@@ -139,7 +141,14 @@ namespace BatchProcess.Core
         #region event handlers
         public ClientState ClientState
         {
-            get { return mState; }
+            get
+            {
+                // Under .NET the channel faults when its server goes away; under Mono it stays Opened though its socket
+                // has read the end, so it is aborted then and its Closed event sets the state
+                if (mState == ClientState.Connected && ServerClosed())
+                    ((System.ServiceModel.ICommunicationObject)InnerChannel).Abort();
+                return mState;
+            }
             private set
             {
                 if (value == mState)
@@ -164,6 +173,18 @@ namespace BatchProcess.Core
                     StateChanged(this, EventArgs.Empty);
                 }
             }
+        }
+
+        // Mono's channel proxy > its runtime channel > the net.tcp channel > the socket, which reads as readable with
+        // nothing to read once the server has closed it
+        bool ServerClosed()
+        {
+            var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+            var proxy = System.Runtime.Remoting.RemotingServices.GetRealProxy(InnerChannel);
+            var runtime = proxy?.GetType().GetField("channel", flags)?.GetValue(proxy);
+            var tcp = runtime?.GetType().GetProperty("DuplexChannel", flags)?.GetValue(runtime);
+            var socket = (tcp?.GetType().GetField("client", flags)?.GetValue(tcp) as TcpClient)?.Client;
+            return socket != null && socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0;
         }
 
         public Exception LastFault
