@@ -203,6 +203,10 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             // Setup our default binding
             mBinding = NetHelper.GetDefaultTCPBinding();
 
+            // Mono's configuration reader is not safe when two threads load the serviceModel section group at once,
+            // as the keep-alive worker's host and StartServer's host would: it is read once here, before either
+            System.Configuration.ConfigurationManager.GetSection("system.serviceModel/services");
+
             // Set up the host/server service
             SetupServerService();
 
@@ -862,6 +866,10 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// <param name="htmlReport"></param>
         public void JobReport(Guid queuedJobID, string htmlReport)
         {
+            // A cancelled run still reports when it stops; the job stays Cancelled
+            if (mRunningJob.State == QueuedJobState.Cancelled)
+                return;
+
             // Update report details
             mRunningJob.JobReport = htmlReport;
             // Moving to Done ends the server worker's polling loop, which then forwards the report
@@ -970,8 +978,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     }
                 }
 
-                // Update job state as cancelled
+                // Update job state as cancelled, and inform of it
                 agent.State = QueuedJobState.Cancelled;
+                JobStateChanged?.Invoke(agent);
             }
         }
 
