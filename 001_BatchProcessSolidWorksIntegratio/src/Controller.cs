@@ -866,15 +866,15 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// <param name="htmlReport"></param>
         public void JobReport(Guid queuedJobID, string htmlReport)
         {
-            // A cancelled run still reports when it stops; the job stays Cancelled
-            if (mRunningJob.State == QueuedJobState.Cancelled)
+            // A cancelled run still reports when it stops, maybe after the next job has started: the report
+            // belongs to the running job only when the IDs match, and a cancelled job stays Cancelled
+            if (mRunningJob?.QueuedJobID != queuedJobID || mRunningJob.State == QueuedJobState.Cancelled)
                 return;
 
             // Update report details
             mRunningJob.JobReport = htmlReport;
             // Moving to Done ends the server worker's polling loop, which then forwards the report
-            // and removes the job. The report is stored on the currently running job; queuedJobID
-            // is not used to find it.
+            // and removes the job.
             UpdateRunningJobState(QueuedJobState.Done);
         }
 
