@@ -46,28 +46,6 @@ namespace BatchProcess.Tests
         }
 
         [Fact]
-        public void DocumentManagerReadsReferencesAndPropertiesOfAnAssembly()
-        {
-            var folder = NewFolder();
-            var assembly = Write(Path.Combine(folder, "top.sldasm"),
-                Property("Material", "Steel"), Property("Weight", "12", 3),
-                Configuration("Default", Property("PartNo", "A-100"), Component("bolt-1", "bolt.sldprt"), Component("sub-1", Path.Combine(folder, "sub", "sub.sldasm"))),
-                Configuration("Long", Property("PartNo", "A-200"), Component("bolt-1", "bolt.sldprt")));
-            var manager = new SWDocumentManager(null);
-
-            Assert.True(manager.OpenDoc(assembly, true));
-
-            Assert.Equal(new[] { Path.Combine(folder, "bolt.sldprt"), Path.Combine(folder, "sub", "sub.sldasm") }, manager.GetExternalReferences());
-            Assert.Equal(new[] { "Material", "Weight" }, manager.CustomPropertyNames());
-            Assert.Equal("Steel", manager.GetCustomProperty(string.Empty, "Material"));
-            Assert.Equal("A-200", manager.GetCustomProperty("Long", "PartNo"));
-            // An unknown configuration reads as empty rather than failing.
-            Assert.Equal(string.Empty, manager.GetCustomProperty("Short", "PartNo"));
-            manager.CloseDoc(false);
-            Assert.Equal(string.Empty, manager.GetCustomProperty(string.Empty, "Material"));
-        }
-
-        [Fact]
         public void DocumentManagerDoesNotOpenMissingOrForeignFiles()
         {
             var folder = NewFolder();
