@@ -21,7 +21,9 @@ namespace System.Data.SqlServerCe
         {
             if (!IO.File.Exists(SqlCeEngine.DataSource(Inner.ConnectionString)))
                 throw new SqlCeException("The database file cannot be found: " + SqlCeEngine.DataSource(Inner.ConnectionString), 25046);
-            try { Inner.Open(); }
+            // As SQL Server Compact, the connection joins no ambient transaction (Mono's WCF leaves one, open or
+            // completed, on each thread that opens its channels)
+            try { using (new Transactions.TransactionScope(Transactions.TransactionScopeOption.Suppress)) Inner.Open(); }
             catch (SqliteException ex) { throw new SqlCeException(ex); }
         }
 
