@@ -178,50 +178,45 @@ namespace BatchProcess.Tests
             var store = "Start-up " + Guid.NewGuid();
             using (var key = Registry.CurrentUser.CreateSubKey(@"Software\BatchProcess\Controller"))
                 key.SetValue("InitialJob", JsonConvert.SerializeObject(new JobData { Folders = new[] { mFolder }, JobStoreName = store, Options = new QuickJobOptions(false, false, false) }));
-            // The pane looks for the controller beside BatchProcess.dll, which the test runner copied alone
+            // The pane looks for the controller program beside BatchProcess.dll; the test runner's shadow copy has none
             var installed = Path.Combine(Path.GetDirectoryName(typeof(BPTaskpane).Assembly.Location), "BatchProcess.Controller.exe");
             if (File.Exists(installed)) installed = null; else File.Copy(typeof(Controller).Assembly.Location, installed);
             var reports = 0;
-            // Mono's WCF leaves a transaction scope on the thread that opens and closes the server, which would draw the
-            // next store opened on that thread into a transaction: the controller runs on a thread of its own
-            OnOwnThread(() =>
+            var controller = new Controller();
+            controller.JobReportCompleted += (id, html) => reports++;
+            try
             {
-                var controller = new Controller();
-                controller.JobReportCompleted += (id, html) => reports++;
-                try
+                // set up as ControllerTests sets it up, with an install path of SOLIDWORKS
+                typeof(ControllerTests).GetMethod("SetupWithInstallPath", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { controller, typeof(ControllerTests).Assembly.Location });
+                controller.StartServer();
+                WithPane(pane =>
                 {
-                    // set up as ControllerTests sets it up, with an install path of SOLIDWORKS
-                    typeof(ControllerTests).GetMethod("SetupWithInstallPath", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { controller, typeof(ControllerTests).Assembly.Location });
-                    controller.StartServer();
-                    WithPane(pane =>
+                    pane.StoreManager.AddFileInfoJobItem(info);
+                    pane.StoreManager.SaveJobStore(new JobStore(Guid.NewGuid(), store, "", new[] { JobManager.CreateSpecialJobItem("9E3253D5-AC1A-4a26-9F74-681D8B1EDD9A"), info,
+                        JobManager.CreateSpecialJobItem("B5C92369-64E7-4187-9F00-DEB0B0118ACA"), JobManager.CreateSpecialJobItem("84B6E110-0969-4989-80C2-0F91C2384E86") }));
+                    StartTrial(pane);
+                    for (var wait = 0; reports == 0 && wait < 400; wait++)
                     {
-                        pane.StoreManager.AddFileInfoJobItem(info);
-                        pane.StoreManager.SaveJobStore(new JobStore(Guid.NewGuid(), store, "", new[] { JobManager.CreateSpecialJobItem("9E3253D5-AC1A-4a26-9F74-681D8B1EDD9A"), info,
-                            JobManager.CreateSpecialJobItem("B5C92369-64E7-4187-9F00-DEB0B0118ACA"), JobManager.CreateSpecialJobItem("84B6E110-0969-4989-80C2-0F91C2384E86") }));
-                        StartTrial(pane);
-                        for (var wait = 0; reports == 0 && wait < 400; wait++)
-                        {
-                            Thread.Sleep(50);
-                            Application.DoEvents();
-                        }
-                        pane.StoreManager.DeleteJobStore(store);
-                        pane.StoreManager.DeleteJob(info.JobID);
-                        Assert.Equal(new[] { part }, Rows(pane));
-                        using (var key = Registry.CurrentUser.OpenSubKey(@"Software\BatchProcess\Controller"))
-                            Assert.Null(key.GetValue("InitialJob"));
-                    }, mApp);
-                }
-                finally
-                {
-                    controller.Dispose();
-                    if (installed != null) File.Delete(installed);
-                    using (var key = Registry.CurrentUser.OpenSubKey(@"Software\BatchProcess\Controller", true))
-                        key.DeleteValue("InitialJob", false);
-                }
-            });
+                        Thread.Sleep(50);
+                        Application.DoEvents();
+                    }
+                    pane.StoreManager.DeleteJobStore(store);
+                    pane.StoreManager.DeleteJob(info.JobID);
+                    Assert.Equal(new[] { part }, Rows(pane));
+                    using (var key = Registry.CurrentUser.OpenSubKey(@"Software\BatchProcess\Controller"))
+                        Assert.Null(key.GetValue("InitialJob"));
+                }, mApp);
+            }
+            finally
+            {
+                controller.Dispose();
+                if (installed != null) File.Delete(installed);
+                using (var key = Registry.CurrentUser.OpenSubKey(@"Software\BatchProcess\Controller", true))
+                    key.DeleteValue("InitialJob", false);
+            }
 
             Assert.Equal(1, reports);
-            Assert.Equal("Started", (string)XElement.Load(part).Element("summary").Attribute("title"));
+            Assert.Equal("Started", (string)XElement.Load(part).Element("summary")?.Attribute("title"));
         }
     }
 }
