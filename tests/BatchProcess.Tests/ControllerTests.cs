@@ -26,7 +26,7 @@ namespace BatchProcess.Tests
         /// CLSID\{class}\LocalServer32 the program. Mono keeps HKCR for the whole machine, so what was there is put back
         /// as soon as Setup has read it.
         /// </summary>
-        static void SetupWithInstallPath(Controller controller, string program)
+        internal static void SetupWithInstallPath(Controller controller, string program)
         {
             string before;
             using (var key = Registry.ClassesRoot.OpenSubKey(ClsidKey))
@@ -56,7 +56,7 @@ namespace BatchProcess.Tests
             var controller = new Controller();
             var agent = new AgentService(null);
             var states = new List<QueuedJobState>();
-            var serverReady = new ManualResetEvent(false);
+            var serverReady = ServerReadyOnceNamed(agent);
             var reportBack = new ManualResetEvent(false);
             var queueReturned = new ManualResetEvent(false);
             bool ranAfterQueueReturned = false;
@@ -71,17 +71,6 @@ namespace BatchProcess.Tests
                 controller.StartServer();
                 Assert.Equal(ServiceState.Opened, controller.OwnServerState);
 
-                // As the pane: name the server once connected; Run is enabled when the server allows and has SOLIDWORKS
-                agent.StateChanged += (s, e) =>
-                {
-                    if (agent.State == ClientState.Connected)
-                        ThreadPool.QueueUserWorkItem(_ => agent.Proxy.SetServer("localhost"));
-                };
-                agent.RemoteServerStateChanged += (connected, state) =>
-                {
-                    if (connected && state.RemoteAllowed && state.SolidWorksIsAvailable)
-                        serverReady.Set();
-                };
                 // As the pane, whose DoJob gives the report's HTML (HtmlReportWriter.End) and waits for the UI thread,
                 // which is waiting for QueueNewJobToServer to return
                 agent.DoJob += (files, jobs, options) =>
@@ -133,29 +122,39 @@ namespace BatchProcess.Tests
             next.Dispose();
         }
 
+        /// <summary>
+        /// As the pane: names the server once connected. The event is set when the server allows jobs and has SOLIDWORKS,
+        /// which is when the pane enables Run.
+        /// </summary>
+        static ManualResetEvent ServerReadyOnceNamed(AgentService agent)
+        {
+            var serverReady = new ManualResetEvent(false);
+            agent.StateChanged += (s, e) =>
+            {
+                if (agent.State == ClientState.Connected)
+                    ThreadPool.QueueUserWorkItem(_ => agent.Proxy.SetServer("localhost"));
+            };
+            agent.RemoteServerStateChanged += (connected, state) =>
+            {
+                if (connected && state.RemoteAllowed && state.SolidWorksIsAvailable)
+                    serverReady.Set();
+            };
+            return serverReady;
+        }
+
         [Fact]
         public void CancelledJobsReadCancelled()
         {
             var controller = new Controller();
             var agent = new AgentService(null);
             var states = new Dictionary<Guid, QueuedJobState>();
-            var serverReady = new ManualResetEvent(false);
+            var serverReady = ServerReadyOnceNamed(agent);
             var running = new ManualResetEvent(false);
             try
             {
                 controller.JobStateChanged += job => { lock (states) states[job.QueuedJobID] = job.State; };
                 SetupWithInstallPath(controller, typeof(ControllerTests).Assembly.Location);
                 controller.StartServer();
-                agent.StateChanged += (s, e) =>
-                {
-                    if (agent.State == ClientState.Connected)
-                        ThreadPool.QueueUserWorkItem(_ => agent.Proxy.SetServer("localhost"));
-                };
-                agent.RemoteServerStateChanged += (connected, state) =>
-                {
-                    if (connected && state.RemoteAllowed && state.SolidWorksIsAvailable)
-                        serverReady.Set();
-                };
                 // As the pane: a cancelled run stops and still gives its report
                 var cancelled = new ManualResetEvent(false);
                 agent.CancelJob += (s, e) => cancelled.Set();

@@ -187,7 +187,7 @@ namespace BatchProcess.Tests
             try
             {
                 // set up as ControllerTests sets it up, with an install path of SOLIDWORKS
-                typeof(ControllerTests).GetMethod("SetupWithInstallPath", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { controller, typeof(ControllerTests).Assembly.Location });
+                ControllerTests.SetupWithInstallPath(controller, typeof(ControllerTests).Assembly.Location);
                 controller.StartServer();
                 WithPane(pane =>
                 {
