@@ -31,7 +31,7 @@ namespace BatchProcess.Tests
   <Column Key='Total'><Name><Text>Total</Text></Name><Value><MathExpression><Expression>[W]*[Q]</Expression>
    <Value Type='CustomPropertyValue' Name='[W]' Key='W'/><Value Type='CustomPropertyValue' Name='[Q]' Key='Qty'/></MathExpression></Value></Column>
  </Columns></Table>
- <Table><Title><Text>Materials</Text></Title><Columns>
+ <Table IncludeTopLevelAssembly=''><Title><Text>Materials</Text></Title><Columns>
   <Column Key='Mat' Group=''><Name><Text>Material</Text></Name><Value><CustomProperty>Material</CustomProperty></Value></Column>
   <Column Key='Last' Mode='Last'><Name><Text>Last</Text></Name><Value><DynamicValue>ComponentName</DynamicValue></Value></Column>
   <Column Key='Min' Mode='Min'><Name><Text>Min</Text></Name><Value><CustomProperty>Weight</CustomProperty></Value></Column>
@@ -181,6 +181,8 @@ namespace BatchProcess.Tests
                 Assert.Equal(new[] { "top", "1", "10", "10" }, tables[0][1]);
                 Assert.Equal(new[] { "sub-1/bolt-1", "3", "0.5", "1.5" }, tables[0][4]);
 
+                // Both tables carry the top row; assemblies without a material fold into it.
+                Assert.Equal(new[] { "", "kit-1", "10", "10", "20" }, tables[1][1]);
                 string[] steel = tables[1].Single(r => r[0] == "Steel");
                 Assert.Equal(new[] { "Steel", "sub-1/bolt-1", "0.5", "2", "4" }, steel);
                 Assert.Equal(new[] { "Brass", "kit-1/washer-1", "0.1", "0.1", "0.2" }, tables[1].Single(r => r[0] == "Brass"));

@@ -327,8 +327,10 @@ namespace BatchProcess.Core.Reports
                         }
 
                         tableValues.Add(new ColumnData(topLevelLookup, mAssemblyStructure.AssemblyComponent.ID, colValues.ToArray(), null, mAssemblyStructure.AssemblyPath, 0, 1, isFilteredOut));
-                        // The top-level row is keyed by assembly name, not by path.
-                        mColumnValuesFromPath.Add(mAssemblyStructure.AssemblyName, colValues.ToArray());
+                        // The top-level row is keyed by assembly name, not by path; only the
+                        // first table's row is kept.
+                        if (mColumnValuesFromPath.ContainsKey(mAssemblyStructure.AssemblyName) == false)
+                            mColumnValuesFromPath.Add(mAssemblyStructure.AssemblyName, colValues.ToArray());
                         colValues.Clear();
                     }
                 }
