@@ -161,6 +161,9 @@ namespace BatchProcess.Tests
                 Assert.Equal(3, sub.ChildComponents[1].ItemCount);
                 Assert.True(structure.ContainsChild(sub.ID, sub.ChildComponents[1].ID));
                 Assert.False(structure.ContainsChild(sub.ChildComponents[0].ID, sub.ChildComponents[1].ID));
+                // The root walks as a node of its own, with no children.
+                Assert.True(structure.AssemblyComponent.Next());
+                Assert.False(structure.AssemblyComponent.Next());
 
                 structure.ObeyExcludeFromBOM = true;
                 structure.RefreshConfiguration(false);

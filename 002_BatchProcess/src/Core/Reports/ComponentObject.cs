@@ -99,6 +99,7 @@ namespace BatchProcess.Core.Reports
         public ComponentObject(ModelDoc2 model, SWDocumentManager swDM)
         {
             mDM = swDM;
+            ChildComponents = new List<ComponentObject>();
             mModel = model;
             Path = mModel.GetPathName();
             if (mModel != null)
