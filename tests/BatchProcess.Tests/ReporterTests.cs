@@ -150,6 +150,18 @@ namespace BatchProcess.Tests
         }
 
         [Fact]
+        public void ChosenConfigurationIsReportedWithOldStyleTraversal()
+        {
+            string path = Write(Path.Combine(mDir, "two.sldasm"), Configuration("Default", Component("bolt-1", "bolt.sldprt")), Configuration("Light", Component("plate-1", "plate.sldprt")));
+            using (var structure = new AssemblyStructure(mPane, path, true))
+            using (var reporter = new AssemblyReporter(mPane, structure, new[] { mTemplates }, true))
+            {
+                ((ComboBox)typeof(AssemblyReporter).GetField("ConfigurationCombo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(reporter)).SelectedItem = "Light";
+                Assert.Equal(new[] { "plate-1" }, Tables(reporter)[0].Skip(1).Select(r => r[0]));
+            }
+        }
+
+        [Fact]
         public void TreeHangsUnderRealParentsAndExcludedSubAssembliesTakeTheirChildren()
         {
             using (var structure = new AssemblyStructure(mPane, mAssembly, false))

@@ -810,7 +810,7 @@ namespace BatchProcess.Core.Reports
         {
             // The selected configuration name is applied before rebuilding.
             mAssemblyStructure.SetConfiguration(ConfigurationCombo.SelectedItem.ToString(), mTraverseOldStyle);
-            RefreshReport(false, false);
+            RefreshReport(false, mTraverseOldStyle);
         }
 
         private void TemplateCombo_SelectedIndexChanged(object sender, EventArgs e)

@@ -21,7 +21,7 @@ namespace BatchProcess.Core.Reports
         private readonly bool mAssemblyOK;
 
         private readonly Dictionary<Guid, ComponentObject> mParentComponents;
-        private readonly string mLastConfigName;
+        private string mLastConfigName;
         private ModelDoc2 mModel = null;
         private ModelDocExtension mModelExtension = null;
         private AssemblyDoc mAssembly = null;
@@ -104,7 +104,8 @@ namespace BatchProcess.Core.Reports
             mAssemblyConfigurations = mModel.GetConfigurationNames();
 
             // Only the active configuration's name is kept, so the COM object is released at once.
-            // RefreshConfiguration later rebuilds the tree for this same name.
+            // RefreshConfiguration later rebuilds the tree for the configuration last set, this one
+            // at first.
             var activeConfig = mConfigurationManager.ActiveConfiguration;
             mLastConfigName = activeConfig.Name;
             ComObjects.FinalRelease(activeConfig);
@@ -256,10 +257,12 @@ namespace BatchProcess.Core.Reports
 
         /// <summary>
         /// Releases the previous configuration's COM object before fetching the new one. The
-        /// component tree and the unfiltered list are then rebuilt from scratch.
+        /// component tree and the unfiltered list are then rebuilt from scratch, and the name is
+        /// kept for RefreshConfiguration.
         /// </summary>
         public void SetConfiguration(string configuration, bool traverseOldStyle)
         {
+            mLastConfigName = configuration;
             if (CurrentConfiguration != null)
                 ComObjects.FinalRelease(CurrentConfiguration);
 
