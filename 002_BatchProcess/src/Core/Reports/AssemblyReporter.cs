@@ -340,82 +340,87 @@ namespace BatchProcess.Core.Reports
             while (mAssemblyStructure.MoveNext() == true)
             {
                 // The component's document is held open only while its columns are read and is
-                // released at the end of this pass.
+                // released at the end of this pass, also when reading fails.
                 mAssemblyStructure.CurrentComponent.AccessDocument();
 
-                // Create the values per table
-                foreach (ReportTable table in template.Tables)
+                try
                 {
-                    // One lookup per component and table, so each expression finds its own table's row.
-                    Guid lookup = Guid.NewGuid();
-                    List<ColumnData> tableValues = tableData[table];
-                    bool isFilteredOut = table.IsFilteredOut(mReportTemplate, mAssemblyStructure.CurrentComponent, false);
-                    // Filtered-out components are dropped unless the template asks for them to be
-                    // shown with a separate style class.
-                    if (isFilteredOut == true && mReportTemplate.ShowOnMissing == false)
-                        continue;
-
-                    mAssemblyStructure.AddCurrentItemToUnfilteredList();
-
-                    colValues.Clear();
-                    keys.Clear();
-
-                    #region Iterate columns and group if needed
-                    // Iterate columns and group if needed
-                    // Can't do a straight iteration like the values because we don't know what the group values are going to look like
-                    bool firstCol = true;
-                    int colVisibleI = 0;
-                    int colI = 0;
-                    ColumnData existingColumnData = null;
-                    bool group = false;
-                    foreach (ReportColumn column in table.Columns)
+                    // Create the values per table
+                    foreach (ReportTable table in template.Tables)
                     {
-                        // Pre-flight the group
-                        if (column.Group == true)
+                        // One lookup per component and table, so each expression finds its own table's row.
+                        Guid lookup = Guid.NewGuid();
+                        List<ColumnData> tableValues = tableData[table];
+                        bool isFilteredOut = table.IsFilteredOut(mReportTemplate, mAssemblyStructure.CurrentComponent, false);
+                        // Filtered-out components are dropped unless the template asks for them to be
+                        // shown with a separate style class.
+                        if (isFilteredOut == true && mReportTemplate.ShowOnMissing == false)
+                            continue;
+
+                        mAssemblyStructure.AddCurrentItemToUnfilteredList();
+
+                        colValues.Clear();
+                        keys.Clear();
+
+                        #region Iterate columns and group if needed
+                        // Iterate columns and group if needed
+                        // Can't do a straight iteration like the values because we don't know what the group values are going to look like
+                        bool firstCol = true;
+                        int colVisibleI = 0;
+                        int colI = 0;
+                        ColumnData existingColumnData = null;
+                        bool group = false;
+                        foreach (ReportColumn column in table.Columns)
                         {
-                            group = true;
-                            string colValTest = GetColumnValue(lookup, false, ref firstCol, ref isExpression, ref existingColumnData, colVisibleI, table, ref template, column, ref tableValues, ref colValues, ref expressions, true, mAssemblyStructure.CurrentComponent.ItemCount, false);
-                            // A component joins an existing row when its group column text matches
-                            // that row's text in the same column, ignoring case.
-                            existingColumnData = tableValues.FirstOrDefault(f => String.Equals(f.Columns[colI], colValTest, StringComparison.InvariantCultureIgnoreCase));
-                            if (existingColumnData != null)
-                                break;
+                            // Pre-flight the group
+                            if (column.Group == true)
+                            {
+                                group = true;
+                                string colValTest = GetColumnValue(lookup, false, ref firstCol, ref isExpression, ref existingColumnData, colVisibleI, table, ref template, column, ref tableValues, ref colValues, ref expressions, true, mAssemblyStructure.CurrentComponent.ItemCount, false);
+                                // A component joins an existing row when its group column text matches
+                                // that row's text in the same column, ignoring case.
+                                existingColumnData = tableValues.FirstOrDefault(f => String.Equals(f.Columns[colI], colValTest, StringComparison.InvariantCultureIgnoreCase));
+                                if (existingColumnData != null)
+                                    break;
+                            }
+                            colVisibleI++;
+                            colI++;
                         }
-                        colVisibleI++;
-                        colI++;
-                    }
-                    #endregion
+                        #endregion
 
-                    #region Store values and group if needed
-                    // Add columns to col values for all possible types
-                    colI = 0;
-                    colVisibleI = 0;
-                    foreach (ReportColumn column in table.Columns)
-                    {
-                        // When a group match was found, these calls fold the values into that row
-                        // and add nothing to colValues.
-                        GetColumnValue(lookup, false, ref firstCol, ref isExpression, ref existingColumnData, colVisibleI, table, ref template, column, ref tableValues, ref colValues, ref expressions, false, mAssemblyStructure.CurrentComponent.ItemCount, group);
-                        firstCol = false;
-                        colVisibleI++;
-                        colI++;
+                        #region Store values and group if needed
+                        // Add columns to col values for all possible types
+                        colI = 0;
+                        colVisibleI = 0;
+                        foreach (ReportColumn column in table.Columns)
+                        {
+                            // When a group match was found, these calls fold the values into that row
+                            // and add nothing to colValues.
+                            GetColumnValue(lookup, false, ref firstCol, ref isExpression, ref existingColumnData, colVisibleI, table, ref template, column, ref tableValues, ref colValues, ref expressions, false, mAssemblyStructure.CurrentComponent.ItemCount, group);
+                            firstCol = false;
+                            colVisibleI++;
+                            colI++;
 
-                    }
-                    #endregion
+                        }
+                        #endregion
 
-                    // Depending on group attributes, commit the group or add a new one
-                    if (existingColumnData == null)
-                    {
-                        // A new row's indent level is shifted by one when the top-level row is
-                        // included, so that row alone sits at level 0; for example, a level-0
-                        // component becomes level 1.
-                        tableValues.Add(new ColumnData(lookup, mAssemblyStructure.CurrentComponent.ID, colValues.ToArray(), mAssemblyStructure.CurrentComponent, mAssemblyStructure.CurrentComponent.Path, mAssemblyStructure.CurrentIndentationLevel + (table.IncludeTopLevelAssembly == true ? 1 : 0), mAssemblyStructure.CurrentComponent.ItemCount, isFilteredOut));
-                        // Only the first row stored for a path is kept for sorting.
-                        if (mColumnValuesFromPath.ContainsKey(mAssemblyStructure.CurrentComponent.Path) == false)
-                            mColumnValuesFromPath.Add(mAssemblyStructure.CurrentComponent.Path, colValues.ToArray());
+                        // Depending on group attributes, commit the group or add a new one
+                        if (existingColumnData == null)
+                        {
+                            // A new row's indent level is shifted by one when the top-level row is
+                            // included, so that row alone sits at level 0; for example, a level-0
+                            // component becomes level 1.
+                            tableValues.Add(new ColumnData(lookup, mAssemblyStructure.CurrentComponent.ID, colValues.ToArray(), mAssemblyStructure.CurrentComponent, mAssemblyStructure.CurrentComponent.Path, mAssemblyStructure.CurrentIndentationLevel + (table.IncludeTopLevelAssembly == true ? 1 : 0), mAssemblyStructure.CurrentComponent.ItemCount, isFilteredOut));
+                            // Only the first row stored for a path is kept for sorting.
+                            if (mColumnValuesFromPath.ContainsKey(mAssemblyStructure.CurrentComponent.Path) == false)
+                                mColumnValuesFromPath.Add(mAssemblyStructure.CurrentComponent.Path, colValues.ToArray());
+                        }
                     }
                 }
-
-                mAssemblyStructure.CurrentComponent.ReleaseDocument();
+                finally
+                {
+                    mAssemblyStructure.CurrentComponent.ReleaseDocument();
+                }
             }
 
             // Crunch the math
