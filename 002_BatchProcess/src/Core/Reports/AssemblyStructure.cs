@@ -175,10 +175,10 @@ namespace BatchProcess.Core.Reports
                 return null;
 
             var compPath = comp.GetPathName();
-            var compModel = (ModelDoc2) comp.GetModelDoc2();
 
             //If the BOM option to 'Obey Exclude From Bill of Materials' (Added for Level 2.0) is checked, then exclude these items parts.
             if (comp.ExcludeFromBOM && ObeyExcludeFromBOM) return null;
+            var compModel = (ModelDoc2) comp.GetModelDoc2();
 
             // Repeats are matched across the whole tree by path (case-sensitive) and referenced
             // configuration (case-insensitive). A second bolt.sldprt in config "Default" raises

@@ -289,7 +289,10 @@ namespace BatchProcess.Core.Reports
                 else
                     parentComponentValues.Add(parentPath, null);
 
-                comp = comp.GetParent();
+                var parent = comp.GetParent();
+                // Each ancestor fetched here is released; ParentComponent is held until Dispose.
+                if (comp != ParentComponent) ComObjects.Release(comp);
+                comp = parent;
             }
             //Build a list of the parent component columns in descending order (I.e. the top most component first)
             return parentComponentValues.Reverse().ToList();
