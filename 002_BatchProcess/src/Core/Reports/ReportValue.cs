@@ -282,7 +282,7 @@ namespace BatchProcess.Core.Reports
                     }
 
                     // Names are compared ignoring case, so "Material" matches "MATERIAL".
-                    foreach (string parentProperty in propertyList)
+                    foreach (string parentProperty in propertyList ?? new string[0])
                     {
                         if (string.Equals(parentProperty, propertyName, StringComparison.InvariantCultureIgnoreCase))
                         {
@@ -384,6 +384,8 @@ namespace BatchProcess.Core.Reports
 
                     if (topLevelItem)
                         returnValue = mAssemblyStructure.AssemblyPath;
+                    else if (mAssemblyStructure.CurrentComponent == null)
+                        returnValue = string.Empty;
                     else
                         returnValue = mAssemblyStructure.CurrentComponent.Path;
 
@@ -399,6 +401,8 @@ namespace BatchProcess.Core.Reports
                     // The size is in bytes, and "0" when the file does not exist.
                     if (topLevelItem)
                         returnValue = File.Exists(mAssemblyStructure.AssemblyPath) ? new FileInfo(mAssemblyStructure.AssemblyPath).Length.ToString() : "0";
+                    else if (mAssemblyStructure.CurrentComponent == null)
+                        returnValue = string.Empty;
                     else
                         returnValue = File.Exists(mAssemblyStructure.CurrentComponent.Path) ? new FileInfo(mAssemblyStructure.CurrentComponent.Path).Length.ToString() : "0";
                 }
@@ -408,6 +412,8 @@ namespace BatchProcess.Core.Reports
 
                     if (topLevelItem)
                         returnValue = mAssemblyStructure.AssemblyPath;
+                    else if (mAssemblyStructure.CurrentComponent == null)
+                        returnValue = string.Empty;
                     else
                         returnValue = mAssemblyStructure.CurrentComponent.Path;
 
