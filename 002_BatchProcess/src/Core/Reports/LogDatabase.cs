@@ -356,7 +356,13 @@ namespace BatchProcess.Core.Reports
                 // We need to open it locally and clear after closed.
                 if (SharedRegion)
                 {
-                    return AquireShared(Path.Combine(BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER, "Temp"), forceCreate);
+                    if (AquireShared(Path.Combine(BPTaskpane.EXTERNAL_REPORT_TEMPLATE_FOLDER, "Temp"), forceCreate))
+                        return true;
+                    // A failed local copy points the log back at the network file, as Release does.
+                    SharedRegion = false;
+                    mDatabaseLocation = mNetworkLocation;
+                    CreateConnection();
+                    return false;
                 }
                 else 
                 {
@@ -571,7 +577,7 @@ namespace BatchProcess.Core.Reports
             try
             {
                 // The file is closed at once. Its existence alone acts as the lock.
-                File.Create(mLockFile).Dispose();
+                new FileStream(mLockFile, FileMode.CreateNew).Dispose();
                 return true;
             }
             catch
