@@ -324,8 +324,8 @@ namespace BatchProcess.Core.Reports
                     XDocument lookupSource = null;
                     try
                     {
-                        // The Source is first tried as given, then relative to the template's
-                        // folder; if both loads fail the reference is silently skipped.
+                        // The Source is first tried as given, then relative to the folder of the
+                        // file that names it; if both loads fail the reference is silently skipped.
                         lookupSource = XDocument.Load(value);
                     }
                     catch
@@ -342,7 +342,7 @@ namespace BatchProcess.Core.Reports
                     {
                         var sourceRoot = lookupSource.Element("Root");
                         if (sourceRoot != null)
-                            this.LoadStaticLookups(sourceRoot, reportPath);
+                            this.LoadStaticLookups(sourceRoot, sourcePath);
                     }
                 }
                 else
