@@ -10,6 +10,7 @@ using BatchProcess.Core;
 using BatchProcess.Core.Project;
 using BatchProcess.Jobs;
 using SolidWorks.Interop.sldworks;
+using Microsoft.Win32;
 using Xunit;
 using static BatchProcess.Tests.PaneHost;
 using static BatchProcess.Tests.StandInDocuments;
@@ -56,7 +57,7 @@ namespace BatchProcess.Tests
         }
 
         /// <summary>Runs the jobs on the files as the agent does and returns the report; during runs on the pane first.</summary>
-        string Run(string[] paths, object[] jobs, Action<BPTaskpane> during = null)
+        string Run(string[] paths, object[] jobs, Action<BPTaskpane> during = null, bool skipPriorToLastRun = false)
         {
             string report = null;
             WithPane(pane =>
@@ -65,7 +66,7 @@ namespace BatchProcess.Tests
                 during?.Invoke(pane);
                 var files = paths.Select(p => new RawProjectFile(false, false, 0, p)).ToArray();
                 report = (string)typeof(BPTaskpane).GetMethod("DoJob", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(pane, new object[] { Wire(files), Wire(jobs), Wire(new QuickJobOptions(false, false, false)) });
+                    .Invoke(pane, new object[] { Wire(files), Wire(jobs), Wire(new QuickJobOptions(false, false, skipPriorToLastRun)) });
             }, mApp);
             return report;
         }
@@ -124,6 +125,29 @@ namespace BatchProcess.Tests
             Assert.Contains("Set Title to 'Steel part'", report);
             Assert.Contains("Saved", report);
             Assert.Contains("Closed file", report);
+        }
+
+        [Fact]
+        public void SkipPriorToLastRunSkipsTheFilesNotWrittenSinceTheLastScheduledRun()
+        {
+            var parts = new[] { Part("old.sldprt"), Part("new.sldprt") };
+            File.SetLastWriteTimeUtc(parts[0], DateTime.UtcNow.AddDays(-1));
+            File.SetLastAccessTimeUtc(parts[0], DateTime.UtcNow);
+            using (var key = Registry.CurrentUser.CreateSubKey(@"Software\BatchProcess\Controller"))
+                key.SetValue("LastAutoRun", DateTime.UtcNow.AddHours(-1).ToString());
+            try
+            {
+                var report = Run(parts, new object[] { Open, new FileInfoItem { Title = "\"Done\"" }, Save, Close }, skipPriorToLastRun: true);
+
+                Assert.Null(Read(parts[0]).Element("summary"));
+                Assert.Equal("Done", (string)Read(parts[1]).Element("summary").Attribute("title"));
+                Assert.Contains("Skipping file", report);
+            }
+            finally
+            {
+                using (var key = Registry.CurrentUser.OpenSubKey(@"Software\BatchProcess\Controller", true))
+                    key.DeleteValue("LastAutoRun", false);
+            }
         }
 
         [Fact]

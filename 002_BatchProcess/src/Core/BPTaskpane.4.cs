@@ -205,7 +205,7 @@ namespace BatchProcess.Core
                     if(File.Exists(currentFile.Path))
                     {
                         // Get the last write time
-                        var lastWriteTime = File.GetLastAccessTimeUtc(currentFile.Path);
+                        var lastWriteTime = File.GetLastWriteTimeUtc(currentFile.Path);
 
                         // If the last write time is less than the last run time...
                         if (lastWriteTime < lastRunDate)
