@@ -736,11 +736,11 @@ namespace BatchProcess.Core
                                 // Get official name
                                 string fileName = resource;
                                 // Keeps the last name segment plus the extension. For example
-                                // "BatchProcess.Core.Reports.Styles.main.css" drops the four
-                                // characters ".css", finds the dot before "main", and yields
-                                // "main.css"; this assumes a three-letter extension.
+                                // "BatchProcess.Core.Reports.Styles.main.css" drops the extension
+                                // ".css", finds the dot before "main", and yields "main.css",
+                                // whatever the extension's length.
                                 if (fileName.Contains("."))
-                                    fileName = fileName.Substring(fileName.Substring(0, fileName.Length - 4).LastIndexOf('.') + 1);
+                                    fileName = fileName.Substring(fileName.Substring(0, fileName.LastIndexOf('.')).LastIndexOf('.') + 1);
 
                                 // All three resource groups, templates, styles and assets, land
                                 // flat in the same folder, so equal short names overwrite each
