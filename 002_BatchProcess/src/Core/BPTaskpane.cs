@@ -696,7 +696,7 @@ namespace BatchProcess.Core
         }
 
         /// <summary>
-        /// Extracts any report templates compiled with the add-in (only extracts on the first run, or when the app is upgraded)
+        /// Extracts any report templates compiled with the add-in (only extracts on the first run, when the app is upgraded, or until an extraction succeeds)
         /// </summary>
         private void ExtractReportTemplates()
         {
@@ -719,6 +719,7 @@ namespace BatchProcess.Core
 
                     // Get all resources names
                     var resources = assembly.GetManifestResourceNames();
+                    var extracted = true;
 
                     // Extract any found report templates
                     foreach (string resource in resources)
@@ -730,7 +731,8 @@ namespace BatchProcess.Core
                             var stream = assembly.GetManifestResourceStream(resource);
 
                             // A failure on one resource is skipped so the rest are still
-                            // extracted; the version is still recorded afterwards.
+                            // extracted; the version is then not recorded, so the next connect
+                            // extracts them again.
                             try
                             {
                                 // Get official name
@@ -759,12 +761,14 @@ namespace BatchProcess.Core
                             }
                             catch
                             {
+                                extracted = false;
                             }
                         }
                     }
 
                     // Set extracted version number
-                    subkey.SetValue("TemplatesExtracted", EMBEDDED_TEMPLATES_DATA_VERSION);
+                    if (extracted)
+                        subkey.SetValue("TemplatesExtracted", EMBEDDED_TEMPLATES_DATA_VERSION);
                 }
             }
         }
