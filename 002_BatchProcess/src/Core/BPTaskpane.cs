@@ -648,7 +648,7 @@ namespace BatchProcess.Core
             var version = typeof(BPTaskpane).Assembly.GetName().Version;
 
             // Add into UI
-            versionNumberToolstripLabel.Text = string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Revision, version.Build);
+            versionNumberToolstripLabel.Text = string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
         }
 
         /// <summary>
