@@ -31,8 +31,8 @@ namespace BatchProcess.Core
         {
             get { return base.Path; }
             // The icon is picked from mModelType after base.Path has run, so it follows the type
-            // as it stands at that point. Any type other than drawing, part or assembly gets
-            // Icons[3], never Icons[4].
+            // as it stands at that point. An external file gets Icons[3] and any other type
+            // Icons[4], as ProjectStoreHelper.ImageFromModelType maps them.
             set
             {
                 base.Path = value;
@@ -48,8 +48,11 @@ namespace BatchProcess.Core
                     case ProjectFileType.swDocASSEMBLY:
                         mIcon = ProjectStoreHelper.Icons[2];
                         break;
-                    default:
+                    case ProjectFileType.swDocExternalFile:
                         mIcon = ProjectStoreHelper.Icons[3];
+                        break;
+                    default:
+                        mIcon = ProjectStoreHelper.Icons[4];
                         break;
                 }
             }
