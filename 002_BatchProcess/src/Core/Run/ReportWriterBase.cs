@@ -71,6 +71,8 @@ namespace BatchProcess.Core.Run
 		{
 			mReportClasses.Clear();
 			mCurrentClass = null;
+			mHasErrored = false;
+			mHasWarning = false;
 
 			StartTime = System.DateTime.Now;
 		}
