@@ -926,8 +926,8 @@ namespace BatchProcess.Core
                     //Backup the current UsePageSetup option so we can put it back when done
                     int currentUsePageSetupstatus = CurrentModelExtension.UsePageSetup;
 
-                    // The page setup mode is switched here, but it is only restored in the drawing
-                    // branch below; parts and assemblies keep the drawing-sheet setting.
+                    // The page setup mode is switched here and restored once the model or drawing
+                    // has been printed.
                     CurrentModelExtension.UsePageSetup = (int)swPageSetupInUse_e.swPageSetupInUse_DrawingSheet;
 
                     //Make sure the sheet is scaled to fit the page
@@ -950,10 +950,10 @@ namespace BatchProcess.Core
                         int[] pageRange = new int[] { 1, mSWDrawing.GetSheetCount() };
 
                         CurrentModelExtension.PrintOut2(pageRange, 1, false, defaultPrinterName, "");
-
-                        //Set everything back to how it was before
-                        CurrentModelExtension.UsePageSetup = currentUsePageSetupstatus;
                     }
+
+                    //Set everything back to how it was before
+                    CurrentModelExtension.UsePageSetup = currentUsePageSetupstatus;
 
                     //Close the current model as long as it wasnt
                     //open already before we print (i.e. we dont close one
