@@ -1319,7 +1319,7 @@ namespace BatchProcess.Core
         {
             // Clearing and refilling the list would fire a selection event for every change, so
             // the handler is detached until the list is rebuilt. It is reattached on both return
-            // paths.
+            // paths, and when reading the references throws.
             ProjectList.SelectionChanged -= ProjectList_SelectionChanged;
 
             ProjectManager.ClearStore();
@@ -1330,9 +1330,14 @@ namespace BatchProcess.Core
                 return;
             }
 
-            AddModelReferencesToProjectList(CurrentModel);
-
-            ProjectList.SelectionChanged += ProjectList_SelectionChanged;
+            try
+            {
+                AddModelReferencesToProjectList(CurrentModel);
+            }
+            finally
+            {
+                ProjectList.SelectionChanged += ProjectList_SelectionChanged;
+            }
 
             SynchronizeProjectListSensitiveUI();
         }
