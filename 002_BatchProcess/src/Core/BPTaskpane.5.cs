@@ -264,6 +264,12 @@ namespace BatchProcess.Core
                     // Throw error
                     writer.WriteEntry(string.Format(LocalizedResources.RptImportFileSaveFailed, path, ((swFileSaveError_e)err).ToString(), ((swFileSaveWarning_e)warn).ToString()), Run.VerboseLevel.Error);
 
+                    // Try close the new document
+                    SolidWorksInstance.CloseDoc(storePath);
+
+                    // Discard ref count of com object
+                    ComObjects.Release(swModel);
+
                     // Remove all files
                     ClearExternalFileTempResults(path);
 
