@@ -67,6 +67,10 @@ namespace BatchProcess.Core
 
         public bool OpenDoc(string filename, bool readOnly)
         {
+            // Without the Document Manager (missing, or its licence rejected) no document opens
+            if (mSwDM == null)
+                return false;
+
             mSwDoc = (SwDMDocument12)mSwDM.GetDocument(filename,
                 SolidWorksHelpers.GetSolidWorksDMTypeFromPath(filename), readOnly,
                 out mOpenErrors);
