@@ -648,7 +648,7 @@ namespace BatchProcess.Core
             var version = typeof(BPTaskpane).Assembly.GetName().Version;
 
             // Add into UI
-            versionNumberToolstripLabel.Text = string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Revision, version.Build);
+            versionNumberToolstripLabel.Text = string.Format("{0}.{1}.{2}.{3}", version.Major, version.Minor, version.Build, version.Revision);
         }
 
         /// <summary>
@@ -696,7 +696,7 @@ namespace BatchProcess.Core
         }
 
         /// <summary>
-        /// Extracts any report templates compiled with the add-in (only extracts on the first run, or when the app is upgraded)
+        /// Extracts any report templates compiled with the add-in (only extracts on the first run, when the app is upgraded, or until an extraction succeeds)
         /// </summary>
         private void ExtractReportTemplates()
         {
@@ -719,6 +719,7 @@ namespace BatchProcess.Core
 
                     // Get all resources names
                     var resources = assembly.GetManifestResourceNames();
+                    var extracted = true;
 
                     // Extract any found report templates
                     foreach (string resource in resources)
@@ -730,17 +731,18 @@ namespace BatchProcess.Core
                             var stream = assembly.GetManifestResourceStream(resource);
 
                             // A failure on one resource is skipped so the rest are still
-                            // extracted; the version is still recorded afterwards.
+                            // extracted; the version is then not recorded, so the next connect
+                            // extracts them again.
                             try
                             {
                                 // Get official name
                                 string fileName = resource;
                                 // Keeps the last name segment plus the extension. For example
-                                // "BatchProcess.Core.Reports.Styles.main.css" drops the four
-                                // characters ".css", finds the dot before "main", and yields
-                                // "main.css"; this assumes a three-letter extension.
+                                // "BatchProcess.Core.Reports.Styles.main.css" drops the extension
+                                // ".css", finds the dot before "main", and yields "main.css",
+                                // whatever the extension's length.
                                 if (fileName.Contains("."))
-                                    fileName = fileName.Substring(fileName.Substring(0, fileName.Length - 4).LastIndexOf('.') + 1);
+                                    fileName = fileName.Substring(fileName.Substring(0, fileName.LastIndexOf('.')).LastIndexOf('.') + 1);
 
                                 // All three resource groups, templates, styles and assets, land
                                 // flat in the same folder, so equal short names overwrite each
@@ -759,12 +761,14 @@ namespace BatchProcess.Core
                             }
                             catch
                             {
+                                extracted = false;
                             }
                         }
                     }
 
                     // Set extracted version number
-                    subkey.SetValue("TemplatesExtracted", EMBEDDED_TEMPLATES_DATA_VERSION);
+                    if (extracted)
+                        subkey.SetValue("TemplatesExtracted", EMBEDDED_TEMPLATES_DATA_VERSION);
                 }
             }
         }
