@@ -1,7 +1,9 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using BatchProcess.Core;
 using BatchProcess.Core.Support;
 using Microsoft.Win32;
 using Xunit;
@@ -37,6 +39,23 @@ namespace BatchProcess.Tests
             Assert.Equal("127.0.0.1", (string)root.Element("Registry").Elements("Key").Last().Element("Key").Element("Value"));
             File.Delete(xmlPath);
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\BatchProcessTests\Report");
+        }
+
+        [Fact]
+        public void EachLaplacianOfGaussianFilterUsesItsOwnLaplacianSize()
+        {
+            // A dim dot on black: the 5x5 Laplacian weighs the centre 24 against the 3x3 one's 8
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".png");
+            using (var image = new Bitmap(9, 9))
+            {
+                image.SetPixel(4, 4, Color.FromArgb(20, 20, 20));
+                image.Save(path);
+            }
+            Func<ImageFilterType, Color> centre = filter => { using (var filtered = ImageFilter.ApplyFilter(path, filter, false)) return filtered.GetPixel(4, 4); };
+            Assert.NotEqual(centre(ImageFilterType.Laplacian3x3OfGaussian3x3), centre(ImageFilterType.Laplacian5x5OfGaussian3x3));
+            Assert.NotEqual(centre(ImageFilterType.Laplacian3x3OfGaussian5x5), centre(ImageFilterType.Laplacian5x5OfGaussian5x5));
+            Assert.NotEqual(centre(ImageFilterType.Laplacian3x3OfGaussian5x5Alternative), centre(ImageFilterType.Laplacian5x5OfGaussian5x5Alternative));
+            File.Delete(path);
         }
     }
 }

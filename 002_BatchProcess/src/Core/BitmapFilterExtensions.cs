@@ -67,6 +67,21 @@ namespace BatchProcess.Core
             return Filter(source, true, invert, Gaussian5x5Type2, Laplacian3x3);
         }
 
+        public static Bitmap Laplacian5x5OfGaussian3x3Filter(this Bitmap source, bool invert)
+        {
+            return Filter(source, true, invert, Gaussian3x3, Laplacian5x5);
+        }
+
+        public static Bitmap Laplacian5x5OfGaussian5x5Filter1(this Bitmap source, bool invert)
+        {
+            return Filter(source, true, invert, Gaussian5x5Type1, Laplacian5x5);
+        }
+
+        public static Bitmap Laplacian5x5OfGaussian5x5Filter2(this Bitmap source, bool invert)
+        {
+            return Filter(source, true, invert, Gaussian5x5Type2, Laplacian5x5);
+        }
+
         public static Bitmap Sobel3x3Filter(this Bitmap source, bool grayscale, bool invert)
         {
             return Filter(source, grayscale, invert, null, Sobel3x3X, Sobel3x3Y);

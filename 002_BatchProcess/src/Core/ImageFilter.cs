@@ -19,7 +19,8 @@ namespace BatchProcess.Core
             if (bm == null) { return false; }
             // The file is overwritten in place even for None or an unrecognised filter, so a batch
             // run rewrites every image it is given.
-            bm.Save(imagePath);
+            using (bm)
+                bm.Save(imagePath);
             return true;
         }
         /// <summary>
@@ -30,11 +31,9 @@ namespace BatchProcess.Core
         /// <returns></returns>
         public static System.Drawing.Bitmap ApplyFilter(string imagePath, ImageFilterType filter,bool invert = true)
         {
-            StreamReader sr = new StreamReader(imagePath);
-            System.Drawing.Bitmap destinationBitmap = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromStream(sr.BaseStream);
-            // Closing the reader releases the file handle, which EditImage needs before it can
-            // save back to the same path.
-            sr.Close();
+            // The bitmap reads from a copy of the file in memory, which it keeps for its lifetime, so
+            // no file handle stays open and EditImage can save back to the same path.
+            System.Drawing.Bitmap destinationBitmap = (System.Drawing.Bitmap)System.Drawing.Bitmap.FromStream(new MemoryStream(File.ReadAllBytes(imagePath)));
             if (destinationBitmap == null) { return null; }
 
             // The first argument to each colour/Gray filter pair selects grayscale output; invert
@@ -58,18 +57,19 @@ namespace BatchProcess.Core
                     return destinationBitmap.LaplacianOfGaussianFilter(invert);
                 // Laplacian of Gaussian 3x3
                 case ImageFilterType.Laplacian3x3OfGaussian3x3:
-                // Both Laplacian sizes map to the same method, so only the Gaussian size and the
-                // Alternative variant change the result.
-                case ImageFilterType.Laplacian5x5OfGaussian3x3:
                     return destinationBitmap.Laplacian3x3OfGaussian3x3Filter(invert);
+                case ImageFilterType.Laplacian5x5OfGaussian3x3:
+                    return destinationBitmap.Laplacian5x5OfGaussian3x3Filter(invert);
                 // Laplacian of Gaussian 5x5
                 case ImageFilterType.Laplacian3x3OfGaussian5x5:
-                case ImageFilterType.Laplacian5x5OfGaussian5x5:
                     return destinationBitmap.Laplacian3x3OfGaussian5x5Filter1(invert);
+                case ImageFilterType.Laplacian5x5OfGaussian5x5:
+                    return destinationBitmap.Laplacian5x5OfGaussian5x5Filter1(invert);
                 // Laplacian of Gaussian Alternative 5x5
                 case ImageFilterType.Laplacian3x3OfGaussian5x5Alternative:
-                case ImageFilterType.Laplacian5x5OfGaussian5x5Alternative:
                     return destinationBitmap.Laplacian3x3OfGaussian5x5Filter2(invert);
+                case ImageFilterType.Laplacian5x5OfGaussian5x5Alternative:
+                    return destinationBitmap.Laplacian5x5OfGaussian5x5Filter2(invert);
                 // Sobel
                 case ImageFilterType.Sobel3x3:
                     return destinationBitmap.Sobel3x3Filter(false, invert);
