@@ -367,5 +367,22 @@ namespace BatchProcess.Tests
                 listener.Stop();
             }
         }
+
+        [Fact]
+        public void OnlineCatalogueOutOfReachIsShownAsAMessage()
+        {
+            // Nothing answers at the catalogue's address, as when offline
+            mHost.SettingsStore.Online_CatalogueLocation = "http://127.0.0.1:1/catalogue/";
+            var selector = new JobSelectorForm(mStore, null, mHost.SettingsStore);
+            selector.Show();
+            var messages = new List<string>();
+            var answer = new System.Windows.Forms.Timer { Interval = 100 };
+            answer.Tick += (s, e) => { foreach (var form in Application.OpenForms.OfType<Form>().Where(f => f.Modal && f.Visible).ToArray()) { messages.Add(form.Text); form.DialogResult = DialogResult.OK; } };
+            answer.Start();
+            Get<ListView>(selector, "JobTypeListView").Items.Cast<ListViewItem>().Single(i => (string)i.Tag == "DownloadJobs").Selected = true;
+            answer.Stop();
+            Assert.Equal(new[] { LocalizedResources.ImportData }, messages);
+            Assert.Empty(Get<ListView>(selector, "JobListView").Items);
+        }
     }
 }

@@ -251,24 +251,32 @@ namespace BatchProcess.Core.Jobs
                 }
                 else
                 {
-                    // The catalogue's address is a setting; targets may be given relative to it.
-                    var listUri = new Uri(new Uri(mSettings.Online_CatalogueLocation), "list.xml");
-                    var jobs = LoadXmlDocument(listUri.ToString());
-
-                    foreach (var job in jobs.Element("Root").Elements("Job"))
+                    try
                     {
-                        var lvi = new ListViewItem()
+                        // The catalogue's address is a setting; targets may be given relative to it.
+                        var listUri = new Uri(new Uri(mSettings.Online_CatalogueLocation), "list.xml");
+                        var jobs = LoadXmlDocument(listUri.ToString());
+
+                        foreach (var job in jobs.Element("Root").Elements("Job"))
                         {
-                            ImageKey = job.Attribute("Type").Value,
-                            Tag = new Uri(listUri, job.Attribute("Target").Value).ToString()
-                        };
+                            var lvi = new ListViewItem()
+                            {
+                                ImageKey = job.Attribute("Type").Value,
+                                Tag = new Uri(listUri, job.Attribute("Target").Value).ToString()
+                            };
 
-                        lvi.SubItems.Add(job.Attribute("Name").Value);
-                        lvi.SubItems.Add(job.Attribute("Description").Value);
-                        lvi.Group = onlineGroup;
+                            lvi.SubItems.Add(job.Attribute("Name").Value);
+                            lvi.SubItems.Add(job.Attribute("Description").Value);
+                            lvi.Group = onlineGroup;
 
-                        JobListView.Items.Add(lvi);
+                            JobListView.Items.Add(lvi);
 
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // Offline, or the catalogue's list is not as expected
+                        MessageBox.Show(ex.Message, LocalizedResources.ImportData, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     }
                 }
 
@@ -441,7 +449,13 @@ namespace BatchProcess.Core.Jobs
 
         private void ImportData(string targetData)
         {
-            var data = LoadXmlDocument(targetData);
+            XDocument data;
+            try { data = LoadXmlDocument(targetData); }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, LocalizedResources.ImportData, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                return;
+            }
 
             var cpr = new List<CustomPropertyRule>();
             var dwg = new List<DrawingTemplateItem>();
@@ -739,8 +753,8 @@ namespace BatchProcess.Core.Jobs
                 return;
             }
 
-            var dlg = new DataImporter(mDataStoreManager, mSettings, cpr, dwg, pro, mac, rep, sma, sda, pri, cus);
-            dlg.ShowDialog(this);
+            using (var dlg = new DataImporter(mDataStoreManager, mSettings, cpr, dwg, pro, mac, rep, sma, sda, pri, cus))
+                dlg.ShowDialog(this);
 
         }
 
