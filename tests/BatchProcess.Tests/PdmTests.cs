@@ -111,6 +111,15 @@ namespace BatchProcess.Tests
         }
 
         [Fact]
+        public void LoginWithADamagedVaultListFailsAndStillCallsBack()
+        {
+            File.WriteAllText(Path.Combine(mFolder, "vaults.xml"), "<vaults>");
+            Login("pw");
+            Assert.Null(mVault.User);
+            Assert.Equal(0, mPane.PDMUIUpdates);
+        }
+
+        [Fact]
         public void SavedProjectKeepsItsVaultFiles()
         {
             Login("pw");

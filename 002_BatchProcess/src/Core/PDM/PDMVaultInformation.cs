@@ -78,7 +78,7 @@ namespace BatchProcess.Core.PDM
                 // reads it back by position.
                 e.Result = new object[] { username, null, interactive, callback };
             }
-            catch (System.Runtime.InteropServices.COMException ex)
+            catch (System.Exception ex)
             {
                 e.Result = new object[] { username, ex, interactive, callback };
             }
@@ -93,7 +93,7 @@ namespace BatchProcess.Core.PDM
             var args = (object[])e.Result;
 
             String username = (String)args[0];
-            var ex = (System.Runtime.InteropServices.COMException)args[1];
+            var ex = (System.Exception)args[1];
             Boolean interactive = (Boolean)args[2];
             var callback = (Action)args[3];
 
@@ -343,8 +343,8 @@ namespace BatchProcess.Core.PDM
 
         public void ResyncPDMInformation(RawProjectFile file)
         {
-            // Only vault files with a cached entry and a non-empty lock path are resynced. A null
-            // path, meaning a failed read, still goes through.
+            // Only vault files with a cached entry are resynced, and a file checked out by this user
+            // only with a non-empty lock path. A null path, meaning a failed read, still goes through.
             if (!file.IsPDM) return;
 
             var info = this.FileFromID(file.PDMFileID);
@@ -358,7 +358,7 @@ namespace BatchProcess.Core.PDM
 
             var lockPath = info.SafeLockPath;
 
-            if (lockPath == string.Empty)
+            if (isCheckedOutByUser && lockPath == string.Empty)
                 return;
 
 
