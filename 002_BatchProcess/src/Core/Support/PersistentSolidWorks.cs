@@ -36,7 +36,7 @@ namespace BatchProcess.Core.Support
 
         /// <summary>
         /// Returns the tracked application, adopting a running instance or starting a new one when
-        /// none is tracked. Null if starting fails.
+        /// none is tracked, or the tracked process has no application object. Null if starting fails.
         /// </summary>
         public SldWorks GetSolidWorks()
         {
@@ -44,8 +44,11 @@ namespace BatchProcess.Core.Support
             // rebuilds them.
             SolidWorksIsResponsive();
 
-            if (mSWProcess == null)
+            if (mSWProcess == null || mSWApp == null)
             {
+                // A process tracked without its application object is looked up again below
+                mSWProcess = null;
+
                 //Catch any unknown instances of SLDWORKS.EXE
                 //Kill instances that we don't know about
                 //Use previous running instances
@@ -94,8 +97,9 @@ namespace BatchProcess.Core.Support
                         //Kill the process we found
                         ProcessThreading.KillProcess(firstProcess);
 
-                        //Use the detected SolidWorks Application instance
-                        mSWProcess = Process.GetProcessById(mSWApp.GetProcessID());
+                        //Use the detected SolidWorks Application instance, unless its process was ended above
+                        try { mSWProcess = Process.GetProcessById(mSWApp.GetProcessID()); }
+                        catch { mSWApp = null; }
                     }
                     else
                     {
@@ -118,13 +122,14 @@ namespace BatchProcess.Core.Support
 
             // A COM call into a hung instance can block indefinitely, so the probe runs on its own
             // thread with a 3 second limit.
+            var isResponsive = false;
             var responsive = ProcessThreading.TryRunThread("SolidWorksIsResponsive", TimeSpan.FromSeconds(3), delegate {
-                                                                                                                            try { SolidWorksIsResponsive(); }
+                                                                                                                            try { isResponsive = SolidWorksIsResponsive(); }
                                                                                                                             catch (Exception) { } });
 
-            // When unresponsive or when closing times out, control falls through to the kill
-            // below.
-            if (responsive)
+            // When unresponsive, or when closing fails or times out, control falls through to the
+            // kill below.
+            if (responsive && isResponsive)
             {
                 //Try close
                 var closed = ProcessThreading.TryRunThread("SolidWorksClosing", TimeSpan.FromSeconds(200),
@@ -140,7 +145,7 @@ namespace BatchProcess.Core.Support
                     catch (Exception) { }
                 });
 
-                if (closed)
+                if (closed && mSWApp == null)
                 {
                     if (mSWProcess == null)
                         return;
