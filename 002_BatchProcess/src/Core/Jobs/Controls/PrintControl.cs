@@ -81,7 +81,8 @@ namespace BatchProcess.Core.Jobs.Controls
 				isValid = false;
 			}
 
-			if (!TextHelper.ValidateRange(tbPrintRange.Text))
+			// The range applies only to drawings, and is hidden while they are not printed
+			if (cbPrintDrawings.Checked && !TextHelper.ValidateRange(tbPrintRange.Text))
 			{
 				pRangeWarning.Visible = true;
 				isValid = false;
