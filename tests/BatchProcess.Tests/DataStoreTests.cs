@@ -213,6 +213,16 @@ namespace BatchProcess.Tests
         }
 
         [Fact]
+        public void ADisposedStoreIsClosed()
+        {
+            mStore.Dispose();
+            // its connection is closed: a read fails and is reported
+            mStore.GetProjectNamesAndDescriptions();
+            Assert.Single(mPane.Errors);
+            mPane.Errors.Clear();
+        }
+
+        [Fact]
         public void TheReportLogKeepsReportsAndTheLastPrompt()
         {
             LogDatabase log = new LogDatabase(Path.Combine(mFolder, "Reports", "Bom.xml"));

@@ -3059,10 +3059,10 @@ namespace BatchProcess.Core.DataStore {
     #region IDisposable Members
 
     /// <summary>
-    /// The connection is neither closed nor disposed here.
+    /// Closes the store's connection.
     /// </summary>
     public void Dispose() {
-      // do nothing
+      mConnection.Dispose();
     }
 
     #endregion
