@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
 using BatchProcess.Core;
@@ -210,6 +211,21 @@ namespace BatchProcess.Tests
             Assert.True(mStore.AddCustomPropertyRule(rule) && mStore.AddCustomPropertiesJobItem(props));
             mStore.DeleteCustomPropertyRule(rule.ID);
             Assert.Empty(mStore.GetCustomPropertyJobItem(Row(props)).Rules);
+        }
+
+        [Fact]
+        public void AnUpgradeWithAColumnAlreadyGoneStillCreatesThePaperProfiles()
+        {
+            // a 1.5 store whose printer profiles no longer have the per-paper columns that step drops
+            using (SqlCeConnection connection = new SqlCeConnection("Data Source=" + mPane.SettingsStore.General_DefaultStoreLocation))
+            {
+                connection.Open();
+                new SqlCeCommand("UPDATE [SchemaSettings] SET [MinorVersion]=5", connection).ExecuteNonQuery();
+                new SqlCeCommand("DROP TABLE [PrinterPaperProfiles]", connection).ExecuteNonQuery();
+            }
+            LocalDataStoreManager upgraded = new LocalDataStoreManager(mPane, ref mVault);
+            Assert.True(upgraded.AddPrinterProfile(new PrinterProfile(Guid.NewGuid(), "P", "", 1, new[] { new PrinterProfileItem() })));
+            upgraded.Dispose();
         }
 
         [Fact]

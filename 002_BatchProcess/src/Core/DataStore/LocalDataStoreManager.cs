@@ -207,7 +207,8 @@ namespace BatchProcess.Core.DataStore {
 
           #region 1.5 -> 1.6
           // All of the drops share one try block, so the first missing column skips the remaining
-          // drops and also the creation of PrinterPaperProfiles.
+          // drops. A failure to create PrinterPaperProfiles stops the upgrade, so the step runs
+          // again on the next start.
           if (currentMajor <= 1 && currentMinor <= 5) {
             try {
               command.CommandText = "ALTER TABLE [PrinterProfiles] DROP COLUMN [ASizePrinter]";
@@ -443,17 +444,17 @@ namespace BatchProcess.Core.DataStore {
 
               command.CommandText = "ALTER TABLE [PrinterProfiles] DROP COLUMN [UserSizeColor]";
               command.ExecuteNonQuery();
-
-              // After this step the per-printer settings are kept as one PrinterPaperProfiles row
-              // per paper type, keyed by [ProfileID], instead of as columns on PrinterProfiles.
-              command.CommandText = "CREATE TABLE [PrinterPaperProfiles] ([ID] uniqueidentifier NOT NULL,[ProfileID] uniqueidentifier NOT NULL, [Printer] nvarchar(255) NOT " +
-                  " NULL,[Paper] int NOT NULL, [Orientation] int NOT NULL, [Tray] int NOT NULL," +
-                  "[Scale] bit NOT NULL, [Color] int NOT NULL, [Width] float NOT NULL, [Height] float NOT NULL, " +
-                  "[Type] nvarchar(1024) NOT NULL, [EditableSize] bit NOT NULL);";
-              command.ExecuteNonQuery();
             }
             catch {
             }
+
+            // After this step the per-printer settings are kept as one PrinterPaperProfiles row
+            // per paper type, keyed by [ProfileID], instead of as columns on PrinterProfiles.
+            command.CommandText = "CREATE TABLE [PrinterPaperProfiles] ([ID] uniqueidentifier NOT NULL,[ProfileID] uniqueidentifier NOT NULL, [Printer] nvarchar(255) NOT " +
+                " NULL,[Paper] int NOT NULL, [Orientation] int NOT NULL, [Tray] int NOT NULL," +
+                "[Scale] bit NOT NULL, [Color] int NOT NULL, [Width] float NOT NULL, [Height] float NOT NULL, " +
+                "[Type] nvarchar(1024) NOT NULL, [EditableSize] bit NOT NULL);";
+            command.ExecuteNonQuery();
           }
           #endregion
 
