@@ -25,6 +25,9 @@ namespace System.Data.SqlServerCe
 
         public SqlCeParameterCollection Parameters { get; private set; }
 
+        /// <summary>Kept for the callers; on SQLite every command joins the connection's pending transaction (see Prepare).</summary>
+        public SqlCeTransaction Transaction { get; set; }
+
         public SqlCeParameter CreateParameter()
         {
             return new SqlCeParameter();

@@ -688,8 +688,9 @@ namespace BatchProcess.Core.DataStore {
     public void SaveProject(ProjectStore projectStore) {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [Projects] WHERE [Name]=@Name", mConnection)) {
-          // The transaction is begun after the command is created and is not set on the command.
+          // The transaction is begun after the command is created and is then set on the command.
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             // does the project already exist?
             AddParameter(command, "@Name", projectStore.ProjectName);
@@ -849,6 +850,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [Projects] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@Name", projectName);
             object id = command.ExecuteScalar();
@@ -927,6 +929,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [JobStores] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             // does the job store already exist?
             AddParameter(command, "@Name", jobStore.JobStoreName);
@@ -988,6 +991,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [JobStores] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@Name", jobStoreName);
             object id = command.ExecuteScalar();
@@ -1087,6 +1091,7 @@ namespace BatchProcess.Core.DataStore {
         // transaction.
         using (SqlCeCommand command = new SqlCeCommand("DELETE [Jobs] WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@ID", jobID);
             command.ExecuteNonQuery();
@@ -1409,6 +1414,7 @@ namespace BatchProcess.Core.DataStore {
         // are inserted in one transaction.
         using (SqlCeCommand command = new SqlCeCommand("DELETE [CustomPropertyRules]", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             // An empty array therefore leaves the table with no rules.
             command.ExecuteNonQuery();
@@ -1488,6 +1494,7 @@ namespace BatchProcess.Core.DataStore {
           "VALUES (@ID, @Name, @Description, @Action, @PropertyType, @FieldName, @NewFieldName, @ValueRule, @ActOnPart, @ActOnDrawing, @ActOnAssembly, @SetCustomProperty, @SetConfigProperty, @SetNamedConfigProperty, @NamedConfiguration, @WhereName, @WhereValue, @WhereConfiguration, @WhereTrue, @Group)", mConnection)) {
 
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
 
             cmd.Parameters.Clear();
 
@@ -1542,6 +1549,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [CustomPropertyJobs] SET [RuleIDs]=@RuleIDs WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             // RuleIDs() provides the ';' joined rule GUIDs that GetCustomPropertyJobItem splits
             // apart again.
@@ -1576,6 +1584,7 @@ namespace BatchProcess.Core.DataStore {
         // detail row points to it through [JobID].
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [CustomPropertyJobs] ([ID], [JobID], [RuleIDs]) VALUES (@ID, @JobID, @RuleIDs)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@RuleIDs", item.RuleIDs());
@@ -1810,6 +1819,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [DrawingTemplateList] (ID, Name, Location) VALUES (@ID, @Name, @Location)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             cmd.Parameters.Clear();
 
             AddParameter(cmd, "@ID", id);
@@ -1999,6 +2009,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [MacroJobs] SET [Group]=@Group, [MacroLocation]=@MacroLocation, [Method]=@Method, [ActOnPart]=@ActOnPart, [ActOnDrawing]=@ActOnDrawing, [ActOnAssembly]=@ActOnAssembly WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@Group", item.Group);
             AddParameter(command, "@MacroLocation", item.Location);
@@ -2033,6 +2044,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [MacroJobs] ([ID], [JobID], [Group], [MacroLocation], [Method], [ActOnPart], [ActOnDrawing], [ActOnAssembly]) VALUES (@ID, @JobID, @Group, @MacroLocation, @Method, @ActOnPart, @ActOnDrawing, @ActOnAssembly)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@Group", item.Group);
@@ -2201,6 +2213,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [PrinterProfiles] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@Name", name);
             object id = command.ExecuteScalar();
             if (id == null)
@@ -2235,6 +2248,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("INSERT [PrinterProfiles] ([ID], [Name], [Description], [Copies]) VALUES(@ID, @Name, @Description, @Copies)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", printerProfile.ID);
             AddParameter(command, "@Name", printerProfile.Name);
             AddParameter(command, "@Description", printerProfile.Description);
@@ -2303,6 +2317,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [PrinterProfiles] SET [Name]=@Name, [Description]=@Description, [Copies]=@Copies WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             command.Parameters.Clear();
             AddParameter(command, "@ID", printerProfile.ID);
             AddParameter(command, "@Name", printerProfile.Name);
@@ -2378,6 +2393,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [PrintJobs] SET [PrintRange]=@PrintRange, [BlackWhiteList]=@BWList, [PrinterProfileID]=@PrinterProfileID, [PrintModels]=@PrintModels, [PrintDrawings]=@PrintDrawings WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@PrintRange", item.PrintRange);
             AddParameter(command, "@BWList", item.BlackWhiteList);
@@ -2411,6 +2427,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [PrintJobs] ([ID], [JobID], [PrintRange], [BlackWhiteList], [PrinterProfileID], [PrintModels], [PrintDrawings]) VALUES (@ID, @JobID, @PrintRange, @BlackWhiteList, @PrinterProfileID, @PrintModels, @PrintDrawings)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@PrintRange", item.PrintRange);
@@ -2482,6 +2499,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [SaveModelJobs] SET [FilenameRule]=@FilenameRule, [SaveLocation]=@SaveLocation, [SaveAllConfigurations]=@SaveAllConfigurations, [SaveAsFormats]=@SaveAsFormats WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@FilenameRule", item.FilenameRule);
             AddParameter(command, "@SaveLocation", item.SaveLocation);
@@ -2513,6 +2531,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [SaveModelJobs] ([ID], [JobID], [FilenameRule], [SaveLocation], [SaveAllConfigurations], [SaveAsFormats]) VALUES (@ID, @JobID, @FilenameRule, @SaveLocation, @SaveAllConfigurations, @SaveAsFormats)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@FilenameRule", item.FilenameRule);
@@ -2585,6 +2604,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [SaveDrawingJobs] SET [FilenameRule]=@FilenameRule, [SaveLocation]=@SaveLocation, [SaveAsFormats]=@SaveAsFormats," +
           "[SheetsToSinglePDF]=@SinglePDF, [SheetsToSingleEDRW]=@SingleEDRW, [SheetsToSingleDXFDWG]=@SingleDXF, [BlackWhiteList]=@BWList WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@FilenameRule", item.FilenameRule);
             AddParameter(command, "@SaveLocation", item.SaveLocation);
@@ -2619,6 +2639,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [SaveDrawingJobs] ([ID], [JobID], [FilenameRule], [SaveLocation], [SaveAsFormats], [SheetsToSinglePDF], [SheetsToSingleEDRW], [SheetsToSingleDXFDWG], [BlackWhiteList]) VALUES (@ID, @JobID, @FilenameRule, @SaveLocation, @SaveAsFormats, @SheetsToSinglePDF, @SheetsToSingleEDRW, @SheetsToSingleDXFDWG, @BWList)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@FilenameRule", item.FilenameRule);
@@ -2693,6 +2714,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [ImportFileJobs] SET [FilenameRule]=@FilenameRule, [SaveLocation]=@SaveLocation, [Arguments]=@Arguments, " +
           "[AddToProjectList]=@AddToProjectList WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@FilenameRule", item.FilenameRule);
             AddParameter(command, "@SaveLocation", item.SaveLocation);
@@ -2724,6 +2746,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [ImportFileJobs] ([ID], [JobID], [FilenameRule], [SaveLocation], [Arguments], [AddToProjectList]) VALUES (@ID, @JobID, @FilenameRule, @SaveLocation, @Arguments, @AddToProjectList)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@FilenameRule", item.FilenameRule);
@@ -2827,6 +2850,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [FileInfoJobs] SET [Title]=@Title, [Subject]=@Subject, [Author]=@Author, [Keywords]=@Keywords, " +
           "[Comments]=@Comments WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             // The type is passed explicitly so that a null text is stored as NULL instead of
             // throwing inside AddParameter.
@@ -2861,6 +2885,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [FileInfoJobs] ([ID], [JobID], [Title], [Subject], [Author], [Keywords], [Comments]) VALUES (@ID, @JobID, @Title, @Subject, @Author, @Keywords, @Comments)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@Title", typeof(string), item.Title);
@@ -2944,6 +2969,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [ReplaceTemplateJobs] SET [ReloadTemplate]=@Reload, [SetTemplate]=@Set, [ReplaceTemplate]=@Replace, [CurrentTemplateID]=@CurrentID," +
           "[NewTemplateID]=@NewID WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@Reload", item.Operation == ReplaceTemplateOperation.Reload);
             AddParameter(command, "@Set", item.Operation == ReplaceTemplateOperation.Set);
@@ -2976,6 +3002,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [ReplaceTemplateJobs] ([ID], [JobID], [ReloadTemplate], [SetTemplate], [ReplaceTemplate], [CurrentTemplateID], [NewTemplateID]) VALUES (@ID, @JobID, @Reload, @Set, @Replace, @CurrentTemplateID, @NewTemplateID)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@Reload", item.Operation == ReplaceTemplateOperation.Reload);
@@ -3017,6 +3044,7 @@ namespace BatchProcess.Core.DataStore {
         // of this kind.
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [Jobs] WHERE [Name]=@Name AND [Type]=@Type", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@Name", name);
             AddParameter(command, "@Type", tableName);
