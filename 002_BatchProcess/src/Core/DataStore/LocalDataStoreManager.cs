@@ -59,13 +59,14 @@ namespace BatchProcess.Core.DataStore {
           // New in v1.0, Schema versioning
           if (command.ExecuteScalar() != null) {
             command.CommandText = "SELECT MajorVersion, MinorVersion FROM SchemaSettings";
-            SqlCeDataReader reader = command.ExecuteReader();
+            using (SqlCeDataReader reader = command.ExecuteReader()) {
 
-            // With an empty SchemaSettings table, the version stays at 1.8 and no upgrade step
-            // runs.
-            if (reader.Read()) {
-              currentMajor = reader.GetInt32(0);
-              currentMinor = reader.GetInt32(1);
+              // With an empty SchemaSettings table, the version stays at 1.8 and no upgrade step
+              // runs.
+              if (reader.Read()) {
+                currentMajor = reader.GetInt32(0);
+                currentMinor = reader.GetInt32(1);
+              }
             }
 
           }
