@@ -600,6 +600,7 @@ namespace BatchProcess.Core.DataStore {
             }
             catch {
             }
+            throw;
           }
         }
       }
