@@ -1156,7 +1156,7 @@ namespace BatchProcess.Core.DataStore {
           }
 
           // Item.Type has to be the name of a JobType member, ignoring case. An unknown name
-          // throws, and the empty catch then returns only the jobs gathered so far.
+          // throws, and the catch then reports it and returns only the jobs gathered so far.
           JobType type = (JobType)Enum.Parse(typeof(JobType), item.Type, true);
           switch (type) {
             case JobType.CustomPropertyJobs:
@@ -1189,7 +1189,8 @@ namespace BatchProcess.Core.DataStore {
           }
         }
       }
-      catch {
+      catch (Exception ex) {
+        OnException(ex);
       }
 
       return jobs.ToArray();
