@@ -1295,9 +1295,8 @@ namespace BatchProcess.Core.DataStore {
     /// <param name="name">The name.</param>
     public bool JobNameExists(JobType type, string name) {
       try {
-        // The type argument is not part of this query, so the match is on name across all job
-        // types. The string overload above filters by type.
-        using (SqlCeCommand command = new SqlCeCommand("SELECT [Name] FROM [Jobs] WHERE [Name]=@Name", mConnection)) {
+        using (SqlCeCommand command = new SqlCeCommand("SELECT [Name] FROM [Jobs] WHERE [Type]=@Type AND [Name]=@Name", mConnection)) {
+          AddParameter(command, "@Type", type.ToString());
           AddParameter(command, "@Name", name);
           return command.ExecuteScalar() != null;
         }
