@@ -136,15 +136,16 @@ namespace BatchProcess.Core.Project
 				// The selected name must be one the data store knows. Otherwise .Value throws.
 				Guid jobID = mDataStoreManager.JobStoreIdFromName(selectedName).Value;
 
-	            mJobStore = mDataStoreManager.LoadJobStore(jobID);
+	            JobStore jobStore = mDataStoreManager.LoadJobStore(jobID);
 	
-	            // A failed load shows a message and leaves the tree as it was.
-	            if (mJobStore == null)
+	            // A failed load shows a message and leaves the tree and the job store as they were.
+	            if (jobStore == null)
 	            {
 		            MessageBox.Show(string.Format(LocalizedResources.MsgJobStoreLoadFailed, selectedName), LocalizedResources.MsgLoadFailed, MessageBoxButtons.OK, MessageBoxIcon.Error);
 	            }
                 else
                 {
+                    mJobStore = jobStore;
 		            InsertSavedJobItems(mJobStore.JobItemsInOrder);
 
                     // The save-file state follows whether the loaded list holds a special Save
