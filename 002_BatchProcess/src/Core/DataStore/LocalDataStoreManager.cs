@@ -59,13 +59,14 @@ namespace BatchProcess.Core.DataStore {
           // New in v1.0, Schema versioning
           if (command.ExecuteScalar() != null) {
             command.CommandText = "SELECT MajorVersion, MinorVersion FROM SchemaSettings";
-            SqlCeDataReader reader = command.ExecuteReader();
+            using (SqlCeDataReader reader = command.ExecuteReader()) {
 
-            // With an empty SchemaSettings table, the version stays at 1.8 and no upgrade step
-            // runs.
-            if (reader.Read()) {
-              currentMajor = reader.GetInt32(0);
-              currentMinor = reader.GetInt32(1);
+              // With an empty SchemaSettings table, the version stays at 1.8 and no upgrade step
+              // runs.
+              if (reader.Read()) {
+                currentMajor = reader.GetInt32(0);
+                currentMinor = reader.GetInt32(1);
+              }
             }
 
           }
@@ -207,7 +208,8 @@ namespace BatchProcess.Core.DataStore {
 
           #region 1.5 -> 1.6
           // All of the drops share one try block, so the first missing column skips the remaining
-          // drops and also the creation of PrinterPaperProfiles.
+          // drops. A failure to create PrinterPaperProfiles stops the upgrade, so the step runs
+          // again on the next start.
           if (currentMajor <= 1 && currentMinor <= 5) {
             try {
               command.CommandText = "ALTER TABLE [PrinterProfiles] DROP COLUMN [ASizePrinter]";
@@ -443,17 +445,17 @@ namespace BatchProcess.Core.DataStore {
 
               command.CommandText = "ALTER TABLE [PrinterProfiles] DROP COLUMN [UserSizeColor]";
               command.ExecuteNonQuery();
-
-              // After this step the per-printer settings are kept as one PrinterPaperProfiles row
-              // per paper type, keyed by [ProfileID], instead of as columns on PrinterProfiles.
-              command.CommandText = "CREATE TABLE [PrinterPaperProfiles] ([ID] uniqueidentifier NOT NULL,[ProfileID] uniqueidentifier NOT NULL, [Printer] nvarchar(255) NOT " +
-                  " NULL,[Paper] int NOT NULL, [Orientation] int NOT NULL, [Tray] int NOT NULL," +
-                  "[Scale] bit NOT NULL, [Color] int NOT NULL, [Width] float NOT NULL, [Height] float NOT NULL, " +
-                  "[Type] nvarchar(1024) NOT NULL, [EditableSize] bit NOT NULL);";
-              command.ExecuteNonQuery();
             }
             catch {
             }
+
+            // After this step the per-printer settings are kept as one PrinterPaperProfiles row
+            // per paper type, keyed by [ProfileID], instead of as columns on PrinterProfiles.
+            command.CommandText = "CREATE TABLE [PrinterPaperProfiles] ([ID] uniqueidentifier NOT NULL,[ProfileID] uniqueidentifier NOT NULL, [Printer] nvarchar(255) NOT " +
+                " NULL,[Paper] int NOT NULL, [Orientation] int NOT NULL, [Tray] int NOT NULL," +
+                "[Scale] bit NOT NULL, [Color] int NOT NULL, [Width] float NOT NULL, [Height] float NOT NULL, " +
+                "[Type] nvarchar(1024) NOT NULL, [EditableSize] bit NOT NULL);";
+            command.ExecuteNonQuery();
           }
           #endregion
 
@@ -598,6 +600,7 @@ namespace BatchProcess.Core.DataStore {
             }
             catch {
             }
+            throw;
           }
         }
       }
@@ -687,8 +690,9 @@ namespace BatchProcess.Core.DataStore {
     public void SaveProject(ProjectStore projectStore) {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [Projects] WHERE [Name]=@Name", mConnection)) {
-          // The transaction is begun after the command is created and is not set on the command.
+          // The transaction is begun after the command is created and is then set on the command.
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             // does the project already exist?
             AddParameter(command, "@Name", projectStore.ProjectName);
@@ -848,6 +852,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [Projects] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@Name", projectName);
             object id = command.ExecuteScalar();
@@ -926,6 +931,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [JobStores] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             // does the job store already exist?
             AddParameter(command, "@Name", jobStore.JobStoreName);
@@ -987,6 +993,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [JobStores] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@Name", jobStoreName);
             object id = command.ExecuteScalar();
@@ -1086,6 +1093,7 @@ namespace BatchProcess.Core.DataStore {
         // transaction.
         using (SqlCeCommand command = new SqlCeCommand("DELETE [Jobs] WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@ID", jobID);
             command.ExecuteNonQuery();
@@ -1148,7 +1156,7 @@ namespace BatchProcess.Core.DataStore {
           }
 
           // Item.Type has to be the name of a JobType member, ignoring case. An unknown name
-          // throws, and the empty catch then returns only the jobs gathered so far.
+          // throws, and the catch then reports it and returns only the jobs gathered so far.
           JobType type = (JobType)Enum.Parse(typeof(JobType), item.Type, true);
           switch (type) {
             case JobType.CustomPropertyJobs:
@@ -1181,7 +1189,8 @@ namespace BatchProcess.Core.DataStore {
           }
         }
       }
-      catch {
+      catch (Exception ex) {
+        OnException(ex);
       }
 
       return jobs.ToArray();
@@ -1286,9 +1295,8 @@ namespace BatchProcess.Core.DataStore {
     /// <param name="name">The name.</param>
     public bool JobNameExists(JobType type, string name) {
       try {
-        // The type argument is not part of this query, so the match is on name across all job
-        // types. The string overload above filters by type.
-        using (SqlCeCommand command = new SqlCeCommand("SELECT [Name] FROM [Jobs] WHERE [Name]=@Name", mConnection)) {
+        using (SqlCeCommand command = new SqlCeCommand("SELECT [Name] FROM [Jobs] WHERE [Type]=@Type AND [Name]=@Name", mConnection)) {
+          AddParameter(command, "@Type", type.ToString());
           AddParameter(command, "@Name", name);
           return command.ExecuteScalar() != null;
         }
@@ -1408,6 +1416,7 @@ namespace BatchProcess.Core.DataStore {
         // are inserted in one transaction.
         using (SqlCeCommand command = new SqlCeCommand("DELETE [CustomPropertyRules]", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             // An empty array therefore leaves the table with no rules.
             command.ExecuteNonQuery();
@@ -1487,6 +1496,7 @@ namespace BatchProcess.Core.DataStore {
           "VALUES (@ID, @Name, @Description, @Action, @PropertyType, @FieldName, @NewFieldName, @ValueRule, @ActOnPart, @ActOnDrawing, @ActOnAssembly, @SetCustomProperty, @SetConfigProperty, @SetNamedConfigProperty, @NamedConfiguration, @WhereName, @WhereValue, @WhereConfiguration, @WhereTrue, @Group)", mConnection)) {
 
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
 
             cmd.Parameters.Clear();
 
@@ -1541,6 +1551,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [CustomPropertyJobs] SET [RuleIDs]=@RuleIDs WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             // RuleIDs() provides the ';' joined rule GUIDs that GetCustomPropertyJobItem splits
             // apart again.
@@ -1575,6 +1586,7 @@ namespace BatchProcess.Core.DataStore {
         // detail row points to it through [JobID].
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [CustomPropertyJobs] ([ID], [JobID], [RuleIDs]) VALUES (@ID, @JobID, @RuleIDs)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@RuleIDs", item.RuleIDs());
@@ -1809,6 +1821,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [DrawingTemplateList] (ID, Name, Location) VALUES (@ID, @Name, @Location)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             cmd.Parameters.Clear();
 
             AddParameter(cmd, "@ID", id);
@@ -1998,6 +2011,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [MacroJobs] SET [Group]=@Group, [MacroLocation]=@MacroLocation, [Method]=@Method, [ActOnPart]=@ActOnPart, [ActOnDrawing]=@ActOnDrawing, [ActOnAssembly]=@ActOnAssembly WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@Group", item.Group);
             AddParameter(command, "@MacroLocation", item.Location);
@@ -2032,6 +2046,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [MacroJobs] ([ID], [JobID], [Group], [MacroLocation], [Method], [ActOnPart], [ActOnDrawing], [ActOnAssembly]) VALUES (@ID, @JobID, @Group, @MacroLocation, @Method, @ActOnPart, @ActOnDrawing, @ActOnAssembly)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@Group", item.Group);
@@ -2200,6 +2215,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [PrinterProfiles] WHERE [Name]=@Name", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@Name", name);
             object id = command.ExecuteScalar();
             if (id == null)
@@ -2234,6 +2250,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("INSERT [PrinterProfiles] ([ID], [Name], [Description], [Copies]) VALUES(@ID, @Name, @Description, @Copies)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", printerProfile.ID);
             AddParameter(command, "@Name", printerProfile.Name);
             AddParameter(command, "@Description", printerProfile.Description);
@@ -2302,6 +2319,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [PrinterProfiles] SET [Name]=@Name, [Description]=@Description, [Copies]=@Copies WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             command.Parameters.Clear();
             AddParameter(command, "@ID", printerProfile.ID);
             AddParameter(command, "@Name", printerProfile.Name);
@@ -2377,6 +2395,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [PrintJobs] SET [PrintRange]=@PrintRange, [BlackWhiteList]=@BWList, [PrinterProfileID]=@PrinterProfileID, [PrintModels]=@PrintModels, [PrintDrawings]=@PrintDrawings WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@PrintRange", item.PrintRange);
             AddParameter(command, "@BWList", item.BlackWhiteList);
@@ -2410,6 +2429,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [PrintJobs] ([ID], [JobID], [PrintRange], [BlackWhiteList], [PrinterProfileID], [PrintModels], [PrintDrawings]) VALUES (@ID, @JobID, @PrintRange, @BlackWhiteList, @PrinterProfileID, @PrintModels, @PrintDrawings)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@PrintRange", item.PrintRange);
@@ -2481,6 +2501,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [SaveModelJobs] SET [FilenameRule]=@FilenameRule, [SaveLocation]=@SaveLocation, [SaveAllConfigurations]=@SaveAllConfigurations, [SaveAsFormats]=@SaveAsFormats WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@FilenameRule", item.FilenameRule);
             AddParameter(command, "@SaveLocation", item.SaveLocation);
@@ -2512,6 +2533,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [SaveModelJobs] ([ID], [JobID], [FilenameRule], [SaveLocation], [SaveAllConfigurations], [SaveAsFormats]) VALUES (@ID, @JobID, @FilenameRule, @SaveLocation, @SaveAllConfigurations, @SaveAsFormats)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@FilenameRule", item.FilenameRule);
@@ -2584,6 +2606,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [SaveDrawingJobs] SET [FilenameRule]=@FilenameRule, [SaveLocation]=@SaveLocation, [SaveAsFormats]=@SaveAsFormats," +
           "[SheetsToSinglePDF]=@SinglePDF, [SheetsToSingleEDRW]=@SingleEDRW, [SheetsToSingleDXFDWG]=@SingleDXF, [BlackWhiteList]=@BWList WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@FilenameRule", item.FilenameRule);
             AddParameter(command, "@SaveLocation", item.SaveLocation);
@@ -2618,6 +2641,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [SaveDrawingJobs] ([ID], [JobID], [FilenameRule], [SaveLocation], [SaveAsFormats], [SheetsToSinglePDF], [SheetsToSingleEDRW], [SheetsToSingleDXFDWG], [BlackWhiteList]) VALUES (@ID, @JobID, @FilenameRule, @SaveLocation, @SaveAsFormats, @SheetsToSinglePDF, @SheetsToSingleEDRW, @SheetsToSingleDXFDWG, @BWList)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@FilenameRule", item.FilenameRule);
@@ -2692,6 +2716,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [ImportFileJobs] SET [FilenameRule]=@FilenameRule, [SaveLocation]=@SaveLocation, [Arguments]=@Arguments, " +
           "[AddToProjectList]=@AddToProjectList WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@FilenameRule", item.FilenameRule);
             AddParameter(command, "@SaveLocation", item.SaveLocation);
@@ -2723,6 +2748,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [ImportFileJobs] ([ID], [JobID], [FilenameRule], [SaveLocation], [Arguments], [AddToProjectList]) VALUES (@ID, @JobID, @FilenameRule, @SaveLocation, @Arguments, @AddToProjectList)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@FilenameRule", item.FilenameRule);
@@ -2826,6 +2852,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [FileInfoJobs] SET [Title]=@Title, [Subject]=@Subject, [Author]=@Author, [Keywords]=@Keywords, " +
           "[Comments]=@Comments WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             // The type is passed explicitly so that a null text is stored as NULL instead of
             // throwing inside AddParameter.
@@ -2860,6 +2887,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [FileInfoJobs] ([ID], [JobID], [Title], [Subject], [Author], [Keywords], [Comments]) VALUES (@ID, @JobID, @Title, @Subject, @Author, @Keywords, @Comments)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@Title", typeof(string), item.Title);
@@ -2943,6 +2971,7 @@ namespace BatchProcess.Core.DataStore {
         using (SqlCeCommand command = new SqlCeCommand("UPDATE [ReplaceTemplateJobs] SET [ReloadTemplate]=@Reload, [SetTemplate]=@Set, [ReplaceTemplate]=@Replace, [CurrentTemplateID]=@CurrentID," +
           "[NewTemplateID]=@NewID WHERE [ID]=@ID", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
             AddParameter(command, "@ID", item.ID);
             AddParameter(command, "@Reload", item.Operation == ReplaceTemplateOperation.Reload);
             AddParameter(command, "@Set", item.Operation == ReplaceTemplateOperation.Set);
@@ -2975,6 +3004,7 @@ namespace BatchProcess.Core.DataStore {
       try {
         using (SqlCeCommand cmd = new SqlCeCommand("INSERT [ReplaceTemplateJobs] ([ID], [JobID], [ReloadTemplate], [SetTemplate], [ReplaceTemplate], [CurrentTemplateID], [NewTemplateID]) VALUES (@ID, @JobID, @Reload, @Set, @Replace, @CurrentTemplateID, @NewTemplateID)", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            cmd.Transaction = trans;
             AddParameter(cmd, "@ID", item.ID);
             AddParameter(cmd, "@JobID", item.JobID);
             AddParameter(cmd, "@Reload", item.Operation == ReplaceTemplateOperation.Reload);
@@ -3016,6 +3046,7 @@ namespace BatchProcess.Core.DataStore {
         // of this kind.
         using (SqlCeCommand command = new SqlCeCommand("SELECT [ID] FROM [Jobs] WHERE [Name]=@Name AND [Type]=@Type", mConnection)) {
           using (SqlCeTransaction trans = mConnection.BeginTransaction(IsolationLevel.Serializable)) {
+            command.Transaction = trans;
 
             AddParameter(command, "@Name", name);
             AddParameter(command, "@Type", tableName);
@@ -3059,10 +3090,10 @@ namespace BatchProcess.Core.DataStore {
     #region IDisposable Members
 
     /// <summary>
-    /// The connection is neither closed nor disposed here.
+    /// Closes the store's connection.
     /// </summary>
     public void Dispose() {
-      // do nothing
+      mConnection.Dispose();
     }
 
     #endregion
