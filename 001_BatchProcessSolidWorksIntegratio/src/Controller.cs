@@ -834,6 +834,10 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             RunJobDetails details,
             bool sendReportBack)
         {
+            // Jobs are taken only from the machines WillAccept allows
+            if (!WillAccept(machineName))
+                throw new FaultException(string.Format("Jobs from {0} are not accepted", machineName));
+
             // Create a unique task ID
             var queuedJobID = Guid.NewGuid();
 

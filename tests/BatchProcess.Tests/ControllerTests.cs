@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ServiceModel;
 using System.Threading;
 using BatchProcess.Core;
 using BatchProcess.Core.Support;
@@ -99,6 +100,9 @@ namespace BatchProcess.Tests
                 Assert.True(ran.JobOptions.QuickView);
                 lock (states)
                     Assert.Equal(new[] { QueuedJobState.Running, QueuedJobState.Done }, states.ToArray());
+
+                // Another machine's job is refused by the server itself while remote jobs are not allowed
+                Assert.ThrowsAny<FaultException>(() => agent.Proxy.QueueNewJobToServer("other-machine", details, true));
 
                 // Discovery answers (asked on this machine only)
                 Assert.Contains(Environment.MachineName, ControllerDiscovery.Discover("127.0.0.1"));
