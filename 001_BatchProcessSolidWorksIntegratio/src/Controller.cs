@@ -388,26 +388,31 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                 // Run jobs while we can get a job
                 while (mRunningJob == null)
                 {
-                    // Get the next job to run
-                    var agents = mQueuedAgents
-                        .Where(f => f.Value.State == QueuedJobState.Queued);
+                    // The service threads queue and cancel jobs meanwhile
+                    lock (mQueuedAgents)
+                    {
+                        // Get the next job to run, or one cancelled while queued, which is only reported and removed
+                        var agents = mQueuedAgents
+                            .Where(f => f.Value.State == QueuedJobState.Queued || f.Value.State == QueuedJobState.Cancelled);
 
-                    // Get the next job to run
-                    mRunningJob = agents.Aggregate(
-                        agents.Count() > 0
-                                // Take the first element in the array
-                                ?
-                                agents.First()
-                                // or a dummy empty value which will be null in .Value
-                                : new KeyValuePair<Guid, QueuedAgentDetails>(),
-                        (a, b) => (b.Value.PriorityIndex > a.Value.PriorityIndex ? b : a)).Value;
+                        // Get the next job to run
+                        mRunningJob = agents.Aggregate(
+                            agents.Count() > 0
+                                    // Take the first element in the array
+                                    ?
+                                    agents.First()
+                                    // or a dummy empty value which will be null in .Value
+                                    : new KeyValuePair<Guid, QueuedAgentDetails>(),
+                            (a, b) => (b.Value.PriorityIndex > a.Value.PriorityIndex ? b : a)).Value;
+                    }
                     
                     // Stop if no more jobs left to run yet
                     if (mRunningJob == null)
                         break;
 
-                    // Run the job
-                    RunJob(mRunningJob);
+                    // Run the job, unless it was cancelled while queued
+                    if (mRunningJob.State == QueuedJobState.Queued)
+                        RunJob(mRunningJob);
 
                     // Whilst job is running, keep checking the agent is alive!
                     while (mRunningJob.State == QueuedJobState.Running)
@@ -431,8 +436,12 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     // Report job report back to the client that requested the job
                     InformClientJobComplete();
 
-                    // Remove the job from our collection after job is done (or failed)
-                    mQueuedAgents.Remove(mRunningJob.QueuedJobID);
+                    // Remove the job and its caller from our collections after job is done (or failed)
+                    lock (mQueuedAgents)
+                    {
+                        mQueuedAgents.Remove(mRunningJob.QueuedJobID);
+                        mCallingCoordinators.Remove(mRunningJob.QueuedJobID);
+                    }
 
                     // Clear our reference back to the service
                     mRunningJob.Callback = null;
@@ -452,7 +461,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         private void InformClientJobComplete()
         {
             // Get coordinator that requested the job, so we can send them back the report
-            var coordinator = mCallingCoordinators[mRunningJob.QueuedJobID];
+            ICoordinatorContract coordinator;
+            lock (mQueuedAgents)
+                coordinator = mCallingCoordinators[mRunningJob.QueuedJobID];
 
             // A report that cannot be delivered is dropped. The job is still removed from the
             // queue afterwards, so it is not retried.
@@ -841,16 +852,20 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             // Create a unique task ID
             var queuedJobID = Guid.NewGuid();
 
-            // Register the callback
-            mCallingCoordinators.Add(queuedJobID, OwnServerProxy.CurrentCallback);
+            // The server worker scans and removes jobs meanwhile
+            lock (mQueuedAgents)
+            {
+                // Register the callback
+                mCallingCoordinators.Add(queuedJobID, OwnServerProxy.CurrentCallback);
 
-            // Push the queued job and let anyone waiting know of a new item!
-            mQueuedAgents.Add(
-                queuedJobID,
-                new QueuedAgentDetails(
+                // Push the queued job and let anyone waiting know of a new item!
+                mQueuedAgents.Add(
                     queuedJobID,
-                    details,
-                    OwnServerProxy.CurrentCallback));
+                    new QueuedAgentDetails(
+                        queuedJobID,
+                        details,
+                        OwnServerProxy.CurrentCallback));
+            }
 
             // Let any blocked thread know theres a new job
             mManualResetEvent.Set();
@@ -952,7 +967,8 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             QueuedAgentDetails agent;
             // TryGetValue leaves agent null when the ID is unknown, for example after the server
             // worker has already removed a finished job.
-            mQueuedAgents.TryGetValue(queuedJobID, out agent);
+            lock (mQueuedAgents)
+                mQueuedAgents.TryGetValue(queuedJobID, out agent);
 
             // If not found exit
             if (agent == null)
