@@ -675,18 +675,19 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             // Ensure agent is running
             if(EnsureAgent())
             {
-                // Running is set only after DoServerJob returns. Any exception, or an agent that
-                // cannot be reached, marks the job AgentFailed. The server worker treats that
-                // state as finished and moves on.
+                // Running is set before the agent is told, so the report of a job it finishes at
+                // once (Done) is not overwritten. Any exception, or an agent that cannot be
+                // reached, marks the job AgentFailed. The server worker treats that state as
+                // finished and moves on.
                 try
                 {
+                    // Update running job flag
+                    UpdateRunningJobState(QueuedJobState.Running);
+
                     // Tell agent to start working
                     mAgent.DoServerJob(
                         mRunningJob.QueuedJobID,
                         mRunningJob.Details);
-
-                    // Update running job flag
-                    UpdateRunningJobState(QueuedJobState.Running);
                 }
                 catch 
                 {
