@@ -1033,8 +1033,10 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             {
                 // The handler is detached first so that stopping the host does not raise a state
                 // change that would mark a running job AgentFailed during disposal.
-                mAgentProxy.StateChanged -= this.AgentProxy_StateChanged;
-                mAgentProxy.Stop();
+                // There is none when Setup found no SolidWorks.
+                if (mAgentProxy != null)
+                    mAgentProxy.StateChanged -= this.AgentProxy_StateChanged;
+                mAgentProxy?.Stop();
             }
             finally
             {

@@ -207,5 +207,16 @@ namespace BatchProcess.Tests
             Assert.False(controller.WillServerAccept(Environment.MachineName));
             Assert.False(controller.IsServerSolidWorksAvailable());
         }
+
+        [Fact]
+        public void ControllerWithoutSolidWorksDisposes()
+        {
+            var controller = new Controller();
+            bool notInstalled = false;
+            controller.SolidWorksNotInstalled += (s, e) => notInstalled = true;
+            SetupWithInstallPath(controller, "");
+            Assert.True(notInstalled);
+            controller.Dispose();
+        }
     }
 }
