@@ -554,7 +554,7 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     {
                         // The finally clears the proxy even if Dispose throws. The exception still
                         // leaves DoWork, which ends this worker.
-                        mServerProxy.Dispose();
+                        mServerProxy?.Dispose();
                     }
                     finally
                     {
@@ -624,7 +624,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                         }
                         catch
                         {
-                            // If failed, null it so it is collected
+                            // If failed, release it and null it so it is collected
+                            mServerProxy.StateChanged -= ServerProxy_StateChanged;
+                            mServerProxy.Dispose();
                             mServerProxy = null;
                         }
                     }

@@ -56,7 +56,7 @@ namespace BatchProcess.Core
 				{
 					try
 					{
-						mServerProxy.Dispose();
+						mServerProxy?.Dispose();
 					}
 					finally
 					{
@@ -68,6 +68,12 @@ namespace BatchProcess.Core
 
 				if (mServerProxy == null || mServerProxy.State == CommunicationState.Faulted)
 				{
+					if (mServerProxy != null)
+					{
+						mServerProxy.StateChanged -= mServerProxy_StateChanged;
+						mServerProxy.Dispose();
+					}
+
 					mServerProxy = new WcfGenericClient<ICoordinatorContract>(
 							new InstanceContext(this), mBinding,
 							new EndpointAddress("net.tcp://localhost:6001/BatchProcess/Coordinator"),
@@ -86,6 +92,8 @@ namespace BatchProcess.Core
 					}
 					catch
 					{
+						mServerProxy.StateChanged -= mServerProxy_StateChanged;
+						mServerProxy.Dispose();
 						mServerProxy = null;
 					}
 				}

@@ -236,6 +236,8 @@ namespace BatchProcess.Core
         public void Dispose()
         {
             Dispose(true);
+            // The state setter marks a failed or faulted client disposed, which still holds its channel and factory
+            Abort();
             System.GC.SuppressFinalize(this);
         }
         #endregion
