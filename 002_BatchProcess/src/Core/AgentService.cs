@@ -172,7 +172,7 @@ namespace BatchProcess.Core
 		{
 			if (!mServerProxy.IsProxyAlive())
 			{
-				if (!connected)
+				if (!connected && RemoteServerStateChanged != null)
 					RemoteServerStateChanged(false, new Server.RemoteServerState(false, false));
 			}
 			else
