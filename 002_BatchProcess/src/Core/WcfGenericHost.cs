@@ -183,6 +183,8 @@ namespace BatchProcess.Core
         void mServiceHost_Faulted(object sender, EventArgs e)
         {
             State = ServiceState.Faulted;
+            // The dropped host still holds its listener and channels
+            ((ServiceHost)sender).Abort();
         }
         void mServiceHost_Closing(object sender, EventArgs e)
         {
