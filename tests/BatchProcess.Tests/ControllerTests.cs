@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ServiceModel;
 using System.Threading;
 using BatchProcess.Core;
 using BatchProcess.Core.Support;
@@ -99,6 +100,9 @@ namespace BatchProcess.Tests
                 Assert.True(ran.JobOptions.QuickView);
                 lock (states)
                     Assert.Equal(new[] { QueuedJobState.Running, QueuedJobState.Done }, states.ToArray());
+
+                // Another machine's job is refused by the server itself while remote jobs are not allowed
+                Assert.ThrowsAny<FaultException>(() => agent.Proxy.QueueNewJobToServer("other-machine", details, true));
 
                 // Discovery answers (asked on this machine only)
                 Assert.Contains(Environment.MachineName, ControllerDiscovery.Discover("127.0.0.1"));
@@ -202,6 +206,17 @@ namespace BatchProcess.Tests
             // No server proxy yet: nothing is asked over the network
             Assert.False(controller.WillServerAccept(Environment.MachineName));
             Assert.False(controller.IsServerSolidWorksAvailable());
+        }
+
+        [Fact]
+        public void ControllerWithoutSolidWorksDisposes()
+        {
+            var controller = new Controller();
+            bool notInstalled = false;
+            controller.SolidWorksNotInstalled += (s, e) => notInstalled = true;
+            SetupWithInstallPath(controller, "");
+            Assert.True(notInstalled);
+            controller.Dispose();
         }
     }
 }
