@@ -671,8 +671,8 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// <summary>
         /// Starts a job on an agent
         /// </summary>
-        /// <param name="mRunningJob"></param>
-        private void RunJob(QueuedAgentDetails mRunningJob)
+        /// <param name="job"></param>
+        private void RunJob(QueuedAgentDetails job)
         {
             // Ensure agent is running
             if(EnsureAgent())
@@ -688,8 +688,8 @@ namespace BatchProcess.SolidWorksIntegration.Controller
 
                     // Tell agent to start working
                     mAgent.DoServerJob(
-                        mRunningJob.QueuedJobID,
-                        mRunningJob.Details);
+                        job.QueuedJobID,
+                        job.Details);
                 }
                 catch 
                 {
