@@ -85,7 +85,7 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         ControllerBroadcaster mControllerBroadcaster = null;
 
         /// <summary>
-        /// Null or empty means no remote server; the broadcaster loop then builds no proxy.
+        /// Null or empty means no remote server; the server connection loop then builds no proxy.
         /// </summary>
         string mServerName = null;
         /// <summary>
@@ -130,8 +130,8 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         // When jobs are queued we store Coordinator so that we can send them back the report
         readonly Dictionary<Guid, ICoordinatorContract> mCallingCoordinators = new Dictionary<Guid, ICoordinatorContract>();
 
-        // The broadcaster to send system messages/state changes
-        BackgroundWorker mBroadcaster = null;
+        // Keeps the connection to the remote server
+        BackgroundWorker mServerConnectionWorker = null;
 
         // Current running job
         QueuedAgentDetails mRunningJob = null;
@@ -261,13 +261,13 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// </summary>
         private void SetupRemoteServerConnection()
         {
-            // Create our broadcaster background task
-            mBroadcaster = new BackgroundWorker { WorkerSupportsCancellation = true };
+            // Create our server connection background task
+            mServerConnectionWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
             // Cancellation support is enabled, but the loop exits only through mDisposing.
-            mBroadcaster.DoWork += Broadcaster_DoWork;
+            mServerConnectionWorker.DoWork += ServerConnectionWorker_DoWork;
 
             // Start
-            mBroadcaster.RunWorkerAsync();
+            mServerConnectionWorker.RunWorkerAsync();
         }
 
         /// <summary>
@@ -541,9 +541,9 @@ namespace BatchProcess.SolidWorksIntegration.Controller
         /// Our thread worker used to keep our connection to the
         /// remote server alive, reconnecting when the server name changes.
         /// </summary>
-        private void Broadcaster_DoWork(object sender, DoWorkEventArgs e)
+        private void ServerConnectionWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Create our broadcaster service
+            // Keep the server connection
             while (true)
             {
                 // If disposing exit thread
