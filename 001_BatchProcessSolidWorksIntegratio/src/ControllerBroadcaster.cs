@@ -51,14 +51,14 @@ namespace BatchProcess.SolidWorksIntegration.Controller
             // A thread still running (Setup and StartServer both start) goes on answering
             if(mDiscoverThread != null && mDiscoverThread.IsAlive)
                 return;
-            mDiscoverThread = new Thread(StartDiscover)
+            mDiscoverThread = new Thread(AnswerDiscoveryRequests)
                                                     {
                                                         Priority = ThreadPriority.Lowest
                                                     };
             mDiscoverThread.Start();
         }
 
-        private void StartDiscover()
+        private void AnswerDiscoveryRequests()
         {
             while(true)
             {
@@ -75,7 +75,6 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     {
                         continue;
                     }
-                    Encoding.ASCII.GetString(data);
                     if(data.Length == 0 || data[0] != 2)
                         continue;
                     var sb = new StringBuilder();
@@ -87,7 +86,7 @@ namespace BatchProcess.SolidWorksIntegration.Controller
                     int total = length + 3;
                     var response = new byte[total];
                     Encoding.UTF8.GetBytes(text, 0, text.Length, response, 3);
-                    response[0] = Convert.ToByte(5);
+                    response[0] = 5;
                     BitConverter.GetBytes(Convert.ToInt16(length)).CopyTo(response, 1);
                     mClient.Send(response, total, mEndpoint);
                 }
