@@ -412,8 +412,8 @@ namespace BatchProcess.Core.DataStore
         /// <summary>
         /// Saves the given job store containing a list of jobs
         /// </summary>
-        /// <param name="mJobStore"></param>
-        void SaveJobStore(JobStore mJobStore);
+        /// <param name="jobStore"></param>
+        void SaveJobStore(JobStore jobStore);
 
         /// <summary>
         /// Loads the specficied jobstore by ID
@@ -431,9 +431,9 @@ namespace BatchProcess.Core.DataStore
         /// <summary>
         /// Gets all the specific job types from the given job items
         /// </summary>
-        /// <param name="jobItem"></param>
+        /// <param name="jobItems"></param>
         /// <returns></returns>
-        object[] GetSpecificJobs(JobItem[] jobItem);
+        object[] GetSpecificJobs(JobItem[] jobItems);
 
         /// <summary>
         /// Checks to see whether a printer profile with the given id exists
@@ -527,21 +527,21 @@ namespace BatchProcess.Core.DataStore
         /// <summary>
         /// Deletes the given import file job item
         /// </summary>
-        /// <param name="p"></param>
-        void DeleteImportFileJobItem(string p);
+        /// <param name="name"></param>
+        void DeleteImportFileJobItem(string name);
 
         /// <summary>
         /// Updates the given import file job item
         /// </summary>
-        /// <param name="mCurrentItem"></param>
-        void UpdateImportFileJobItem(ImportFileItem mCurrentItem);
+        /// <param name="item"></param>
+        void UpdateImportFileJobItem(ImportFileItem item);
 
         /// <summary>
         /// Adds the given import file job item
         /// </summary>
-        /// <param name="mCurrentItem"></param>
+        /// <param name="item"></param>
         /// <returns></returns>
-        bool AddImportFileJobItem(ImportFileItem mCurrentItem);
+        bool AddImportFileJobItem(ImportFileItem item);
 
         /// <summary>
         /// Returns information about the File Info job item
@@ -553,20 +553,20 @@ namespace BatchProcess.Core.DataStore
         /// <summary>
         /// Deletes the given File Info file job item
         /// </summary>
-        /// <param name="p"></param>
-        void DeleteFileInfoJobItem(string p);
+        /// <param name="name"></param>
+        void DeleteFileInfoJobItem(string name);
 
         /// <summary>
         /// Updates the given File Info file job item
         /// </summary>
-        /// <param name="mCurrentItem"></param>
-        void UpdateFileInfoJobItem(FileInfoItem mCurrentItem);
+        /// <param name="item"></param>
+        void UpdateFileInfoJobItem(FileInfoItem item);
 
         /// <summary>
         /// Adds the given File Info file job item
         /// </summary>
-        /// <param name="mCurrentItem"></param>
+        /// <param name="item"></param>
         /// <returns></returns>
-        bool AddFileInfoJobItem(FileInfoItem mCurrentItem);
+        bool AddFileInfoJobItem(FileInfoItem item);
     }
 }
