@@ -49,8 +49,8 @@ namespace BatchProcess.Core.DataStore {
 
         // These starting values are replaced by the stored version, or reset to 1.0 when the
         // version table has to be created.
-        int currentMajor = 1;
-        int currentMinor = 8;
+        int currentMajor = LATEST_SCHEMA_VERSION_MAJOR;
+        int currentMinor = LATEST_SCHEMA_VERSION_MINOR;
 
         // ExecuteScalar returns null when no row matches, so a null result here means the
         // SchemaSettings table does not exist yet.
