@@ -643,8 +643,8 @@ namespace BatchProcess.Core.DataStore {
           CreateNewDatabase(connString, mStoreLocation);
         }
 
-        SqlConnectionStringBuilder b = new SqlConnectionStringBuilder() { DataSource = mStoreLocation };
-        mConnection = new SqlCeConnection(b.ToString());
+        SqlConnectionStringBuilder connectionBuilder = new SqlConnectionStringBuilder() { DataSource = mStoreLocation };
+        mConnection = new SqlCeConnection(connectionBuilder.ToString());
         // A failure to open or upgrade the store is shown to the user, not passed to OnException,
         // and the constructor still completes.
         try {
@@ -652,7 +652,7 @@ namespace BatchProcess.Core.DataStore {
           CheckDatabaseStructure();
         }
         catch {
-          MessageBox.Show("Connection attempt failed to connect to database '" + b.ToString() + "'");
+          MessageBox.Show("Connection attempt failed to connect to database '" + connectionBuilder.ToString() + "'");
         }
 
       }
@@ -826,11 +826,11 @@ namespace BatchProcess.Core.DataStore {
 
               }
 
-              ProjectStoreFile store = new ProjectStoreFile(isPDM, isCheckedOut, pdmFileID, file);
+              ProjectStoreFile projectFile = new ProjectStoreFile(isPDM, isCheckedOut, pdmFileID, file);
               if (isPDM)
-                mVault.ResyncPDMInformation(store);
+                mVault.ResyncPDMInformation(projectFile);
 
-              projectStore.ProjectFiles.Add(store);
+              projectStore.ProjectFiles.Add(projectFile);
             }
           }
 
@@ -1719,12 +1719,12 @@ namespace BatchProcess.Core.DataStore {
       try {
         // Empty pieces are dropped, so "a;;b;" reads as two IDs. Any other piece that is not a
         // valid GUID throws, and the method returns null.
-        string[] datIDs = ids.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] templateIDs = ids.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         List<DrawingTemplateItem> templates = new List<DrawingTemplateItem>();
-        foreach (string s in datIDs) {
-          Guid g = new Guid(s);
+        foreach (string templateID in templateIDs) {
+          Guid id = new Guid(templateID);
           using (SqlCeCommand command = new SqlCeCommand("SELECT [ID], [Name], [Location] FROM [DrawingTemplateList] WHERE [ID]=@ID ORDER BY [Name] ASC", mConnection)) {
-            AddParameter(command, "@ID", g);
+            AddParameter(command, "@ID", id);
             using (SqlCeDataReader reader = command.ExecuteReader()) {
               // IDs with no matching row are skipped, and the result keeps the order of the input
               // IDs.
