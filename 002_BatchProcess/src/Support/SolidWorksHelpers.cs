@@ -122,12 +122,9 @@ namespace BatchProcess.Support
         /// <returns>A .NET image object.</returns>
         public static System.Drawing.Image GetImageFromSWImage(object swImage)
         {
-            System.Drawing.Image img;
-
             // Throws InvalidCastException if swImage does not implement IPictureDisp.
             stdole.IPictureDisp pic = (stdole.IPictureDisp)swImage;
-            img = PictureHost.GetPictureFromIPictureDisp(pic);
-            return img;
+            return PictureHost.GetPictureFromIPictureDisp(pic);
         }
 
         /// <summary>

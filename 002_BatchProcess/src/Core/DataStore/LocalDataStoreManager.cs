@@ -1331,12 +1331,11 @@ namespace BatchProcess.Core.DataStore {
               // The reader's column order here differs from GetCustomPropertyRules: [Group] comes
               // right after [NamedConfiguration] and is passed as the fourteenth argument, ahead
               // of the three Where strings.
-              CustomPropertyRule rule = new CustomPropertyRule(ruleid, reader.GetString(0), reader.GetString(1),
+              return new CustomPropertyRule(ruleid, reader.GetString(0), reader.GetString(1),
                 (CustomPropertyAction)Enum.Parse(typeof(CustomPropertyAction), reader.GetString(2), true),
                 (CustomPropertyType)Enum.Parse(typeof(CustomPropertyType), reader.GetString(3), true),
                 reader.GetString(4), reader.GetString(5), reader.GetString(6), reader.GetBoolean(7), reader.GetBoolean(8), reader.GetBoolean(9),
                 reader.GetBoolean(10), reader.GetBoolean(11), reader.GetBoolean(12), reader.GetString(13), reader.GetString(14), reader.GetString(15), reader.GetString(16), reader.GetString(17), reader.GetBoolean(18));
-              return rule;
             }
 
             return null;

@@ -184,7 +184,7 @@ namespace BatchProcess.Core.Support
                     try
                     {
                         // A cheap round-trip call, used only to see whether it throws.
-                        var reqVar1 = mSWApp.RevisionNumber();
+                        mSWApp.RevisionNumber();
                         return true;
                     }
                     catch (InvalidComObjectException)
