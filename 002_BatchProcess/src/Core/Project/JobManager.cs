@@ -117,16 +117,16 @@ namespace BatchProcess.Core.Project
             mLoadSaveForm.tbDescription.ReadOnly = true;
             
             // Load the file names and descriptions
-            var file = mDataStoreManager.GetJobStoreNamesAndDescriptions();
+            var storeNames = mDataStoreManager.GetJobStoreNamesAndDescriptions();
             // With no stored job stores there is nothing to choose from, so the dialog is never
             // shown.
-            if (file.Count == 0)
+            if (storeNames.Count == 0)
             {
                 MessageBox.Show(string.Format(LocalizedResources.MsgJobStoreLoadNoJobs), LocalizedResources.Load, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return;
             }
 
-            mLoadSaveForm.SetNamesDropDownItems(file);
+            mLoadSaveForm.SetNamesDropDownItems(storeNames);
 			mLoadSaveForm.cbNamesList.SelectedIndex = 0;
 				
             if (mLoadSaveForm.ShowDialog() == DialogResult.OK)
@@ -256,19 +256,19 @@ namespace BatchProcess.Core.Project
             mAddedJobItems.Clear();
             for (int i = 0; i < items.Length; i++)
             {
-                JobItem JobItem = items[i];
-                mAddedJobItems.Add(JobItem.JobID);
-                TreeNode node = new TreeNode(JobItem.DisplayName) {Tag = JobItem};
-                node.SelectedImageKey = node.ImageKey = JobItem.Type.ToString();
+                JobItem jobItem = items[i];
+                mAddedJobItems.Add(jobItem.JobID);
+                TreeNode node = new TreeNode(jobItem.DisplayName) {Tag = jobItem};
+                node.SelectedImageKey = node.ImageKey = jobItem.Type.ToString();
                 // Loaded special nodes replace the fields, so SaveFileChanged and Add then work
                 // with the nodes actually in the tree.
-                if (JobItem.IsSpecial)
+                if (jobItem.IsSpecial)
                 {
-                    if (string.Equals(JobItem.Name, "Save", StringComparison.InvariantCultureIgnoreCase))
+                    if (string.Equals(jobItem.Name, "Save", StringComparison.InvariantCultureIgnoreCase))
                         saveNode = node;
-                    else if (string.Equals(JobItem.Name, "Close", StringComparison.InvariantCultureIgnoreCase))
+                    else if (string.Equals(jobItem.Name, "Close", StringComparison.InvariantCultureIgnoreCase))
                         closeNode = node;
-                    else if (string.Equals(JobItem.Name, "Open", StringComparison.InvariantCultureIgnoreCase))
+                    else if (string.Equals(jobItem.Name, "Open", StringComparison.InvariantCultureIgnoreCase))
                         openNode = node;
                 }
                 mJobTree.Nodes.Add(node);
