@@ -277,8 +277,8 @@ namespace BatchProcess.Core.Project
 
         internal static bool IsSpecialJobItem(string jobID)
         {
-            return !(!string.Equals(jobID, "84B6E110-0969-4989-80C2-0F91C2384E86", StringComparison.InvariantCultureIgnoreCase) &&
-                !string.Equals(jobID, "9E3253D5-AC1A-4a26-9F74-681D8B1EDD9A", StringComparison.InvariantCultureIgnoreCase)) ||
+            return string.Equals(jobID, "84B6E110-0969-4989-80C2-0F91C2384E86", StringComparison.InvariantCultureIgnoreCase) ||
+                string.Equals(jobID, "9E3253D5-AC1A-4a26-9F74-681D8B1EDD9A", StringComparison.InvariantCultureIgnoreCase) ||
                     string.Equals(jobID, "B5C92369-64E7-4187-9F00-DEB0B0118ACA", StringComparison.InvariantCultureIgnoreCase);
         }
 
