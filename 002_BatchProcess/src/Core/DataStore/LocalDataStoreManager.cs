@@ -49,8 +49,8 @@ namespace BatchProcess.Core.DataStore {
 
         // These starting values are replaced by the stored version, or reset to 1.0 when the
         // version table has to be created.
-        int currentMajor = 1;
-        int currentMinor = 8;
+        int currentMajor = LATEST_SCHEMA_VERSION_MAJOR;
+        int currentMinor = LATEST_SCHEMA_VERSION_MINOR;
 
         // ExecuteScalar returns null when no row matches, so a null result here means the
         // SchemaSettings table does not exist yet.
@@ -643,8 +643,8 @@ namespace BatchProcess.Core.DataStore {
           CreateNewDatabase(connString, mStoreLocation);
         }
 
-        SqlConnectionStringBuilder b = new SqlConnectionStringBuilder() { DataSource = mStoreLocation };
-        mConnection = new SqlCeConnection(b.ToString());
+        SqlConnectionStringBuilder connectionBuilder = new SqlConnectionStringBuilder() { DataSource = mStoreLocation };
+        mConnection = new SqlCeConnection(connectionBuilder.ToString());
         // A failure to open or upgrade the store is shown to the user, not passed to OnException,
         // and the constructor still completes.
         try {
@@ -652,7 +652,7 @@ namespace BatchProcess.Core.DataStore {
           CheckDatabaseStructure();
         }
         catch {
-          MessageBox.Show("Connection attempt failed to connect to database '" + b.ToString() + "'");
+          MessageBox.Show("Connection attempt failed to connect to database '" + connectionBuilder.ToString() + "'");
         }
 
       }
@@ -826,11 +826,11 @@ namespace BatchProcess.Core.DataStore {
 
               }
 
-              ProjectStoreFile store = new ProjectStoreFile(isPDM, isCheckedOut, pdmFileID, file);
+              ProjectStoreFile projectFile = new ProjectStoreFile(isPDM, isCheckedOut, pdmFileID, file);
               if (isPDM)
-                mVault.ResyncPDMInformation(store);
+                mVault.ResyncPDMInformation(projectFile);
 
-              projectStore.ProjectFiles.Add(store);
+              projectStore.ProjectFiles.Add(projectFile);
             }
           }
 
@@ -1331,12 +1331,11 @@ namespace BatchProcess.Core.DataStore {
               // The reader's column order here differs from GetCustomPropertyRules: [Group] comes
               // right after [NamedConfiguration] and is passed as the fourteenth argument, ahead
               // of the three Where strings.
-              CustomPropertyRule rule = new CustomPropertyRule(ruleid, reader.GetString(0), reader.GetString(1),
+              return new CustomPropertyRule(ruleid, reader.GetString(0), reader.GetString(1),
                 (CustomPropertyAction)Enum.Parse(typeof(CustomPropertyAction), reader.GetString(2), true),
                 (CustomPropertyType)Enum.Parse(typeof(CustomPropertyType), reader.GetString(3), true),
                 reader.GetString(4), reader.GetString(5), reader.GetString(6), reader.GetBoolean(7), reader.GetBoolean(8), reader.GetBoolean(9),
                 reader.GetBoolean(10), reader.GetBoolean(11), reader.GetBoolean(12), reader.GetString(13), reader.GetString(14), reader.GetString(15), reader.GetString(16), reader.GetString(17), reader.GetBoolean(18));
-              return rule;
             }
 
             return null;
@@ -1719,12 +1718,12 @@ namespace BatchProcess.Core.DataStore {
       try {
         // Empty pieces are dropped, so "a;;b;" reads as two IDs. Any other piece that is not a
         // valid GUID throws, and the method returns null.
-        string[] datIDs = ids.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] templateIDs = ids.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
         List<DrawingTemplateItem> templates = new List<DrawingTemplateItem>();
-        foreach (string s in datIDs) {
-          Guid g = new Guid(s);
+        foreach (string templateID in templateIDs) {
+          Guid id = new Guid(templateID);
           using (SqlCeCommand command = new SqlCeCommand("SELECT [ID], [Name], [Location] FROM [DrawingTemplateList] WHERE [ID]=@ID ORDER BY [Name] ASC", mConnection)) {
-            AddParameter(command, "@ID", g);
+            AddParameter(command, "@ID", id);
             using (SqlCeDataReader reader = command.ExecuteReader()) {
               // IDs with no matching row are skipped, and the result keeps the order of the input
               // IDs.
