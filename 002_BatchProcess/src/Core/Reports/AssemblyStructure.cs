@@ -369,31 +369,30 @@ namespace BatchProcess.Core.Reports
         }
 
         /// <summary>
-        /// Returns the raw, unresolved value of the file-level property; the resolved output is
-        /// ignored.
+        /// Returns the resolved value of the file-level property; the raw text is ignored.
         /// </summary>
         internal string GetAssemblyCustomProperty(string name)
         {
             if (AssemblyCustomPropertyManager != null)
             {
-                string resolvedValue, value;
-                AssemblyCustomPropertyManager.Get3(name, false, out resolvedValue, out value);
-                return value;
+                string value, resolvedValue;
+                AssemblyCustomPropertyManager.Get3(name, false, out value, out resolvedValue);
+                return resolvedValue;
             }
             return string.Empty;
         }
 
         /// <summary>
-        /// Returns the raw value of the property from the configuration that was active when the
-        /// assembly was opened.
+        /// Returns the resolved value of the property from the configuration that was active when
+        /// the assembly was opened.
         /// </summary>
         internal string GetAssemblyConfigurationProperty(string name)
         {
             if (AssemblyConfigurationPropertyManager != null)
             {
-                string resolvedValue, value;
-                AssemblyConfigurationPropertyManager.Get3(name, false, out resolvedValue, out value);
-                return value;
+                string value, resolvedValue;
+                AssemblyConfigurationPropertyManager.Get3(name, false, out value, out resolvedValue);
+                return resolvedValue;
             }
             return string.Empty;
         }

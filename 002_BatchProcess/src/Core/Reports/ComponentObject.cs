@@ -212,9 +212,9 @@ namespace BatchProcess.Core.Reports
         {
             if (CustomPropertyManager != null)
             {
-                string resolvedValue, value;
-                CustomPropertyManager.Get3(name, false, out resolvedValue, out value);
-                return value;
+                string value, resolvedValue;
+                CustomPropertyManager.Get3(name, false, out value, out resolvedValue);
+                return resolvedValue;
             }
             else
             {
@@ -227,9 +227,9 @@ namespace BatchProcess.Core.Reports
         {
             if (ConfigurationPropertyManager != null)
             {
-                string resolvedValue, value;
-                ConfigurationPropertyManager.Get3(name, false, out resolvedValue, out value);
-                return value;
+                string value, resolvedValue;
+                ConfigurationPropertyManager.Get3(name, false, out value, out resolvedValue);
+                return resolvedValue;
             }
             else
             {
@@ -239,7 +239,7 @@ namespace BatchProcess.Core.Reports
 
         /// <summary>
         /// Names are matched case-insensitively. When ignoreBlanks is set, a property with an empty
-        /// raw value counts as missing.
+        /// resolved value counts as missing.
         /// </summary>
         internal bool CustomPropertyExists(string customPropertyName, bool ignoreBlanks)
         {
