@@ -1007,7 +1007,7 @@ namespace BatchProcess.Core.Reports
                             mPromptResults.Add(new ReportPromptResult(prompt.Name, selectedValue, reasonForChange));
                             // Every visible marker of the form ###PROMPT###name### is replaced
                             // with the value.
-                            string newDocumentText = documentText.Replace(String.Format("###PROMPT###{0}###", prompt.Name), selectedValue);
+                            string newDocumentText = documentText.Replace(String.Format(ReportValue.PROMPT_VALUE_HOLDER, prompt.Name), selectedValue);
                             if (String.Equals(newDocumentText, documentText, StringComparison.InvariantCultureIgnoreCase) == false)
                             {
                                 documentText = newDocumentText;
@@ -1020,11 +1020,11 @@ namespace BatchProcess.Core.Reports
                                 int hiddenIndex = -1;
                                 do
                                 {
-                                    hiddenIndex = documentText.IndexOf(String.Format("<!-- ###HIDDENPROMPT###{0}### -->{1}", prompt.Name, String.Empty));
+                                    hiddenIndex = documentText.IndexOf(String.Format(ReportValue.PROMPT_VALUE_HIDDEN_HOLDER, prompt.Name, String.Empty));
                                     if (hiddenIndex != -1)
                                     {
-                                        int hiddenEnd = documentText.Substring(hiddenIndex).IndexOf("<!--END-->") + hiddenIndex;
-                                        documentText = documentText.Substring(0, hiddenIndex) + selectedValue + documentText.Substring(hiddenEnd + "<!--END-->".Length);
+                                        int hiddenEnd = documentText.Substring(hiddenIndex).IndexOf(ReportValue.PROMPT_VALUE_HIDDEN_END) + hiddenIndex;
+                                        documentText = documentText.Substring(0, hiddenIndex) + selectedValue + documentText.Substring(hiddenEnd + ReportValue.PROMPT_VALUE_HIDDEN_END.Length);
                                     }
                                 }
                                 while(hiddenIndex != -1);
