@@ -653,13 +653,13 @@ namespace BatchProcess.Core.Reports
                             if (existingColumnData == null)
                             {
                                 if (MathHelper.IsNumber(columnValue) == true)
-                                    columnValues.Add(((decimal.Parse(columnValue) * (decimal)itemCount)).ToString());
+                                    columnValues.Add((decimal.Parse(columnValue) * itemCount).ToString());
                                 else
                                     columnValues.Add(String.Empty);
                             }
                             else if (MathHelper.IsNumber(columnValue) == true && MathHelper.IsNumber(existingColumnData.Columns[colVisibleI]) == true)
                             {
-                                existingColumnData.Columns[colVisibleI] = (decimal.Parse(columnValue) * (decimal)itemCount + decimal.Parse(existingColumnData.Columns[colVisibleI])).ToString();
+                                existingColumnData.Columns[colVisibleI] = (decimal.Parse(columnValue) * itemCount + decimal.Parse(existingColumnData.Columns[colVisibleI])).ToString();
                             }
                             break;
                         }
