@@ -504,7 +504,7 @@ namespace BatchProcess.Core.Reports
                 {
                     string[] cols = d.Columns;
                     string extraClasses = string.Empty;
-                    bool break2 = false;
+                    bool separatorChanged = false;
 
                     // The header row and the first data row only record the separator values;
                     // comparing starts from the second data row, so the first data row is never
@@ -514,14 +514,14 @@ namespace BatchProcess.Core.Reports
                         foreach (int key in sortByColumns.Keys)
                         {
                             if (sortByColumns[key] != cols[key])
-                                break2 = true;
+                                separatorChanged = true;
                         }
                     }
 
                     foreach (int k in sortByColumns.Keys.ToList())
                         sortByColumns[k] = cols[k];
 
-                    if (break2 == true)
+                    if (separatorChanged == true)
                     {
                         // Each change in any separator column toggles banding, so groups of rows
                         // alternate between plain and banded.
@@ -699,19 +699,19 @@ namespace BatchProcess.Core.Reports
 
                 // Indented mode compares the parent chain of each row, so children stay under
                 // their own parent instead of being sorted across the whole table.
-                List<KeyValuePair<string, string[]>> hashA = a.Component.GetParentValues(ref mColumnValuesFromPath);
-                List<KeyValuePair<string, string[]>> hashB = b.Component.GetParentValues(ref mColumnValuesFromPath);
+                List<KeyValuePair<string, string[]>> parentValuesA = a.Component.GetParentValues(ref mColumnValuesFromPath);
+                List<KeyValuePair<string, string[]>> parentValuesB = b.Component.GetParentValues(ref mColumnValuesFromPath);
 
                 int retValue = 0;
 
-                for (int i = 0; i < Math.Min(hashA.Count, hashB.Count); i++)
+                for (int i = 0; i < Math.Min(parentValuesA.Count, parentValuesB.Count); i++)
                 {
-                    KeyValuePair<string, string[]> kvpA = hashA[i];
-                    KeyValuePair<string, string[]> kvpB = hashB[i];
+                    KeyValuePair<string, string[]> kvpA = parentValuesA[i];
+                    KeyValuePair<string, string[]> kvpB = parentValuesB[i];
 
                     // Comparing stops once the ancestors at the previous level differ, because the
                     // rows are then in different branches.
-                    if (i > 0 && hashA[i - 1].Key != hashB[i - 1].Key)
+                    if (i > 0 && parentValuesA[i - 1].Key != parentValuesB[i - 1].Key)
                         break;
 
                     // A missing entry sorts last when ascending and first when descending.
@@ -749,9 +749,9 @@ namespace BatchProcess.Core.Reports
                 if (retValue == 0)
                 {
                     // When one row is an ancestor of the other, the ancestor comes first.
-                    if (hashA.Count != hashB.Count)
+                    if (parentValuesA.Count != parentValuesB.Count)
                     {
-                        if (hashA.Count > hashB.Count)
+                        if (parentValuesA.Count > parentValuesB.Count)
                         {
                             if (mAssemblyStructure.ContainsChild(b.ID, a.ID) == true)
                                 return 1;
