@@ -250,10 +250,10 @@ namespace BatchProcess.Core.Reports
                 cpmNames = mDM.CustomPropertyNames();
 
             if (cpmNames == null) return false;
-            foreach (var cpm in cpmNames)
+            foreach (var name in cpmNames)
             {
-                if (string.Equals(cpm, customPropertyName, System.StringComparison.InvariantCultureIgnoreCase))
-                    if (!ignoreBlanks || !string.Equals(GetCustomProperty(cpm), string.Empty, StringComparison.InvariantCultureIgnoreCase))
+                if (string.Equals(name, customPropertyName, System.StringComparison.InvariantCultureIgnoreCase))
+                    if (!ignoreBlanks || !string.Equals(GetCustomProperty(name), string.Empty, StringComparison.InvariantCultureIgnoreCase))
                         return true;
             }
             return false;
@@ -264,13 +264,13 @@ namespace BatchProcess.Core.Reports
         /// this component. A missing cache entry gives null. The walk is capped at IndentationLevel
         /// + 1 ancestors.
         /// </summary>
-        internal List<KeyValuePair<string, string[]>> GetParentValues(ref Dictionary<string, string[]> mColumnValuesFromPath)
+        internal List<KeyValuePair<string, string[]>> GetParentValues(ref Dictionary<string, string[]> columnValuesFromPath)
         {
             var parentComponentValues = new Dictionary<string, string[]>();
             
             //Add the parent component.
-            if (mColumnValuesFromPath.ContainsKey(Path))
-                parentComponentValues.Add(Path, mColumnValuesFromPath[Path]);
+            if (columnValuesFromPath.ContainsKey(Path))
+                parentComponentValues.Add(Path, columnValuesFromPath[Path]);
             else
                 parentComponentValues.Add(Path, null);
 
@@ -284,8 +284,8 @@ namespace BatchProcess.Core.Reports
 
                 var parentPath = comp.GetPathName();
 
-                if (mColumnValuesFromPath.ContainsKey(parentPath))
-                    parentComponentValues.Add(parentPath, mColumnValuesFromPath[parentPath]);
+                if (columnValuesFromPath.ContainsKey(parentPath))
+                    parentComponentValues.Add(parentPath, columnValuesFromPath[parentPath]);
                 else
                     parentComponentValues.Add(parentPath, null);
 
