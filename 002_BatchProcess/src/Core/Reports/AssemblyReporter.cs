@@ -936,7 +936,7 @@ namespace BatchProcess.Core.Reports
 
             // A prompt runs if it is marked for the action being done; one marked for both runs
             // for either.
-            foreach (ReportPrompt prompt in mReportTemplate.mPrompts.Where(f => (print && f.PromptOnPrint) || (save && f.PromptOnSave)))
+            foreach (ReportPrompt prompt in mReportTemplate.Prompts.Where(f => (print && f.PromptOnPrint) || (save && f.PromptOnSave)))
             {
                 mPromptForm.ControlHost.Controls.Clear();
                 mPromptForm.Text = prompt.Title;

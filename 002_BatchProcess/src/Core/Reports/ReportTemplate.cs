@@ -74,8 +74,8 @@ namespace BatchProcess.Core.Reports
         /// Public fields filled while loading; duplicate lookup names throw from Add and make the
         /// template invalid.
         /// </summary>
-        public Dictionary<String, StaticLookup> mStaticLookups = new Dictionary<string, StaticLookup>();
-        public List<ReportPrompt> mPrompts = new List<ReportPrompt>();
+        public Dictionary<String, StaticLookup> StaticLookups = new Dictionary<string, StaticLookup>();
+        public List<ReportPrompt> Prompts = new List<ReportPrompt>();
 
         public ReportTemplate(AssemblyReporter reporter, AssemblyStructure structure, string reportPath, BPTaskpane taskpane)
         {
@@ -167,7 +167,7 @@ namespace BatchProcess.Core.Reports
                         if (valuesElement.Attribute("NextItemLimit") != null)
                             int.TryParse(valuesElement.Attribute("NextItemLimit").Value, out nextItemLimit);
 
-                        this.mPrompts.Add(new ReportPrompt(name, title, description, rememberLast, inputTitle, type, values, promptOnSave, promptOnPrint, previousItemLimit, nextItemLimit, showReasonForChange));
+                        this.Prompts.Add(new ReportPrompt(name, title, description, rememberLast, inputTitle, type, values, promptOnSave, promptOnPrint, previousItemLimit, nextItemLimit, showReasonForChange));
                     }
                 }
 
@@ -353,7 +353,7 @@ namespace BatchProcess.Core.Reports
                     foreach (var itemElement in element.Elements("Item"))
                         items.Add(itemElement.Element("Key").Value, mReportValue.GetValue(itemElement.Element("Value")));
 
-                    mStaticLookups.Add(name, new StaticLookup(name, defaultValue, items));
+                    StaticLookups.Add(name, new StaticLookup(name, defaultValue, items));
                 }
             }
         }

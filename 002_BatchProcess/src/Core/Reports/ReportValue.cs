@@ -534,7 +534,7 @@ namespace BatchProcess.Core.Reports
                 bool direct = !reportValueElement.Element("StaticLookup").HasElements;
 
                 // Get the lookup item
-                if( !mReportTemplate.mStaticLookups.ContainsKey(name))
+                if( !mReportTemplate.StaticLookups.ContainsKey(name))
                 {
                     // For an unknown source, DefaultFallback passes the key through. Otherwise the
                     // result is empty.
@@ -542,7 +542,7 @@ namespace BatchProcess.Core.Reports
                 }
                 else
                 {
-                    StaticLookup mappedLookup = mReportTemplate.mStaticLookups[name];
+                    StaticLookup mappedLookup = mReportTemplate.StaticLookups[name];
 
                     // A null lookup entry leaves the result empty.
                     if (mappedLookup != null)
