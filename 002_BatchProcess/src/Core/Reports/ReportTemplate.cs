@@ -256,11 +256,11 @@ namespace BatchProcess.Core.Reports
                     FullyDefinedSketchFilter sketchFilter = new FullyDefinedSketchFilter();
                     if ( filterElement.Attribute("IgnoreSuppressed") != null )
                     {
-                        bool b;
+                        bool ignoreSuppressed;
                         // An IgnoreSuppressed value that is not a valid bool is ignored and the
                         // filter keeps its default.
-                        if (bool.TryParse(filterElement.Attribute("IgnoreSuppressed").Value, out b))
-                            sketchFilter.IgnoreSuppressed = b;
+                        if (bool.TryParse(filterElement.Attribute("IgnoreSuppressed").Value, out ignoreSuppressed))
+                            sketchFilter.IgnoreSuppressed = ignoreSuppressed;
                     }
 
                     filters.Add(sketchFilter);
