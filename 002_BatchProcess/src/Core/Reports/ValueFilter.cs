@@ -40,15 +40,15 @@ namespace BatchProcess.Core.Reports
         public bool IsFilteredOut(ReportTemplate template, ComponentObject component, bool topLevel)
         {
             bool result = false;  
-            bool arrange = true;     //white & in all = explicit; black & in all = implicit
-            bool arrangeNone = true; //white & in none = implicit; black & in none = explicit
+            bool allMatched = true;     //white & in all = explicit; black & in all = implicit
+            bool noneMatched = true; //white & in none = implicit; black & in none = explicit
           
             // Input and each result value are resolved through the template for the same topLevel
             // flag, so both sides are read in the same context.
-            string values = template.GetValue(mInputValue, topLevel);
+            string inputValue = template.GetValue(mInputValue, topLevel);
             // Only the input value is trimmed; result values are compared as resolved.
             if (mTrimWhitespaceFromValue)
-                values = values.Trim();
+                inputValue = inputValue.Trim();
 
             foreach (var res in mResults)
             {
@@ -60,16 +60,16 @@ namespace BatchProcess.Core.Reports
                     // NoMatch and Excludes are the negations of Match and Includes, so a result
                     // can demand inequality or absence of a substring.
                     case ReportFilterResultMode.Match:
-                        matchesAllAny = String.Equals(values, otherValue, mIgnoreCase ? StringComparison.InvariantCultureIgnoreCase : StringComparison.InvariantCulture);
+                        matchesAllAny = String.Equals(inputValue, otherValue, mIgnoreCase ? StringComparison.InvariantCultureIgnoreCase : StringComparison.InvariantCulture);
                         break;
                     case ReportFilterResultMode.NoMatch:
-                        matchesAllAny = !String.Equals(values, otherValue, mIgnoreCase ? StringComparison.InvariantCultureIgnoreCase : StringComparison.InvariantCulture);
+                        matchesAllAny = !String.Equals(inputValue, otherValue, mIgnoreCase ? StringComparison.InvariantCultureIgnoreCase : StringComparison.InvariantCulture);
                         break;
                     case ReportFilterResultMode.Includes:
-                        matchesAllAny = mIgnoreCase ? TextHelper.ContainsCaseInsensitive(values, otherValue) : values.Contains(otherValue);
+                        matchesAllAny = mIgnoreCase ? TextHelper.ContainsCaseInsensitive(inputValue, otherValue) : inputValue.Contains(otherValue);
                         break;
                     case ReportFilterResultMode.Excludes:
-                        matchesAllAny = !(mIgnoreCase ? TextHelper.ContainsCaseInsensitive(values, otherValue) : values.Contains(otherValue));
+                        matchesAllAny = !(mIgnoreCase ? TextHelper.ContainsCaseInsensitive(inputValue, otherValue) : inputValue.Contains(otherValue));
                         break;
                 }
 
@@ -83,20 +83,20 @@ namespace BatchProcess.Core.Reports
 
                 if (mResultsMode == FilterResultsMode.All && !matchesAllAny)
                 {
-                    arrange = false;
+                    allMatched = false;
                     break;
                 }
 
                 if (mResultsMode == FilterResultsMode.None && matchesAllAny)                
                 {
-                    arrangeNone = false;
+                    noneMatched = false;
                     break;
                 }
             }
 
-            if (mResultsMode == FilterResultsMode.All && arrange)
+            if (mResultsMode == FilterResultsMode.All && allMatched)
                 result = true;
-            else if (mResultsMode == FilterResultsMode.None && arrangeNone)
+            else if (mResultsMode == FilterResultsMode.None && noneMatched)
                 result = true;
 
             // Black inverts the kept set, so a component the White rules would keep is dropped.
