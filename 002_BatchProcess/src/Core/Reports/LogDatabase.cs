@@ -172,14 +172,14 @@ namespace BatchProcess.Core.Reports
                                     ReportResult result = new ReportResult(reader.GetGuid(0), (ReportType)Enum.Parse(typeof(ReportType), reader.GetString(7), true), reader.GetDateTime(1), reader.GetString(4), reader.GetString(5), reader.GetString(6), new List<ReportPromptResult>(), reader.GetString(2), reader.GetString(3));
                                     // Prompts are read with a second command on the same
                                     // connection while the outer reader is still open.
-                                    using (SqlCeCommand promptReader = new SqlCeCommand("SELECT [Name], [Value], [Reason] FROM Prompts WHERE [ReportID] = @ReportID", connection))
+                                    using (SqlCeCommand promptCommand = new SqlCeCommand("SELECT [Name], [Value], [Reason] FROM Prompts WHERE [ReportID] = @ReportID", connection))
                                     {
-                                        promptReader.Parameters.AddWithValue("ReportID", result.ID);
+                                        promptCommand.Parameters.AddWithValue("ReportID", result.ID);
 
-                                        using (SqlCeDataReader pReader = promptReader.ExecuteReader())
+                                        using (SqlCeDataReader promptReader = promptCommand.ExecuteReader())
                                         {
-                                            while (pReader.Read())
-                                                result.Prompts.Add(new ReportPromptResult(pReader.GetString(0), pReader.GetString(1), pReader.GetString(2)));
+                                            while (promptReader.Read())
+                                                result.Prompts.Add(new ReportPromptResult(promptReader.GetString(0), promptReader.GetString(1), promptReader.GetString(2)));
                                         }
                                     }
                                     results.Add(result);
@@ -249,15 +249,15 @@ namespace BatchProcess.Core.Reports
                             {
                                 if (reader.Read())
                                 {
-                                    DateTime it = reader.GetDateTime(0);
-                                    string id = reader.GetString(1);
+                                    DateTime creationDate = reader.GetDateTime(0);
+                                    string reportAssemblyPath = reader.GetString(1);
                                     // AssemblyPath is compared again, ignoring case. For example,
                                     // with answers dated 1 March and 5 March, the 5 March value is
                                     // returned.
-                                    if (it > current && (assemblyPath == null || string.Equals(assemblyPath, id, StringComparison.InvariantCultureIgnoreCase)))
+                                    if (creationDate > current && (assemblyPath == null || string.Equals(assemblyPath, reportAssemblyPath, StringComparison.InvariantCultureIgnoreCase)))
                                     {
                                         value = entry.Value;
-                                        current = it;
+                                        current = creationDate;
                                     }
                                 }
                             }
@@ -479,11 +479,11 @@ namespace BatchProcess.Core.Reports
                     }
                     return true;
                 }
-                catch (SqlCeException sex)
+                catch (SqlCeException ex)
                 {
                     // This is rethrown rather than returned as false so that EnsureDatabase's
                     // handler sees the code and sets SharedRegion.
-                    if (sex.NativeError == 25118) //Shared region
+                    if (ex.NativeError == 25118) //Shared region
                         throw;
                     return false;
                 }
