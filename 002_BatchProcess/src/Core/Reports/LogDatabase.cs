@@ -506,7 +506,7 @@ namespace BatchProcess.Core.Reports
             try
             {
                 // These default to 1.1, so a SchemaSettings table with no row triggers no upgrade.
-                int majorVersion = 1, minorVersion = 1;
+                int majorVersion = LATEST_SCHEMA_VERSION_MAJOR, minorVersion = LATEST_SCHEMA_VERSION_MINOR;
                 using (SqlCeConnection connection = new SqlCeConnection(mConnectionString))
                 {
                     connection.Open();
@@ -533,7 +533,7 @@ namespace BatchProcess.Core.Reports
                             // When the settings table is missing, the file predates versioning. It
                             // is recorded as 1.0 so the Reason migration below runs.
                             majorVersion = LATEST_SCHEMA_VERSION_MAJOR;
-                            minorVersion = LATEST_SCHEMA_VERSION_MAJOR - 1;
+                            minorVersion = LATEST_SCHEMA_VERSION_MINOR - 1;
                             command.CommandText = "INSERT [SchemaSettings] ([MajorVersion], [MinorVersion]) VALUES (@Major, @Minor)";
                             AddParameter(command, "@Major", majorVersion);
                             AddParameter(command, "@Minor", minorVersion);
@@ -558,7 +558,7 @@ namespace BatchProcess.Core.Reports
                         }
 
                         // After any migration, the stored version is set to the latest constants.
-                        if (majorVersion != LATEST_SCHEMA_VERSION_MINOR || minorVersion != LATEST_SCHEMA_VERSION_MINOR)
+                        if (majorVersion != LATEST_SCHEMA_VERSION_MAJOR || minorVersion != LATEST_SCHEMA_VERSION_MINOR)
                         {
                             command.CommandText = "UPDATE [SchemaSettings] SET [MajorVersion]=@Major, [MinorVersion]=@Minor";
                             AddParameter(command, "@Major", LATEST_SCHEMA_VERSION_MAJOR);
