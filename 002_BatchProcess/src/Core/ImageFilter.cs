@@ -15,12 +15,12 @@ namespace BatchProcess.Core
         /// <param name="filter"></param>
         public static bool EditImage(string imagePath, ImageFilterType filter,bool invert=true)
         {
-            System.Drawing.Bitmap bm = BatchProcess.Core.ImageFilter.ApplyFilter(imagePath, filter, invert);
-            if (bm == null) { return false; }
+            System.Drawing.Bitmap bitmap = ApplyFilter(imagePath, filter, invert);
+            if (bitmap == null) { return false; }
             // The file is overwritten in place even for None or an unrecognised filter, so a batch
             // run rewrites every image it is given.
-            using (bm)
-                bm.Save(imagePath);
+            using (bitmap)
+                bitmap.Save(imagePath);
             return true;
         }
         /// <summary>
