@@ -172,14 +172,14 @@ namespace BatchProcess.Core.Reports
                                     ReportResult result = new ReportResult(reader.GetGuid(0), (ReportType)Enum.Parse(typeof(ReportType), reader.GetString(7), true), reader.GetDateTime(1), reader.GetString(4), reader.GetString(5), reader.GetString(6), new List<ReportPromptResult>(), reader.GetString(2), reader.GetString(3));
                                     // Prompts are read with a second command on the same
                                     // connection while the outer reader is still open.
-                                    using (SqlCeCommand promptReader = new SqlCeCommand("SELECT [Name], [Value], [Reason] FROM Prompts WHERE [ReportID] = @ReportID", connection))
+                                    using (SqlCeCommand promptCommand = new SqlCeCommand("SELECT [Name], [Value], [Reason] FROM Prompts WHERE [ReportID] = @ReportID", connection))
                                     {
-                                        promptReader.Parameters.AddWithValue("ReportID", result.ID);
+                                        promptCommand.Parameters.AddWithValue("ReportID", result.ID);
 
-                                        using (SqlCeDataReader pReader = promptReader.ExecuteReader())
+                                        using (SqlCeDataReader promptReader = promptCommand.ExecuteReader())
                                         {
-                                            while (pReader.Read())
-                                                result.Prompts.Add(new ReportPromptResult(pReader.GetString(0), pReader.GetString(1), pReader.GetString(2)));
+                                            while (promptReader.Read())
+                                                result.Prompts.Add(new ReportPromptResult(promptReader.GetString(0), promptReader.GetString(1), promptReader.GetString(2)));
                                         }
                                     }
                                     results.Add(result);
@@ -249,15 +249,15 @@ namespace BatchProcess.Core.Reports
                             {
                                 if (reader.Read())
                                 {
-                                    DateTime it = reader.GetDateTime(0);
-                                    string id = reader.GetString(1);
+                                    DateTime creationDate = reader.GetDateTime(0);
+                                    string reportAssemblyPath = reader.GetString(1);
                                     // AssemblyPath is compared again, ignoring case. For example,
                                     // with answers dated 1 March and 5 March, the 5 March value is
                                     // returned.
-                                    if (it > current && (assemblyPath == null || string.Equals(assemblyPath, id, StringComparison.InvariantCultureIgnoreCase)))
+                                    if (creationDate > current && (assemblyPath == null || string.Equals(assemblyPath, reportAssemblyPath, StringComparison.InvariantCultureIgnoreCase)))
                                     {
                                         value = entry.Value;
-                                        current = it;
+                                        current = creationDate;
                                     }
                                 }
                             }
@@ -479,11 +479,11 @@ namespace BatchProcess.Core.Reports
                     }
                     return true;
                 }
-                catch (SqlCeException sex)
+                catch (SqlCeException ex)
                 {
                     // This is rethrown rather than returned as false so that EnsureDatabase's
                     // handler sees the code and sets SharedRegion.
-                    if (sex.NativeError == 25118) //Shared region
+                    if (ex.NativeError == 25118) //Shared region
                         throw;
                     return false;
                 }
@@ -506,7 +506,7 @@ namespace BatchProcess.Core.Reports
             try
             {
                 // These default to 1.1, so a SchemaSettings table with no row triggers no upgrade.
-                int majorVersion = 1, minorVersion = 1;
+                int majorVersion = LATEST_SCHEMA_VERSION_MAJOR, minorVersion = LATEST_SCHEMA_VERSION_MINOR;
                 using (SqlCeConnection connection = new SqlCeConnection(mConnectionString))
                 {
                     connection.Open();
@@ -533,7 +533,7 @@ namespace BatchProcess.Core.Reports
                             // When the settings table is missing, the file predates versioning. It
                             // is recorded as 1.0 so the Reason migration below runs.
                             majorVersion = LATEST_SCHEMA_VERSION_MAJOR;
-                            minorVersion = LATEST_SCHEMA_VERSION_MAJOR - 1;
+                            minorVersion = LATEST_SCHEMA_VERSION_MINOR - 1;
                             command.CommandText = "INSERT [SchemaSettings] ([MajorVersion], [MinorVersion]) VALUES (@Major, @Minor)";
                             AddParameter(command, "@Major", majorVersion);
                             AddParameter(command, "@Minor", minorVersion);
@@ -558,7 +558,7 @@ namespace BatchProcess.Core.Reports
                         }
 
                         // After any migration, the stored version is set to the latest constants.
-                        if (majorVersion != LATEST_SCHEMA_VERSION_MINOR || minorVersion != LATEST_SCHEMA_VERSION_MINOR)
+                        if (majorVersion != LATEST_SCHEMA_VERSION_MAJOR || minorVersion != LATEST_SCHEMA_VERSION_MINOR)
                         {
                             command.CommandText = "UPDATE [SchemaSettings] SET [MajorVersion]=@Major, [MinorVersion]=@Minor";
                             AddParameter(command, "@Major", LATEST_SCHEMA_VERSION_MAJOR);
