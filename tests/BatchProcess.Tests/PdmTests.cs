@@ -19,7 +19,7 @@ namespace BatchProcess.Tests
         private class Pane : IBatchProcessTaskpane
         {
             public int PDMUIUpdates;
-            public void Connect(IBatchProcessAddin instance, TaskpaneView mTaskpaneView) { }
+            public void Connect(IBatchProcessAddin instance, TaskpaneView taskpaneView) { }
             public void Disconnect() { }
             public void OnException(string source, Exception ex) { throw ex; }
             public SettingsStore SettingsStore { get; set; }

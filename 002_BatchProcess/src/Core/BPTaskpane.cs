@@ -596,7 +596,7 @@ namespace BatchProcess.Core
         /// When we connect from the SolidWorks side
         /// </summary>
         /// <param name="instance">The instance of BatchProcess</param>
-        public void Connect(IBatchProcessAddin instance, TaskpaneView mTaskpaneView)
+        public void Connect(IBatchProcessAddin instance, TaskpaneView taskpaneView)
         {
             // Create some objects we need first
             mVault = new PDMVaultInformation(this);
@@ -619,7 +619,7 @@ namespace BatchProcess.Core
             }
 
             // The taskpane view is kept so it can be released in Disconnect.
-            mSWTaskpane = mTaskpaneView;
+            mSWTaskpane = taskpaneView;
 
             // Create the rules engine
             mRulesEngine = new RulesEngine();

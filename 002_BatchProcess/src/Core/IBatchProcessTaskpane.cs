@@ -16,8 +16,8 @@ namespace BatchProcess.Core
         /// Called when the Add-In and Taskpane enviroment is ready to connect
         /// </summary>
         /// <param name="instance">The instance of the add-in</param>
-        /// <param name="mTaskpaneView">SOLIDWORKS Taskpane window</param>
-        void Connect(BatchProcess.Core.Support.IBatchProcessAddin instance, TaskpaneView mTaskpaneView);
+        /// <param name="taskpaneView">SOLIDWORKS Taskpane window</param>
+        void Connect(BatchProcess.Core.Support.IBatchProcessAddin instance, TaskpaneView taskpaneView);
 
         /// <summary>
         /// Called when the Add-In and Taskpane enviroment disconnects
