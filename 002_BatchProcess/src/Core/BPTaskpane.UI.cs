@@ -82,7 +82,7 @@ namespace BatchProcess.Core
             bool preview = File.Exists(selectedItem.Path);
 
             // Is there a drawing file for this item?
-            bool folder = File.Exists(selectedItem.Path.Substring(0, selectedItem.Path.Length - 3) + "drw");
+            bool drawingExists = File.Exists(selectedItem.Path.Substring(0, selectedItem.Path.Length - 3) + "drw");
 
             // At least one of these need to be true to print.
             bool print = preview;
@@ -137,7 +137,7 @@ namespace BatchProcess.Core
                     // A non-short-circuit '&' is used, so both sides are evaluated; with two bools
                     // the result matches '&&'. The drawing button is only offered when the
                     // selected item is not itself a drawing and a matching drawing file exists.
-                    if (!(selectedItem.ModelType == ProjectFileType.swDocDRAWING) & folder)
+                    if (!(selectedItem.ModelType == ProjectFileType.swDocDRAWING) & drawingExists)
                         toolOpenDrawing.Enabled = true;
                 }
 
