@@ -945,7 +945,7 @@ namespace BatchProcess.Core
         /// <returns></returns>
         private string Rule_CustomProperty(string[] ruleParams)
         {
-            var fieldName = (string)ruleParams[0];
+            var fieldName = ruleParams[0];
 
             return CurrentModel.CustomInfo2[string.Empty, fieldName];
         }
@@ -957,7 +957,7 @@ namespace BatchProcess.Core
         /// <returns></returns>
         private string Rule_ConfigProperty(string[] ruleParams)
         {
-            var fieldName = (string)ruleParams[0];
+            var fieldName = ruleParams[0];
 
             // Include case where configuration name contains double quotes (") - must wrap with single quotes (')
             var configurationName = mSWModelActiveConfig.Name.Contains("\"") ? "'" + mSWModelActiveConfig.Name + "'" : "\"" + mSWModelActiveConfig.Name + "\"";

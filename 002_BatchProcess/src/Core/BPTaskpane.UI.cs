@@ -260,7 +260,7 @@ namespace BatchProcess.Core
 
                 spec.LightWeight = false;
                 spec.UseLightWeightDefault = false;
-                spec.ViewOnly = (quickView ? true : false);
+                spec.ViewOnly = quickView;
 
                 swComp = (ModelDoc2)SolidWorksInstance.OpenDoc7(spec);
             }
@@ -931,7 +931,7 @@ namespace BatchProcess.Core
                     CurrentModelExtension.UsePageSetup = (int)swPageSetupInUse_e.swPageSetupInUse_DrawingSheet;
 
                     //Make sure the sheet is scaled to fit the page
-                    var PageSetup = (PageSetup)((ModelDoc2)CurrentModel).PageSetup;
+                    var PageSetup = (PageSetup)CurrentModel.PageSetup;
                     PageSetup.ScaleToFit = true;
 
                     //If it is a drawing then print the entire drawing no
@@ -1189,7 +1189,7 @@ namespace BatchProcess.Core
             try
             {
                 //Create some calling information paramters for reporting back to the original sender
-                string strMachineName = System.Environment.MachineName + "";
+                string strMachineName = System.Environment.MachineName;
 
                 //Run the job on this machine
                 object[] jobArray = StoreManager.GetSpecificJobs(mJobStoreManager.JobItemsInOrder);
@@ -1358,7 +1358,7 @@ namespace BatchProcess.Core
 
             for (int i = 1; i < references.Length; i += 2)
             {
-                ProjectManager.Add(new ProjectStoreFile(references[i] as string));
+                ProjectManager.Add(new ProjectStoreFile(references[i]));
             }
         }
     }
