@@ -452,8 +452,7 @@ namespace BatchProcess.Core
         {
             try
             {
-                // WM_CONTEXTMENU = 0x7B
-                if (m.Msg == 0x7B)
+                if (m.Msg == Constants.WM_CONTEXTMENU)
                 {
                     // Ignore the context menu message.
                     m.Result = IntPtr.Zero;
