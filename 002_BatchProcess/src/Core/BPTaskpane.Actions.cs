@@ -322,11 +322,11 @@ namespace BatchProcess.Core
         /// <summary>
         /// Recurses depth first. A folder that fails is skipped along with everything under it.
         /// </summary>
-        private void ProcessFolders(string xFolder, ref List<string> list, string[] extensions)
+        private void ProcessFolders(string parentFolder, ref List<string> list, string[] extensions)
         {
-            ProcessFolder(xFolder, ref list, extensions);
+            ProcessFolder(parentFolder, ref list, extensions);
 
-            foreach (string folder in Directory.GetDirectories(xFolder))
+            foreach (string folder in Directory.GetDirectories(parentFolder))
             {
                 try
                 {
@@ -342,12 +342,12 @@ namespace BatchProcess.Core
         /// Every extension in turn is a separate pass over the folder; if one pass fails, the ones
         /// after it are not run for this folder.
         /// </summary>
-        private void ProcessFolder(string xFolder, ref List<string> list, string[] extensions)
+        private void ProcessFolder(string folder, ref List<string> list, string[] extensions)
         {
             try
             {
                 foreach (var item in extensions)
-                    foreach (string file in Directory.GetFiles(xFolder, "*" + item))
+                    foreach (string file in Directory.GetFiles(folder, "*" + item))
                         list.Add(file);
             }
             catch (Exception)

@@ -666,10 +666,10 @@ namespace BatchProcess.Core
                                         Application.DoEvents();
 
                                         // Print range for a model
-                                        int[] numSheets = { 1, 1 };
+                                        int[] pageRange = { 1, 1 };
 
                                         // Print a model
-                                        CurrentModelExtension.PrintOut2(numSheets, printItem.Profile.NumberOfCopies, false, null, "");
+                                        CurrentModelExtension.PrintOut2(pageRange, printItem.Profile.NumberOfCopies, false, null, "");
 
                                         // Report printed
                                         reportWriter.WriteEntry(string.Format(LocalizedResources.RptPrintModel, printItem.Profile.Name), VerboseLevel.Information);
@@ -758,7 +758,7 @@ namespace BatchProcess.Core
                                             var printerProfile = printItem.GetProfile(paperSize, paperWidth, paperHeight);
 
                                             // Create the sheet to print
-                                            int[] numSheets = { sheetIndex + 1, sheetIndex + 1 };
+                                            int[] pageRange = { sheetIndex + 1, sheetIndex + 1 };
 
                                             // Use the drawing sheet page setup and restore later
                                             var prevPgSetupValue = CurrentModelExtension.UsePageSetup;
@@ -811,7 +811,7 @@ namespace BatchProcess.Core
                                                 printerProfile.DrawingColor;
 
                                             // Print the sheet using these parameters
-                                            CurrentModelExtension.PrintOut2(numSheets, printItem.Profile.NumberOfCopies, false, printerProfile.Printer == string.Empty ? null : printerProfile.Printer, "");
+                                            CurrentModelExtension.PrintOut2(pageRange, printItem.Profile.NumberOfCopies, false, printerProfile.Printer == string.Empty ? null : printerProfile.Printer, "");
 
                                             // Report print
                                             reportWriter.WriteEntry(string.Format(LocalizedResources.RptPrintDrawingSheet, sheetNames[sheetIndex], printerProfile.Printer == string.Empty ? "Default Printer" : printerProfile.Printer), VerboseLevel.Information);
@@ -1037,10 +1037,10 @@ namespace BatchProcess.Core
 
                                     // Get the file options
                                     int fileOptions = 19;
-                                    // fileAlignment and fileOptions are set once per sheet, but
+                                    // fileVersion and fileOptions are set once per sheet, but
                                     // the .slddrw branch ORs bits into them. Those bits then carry
                                     // over to any formats that come after it in the same sheet.
-                                    var fileAlignment = 0;
+                                    var fileVersion = 0;
 
                                     // Grab the sheet and drawing properties
                                     var activeDrawingSheet = (Sheet)mSWDrawing.GetCurrentSheet();
@@ -1120,7 +1120,7 @@ namespace BatchProcess.Core
                                             fileOptions |= 128;
                                             // These flags stay set for the rest of this sheet's
                                             // format list once a .slddrw save has been made.
-                                            fileAlignment |= 4;
+                                            fileVersion |= 4;
 
                                             // The drawing file is saved for every sheet that is
                                             // processed.
@@ -1223,7 +1223,7 @@ namespace BatchProcess.Core
                                         SaveModelAs(
                                             Path.Combine(exportPath, filename) + exportFormat
                                             , saveExportData
-                                            , fileAlignment
+                                            , fileVersion
                                             , fileOptions
                                             , reportWriter
                                         );
@@ -1270,7 +1270,7 @@ namespace BatchProcess.Core
                                 var fileOptions = 19;
                                 // These values stay the same for every model export, since no
                                 // branch here changes them.
-                                var fileAlignment = 0;
+                                var fileVersion = 0;
 
                                 // Fetch all configuration names
                                 var configNames = (string[])CurrentModel.GetConfigurationNames();
@@ -1313,7 +1313,7 @@ namespace BatchProcess.Core
                                             Application.DoEvents();
 
                                             // Perform the save as
-                                            SaveModelAs(Path.Combine(exportPath, filename) + exportFormat, null, fileAlignment, fileOptions, reportWriter);
+                                            SaveModelAs(Path.Combine(exportPath, filename) + exportFormat, null, fileVersion, fileOptions, reportWriter);
                                         }
                                     }
                                 }

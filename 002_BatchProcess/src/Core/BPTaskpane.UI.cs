@@ -898,8 +898,8 @@ namespace BatchProcess.Core
                 // PrintOut2 as null.
                 try
                 {
-                    var wsPrintery = new System.Drawing.Printing.PrinterSettings();
-                    defaultPrinterName = wsPrintery.PrinterName;
+                    var printerSettings = new System.Drawing.Printing.PrinterSettings();
+                    defaultPrinterName = printerSettings.PrinterName;
                 }
                 catch
                 {
@@ -930,8 +930,8 @@ namespace BatchProcess.Core
                     CurrentModelExtension.UsePageSetup = (int)swPageSetupInUse_e.swPageSetupInUse_DrawingSheet;
 
                     //Make sure the sheet is scaled to fit the page
-                    var PageSetup = (PageSetup)CurrentModel.PageSetup;
-                    PageSetup.ScaleToFit = true;
+                    var pageSetup = (PageSetup)CurrentModel.PageSetup;
+                    pageSetup.ScaleToFit = true;
 
                     //If it is a drawing then print the entire drawing no
                     //matter (as API does not support page range)
