@@ -1029,7 +1029,7 @@ namespace BatchProcess.Core
                                     var filename = EvaluateFilenameRule(saveDrawingAsItem.FilenameRule, false, reportWriter);
 
                                     // Filepath
-                                    var exportPath = EvaluationLocationRule(saveDrawingAsItem.SaveLocation, reportWriter);
+                                    var exportPath = EvaluateLocationRule(saveDrawingAsItem.SaveLocation, reportWriter);
 
                                     // If either filename or exportpath are null, the filename evlauator has flagged a skip
                                     if (filename == null || exportPath == null)
@@ -1297,7 +1297,7 @@ namespace BatchProcess.Core
                                         var filename = EvaluateFilenameRule(saveAsItem.FilenameRule, false, reportWriter);
 
                                         // Filepath
-                                        var exportPath = EvaluationLocationRule(saveAsItem.SaveLocation, reportWriter);
+                                        var exportPath = EvaluateLocationRule(saveAsItem.SaveLocation, reportWriter);
 
                                         // If either filename or exportpath are null, the filename evlauator has flagged a skip
                                         if (filename == null || exportPath == null)
@@ -1335,7 +1335,7 @@ namespace BatchProcess.Core
                                 // A null or empty result from either rule falls back to the
                                 // external file's own name and folder. This differs from the
                                 // save-as jobs, where null means skip.
-                                var filepath = EvaluationLocationRule(importItem.SaveLocation, reportWriter);
+                                var filepath = EvaluateLocationRule(importItem.SaveLocation, reportWriter);
 
                                 // Default an empty filename as the original filename from the external file
                                 if (string.IsNullOrEmpty(filename))

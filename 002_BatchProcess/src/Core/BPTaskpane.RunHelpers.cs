@@ -535,7 +535,7 @@ namespace BatchProcess.Core
         /// Evaluates the value of a location rule
         /// </summary>
         /// <returns></returns>
-        string EvaluationLocationRule(string locationRule, Run.ReportWriterBase writer)
+        string EvaluateLocationRule(string locationRule, Run.ReportWriterBase writer)
         {
             // Take a copy
             var location = string.Empty;
