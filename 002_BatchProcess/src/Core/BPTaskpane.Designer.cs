@@ -1031,7 +1031,7 @@ namespace BatchProcess.Core
             this.bRunJob.Size = new System.Drawing.Size(110, 51);
             this.bRunJob.TabIndex = 14;
             this.bRunJob.Text = "Run";
-            this.bRunJob.Click += new System.EventHandler(this.BReviewJob_Click);
+            this.bRunJob.Click += new System.EventHandler(this.BRunJob_Click);
             // 
             // bJobListRemove
             // 

@@ -1183,7 +1183,7 @@ namespace BatchProcess.Core
             }
         }
 
-        private void BReviewJob_Click(object sender, System.EventArgs e)
+        private void BRunJob_Click(object sender, System.EventArgs e)
         {
             try
             {
