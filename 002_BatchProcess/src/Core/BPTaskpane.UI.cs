@@ -82,7 +82,7 @@ namespace BatchProcess.Core
             bool preview = File.Exists(selectedItem.Path);
 
             // Is there a drawing file for this item?
-            bool folder = File.Exists(selectedItem.Path.Substring(0, selectedItem.Path.Length - 3) + "drw");
+            bool drawingExists = File.Exists(selectedItem.Path.Substring(0, selectedItem.Path.Length - 3) + "drw");
 
             // At least one of these need to be true to print.
             bool print = preview;
@@ -137,7 +137,7 @@ namespace BatchProcess.Core
                     // A non-short-circuit '&' is used, so both sides are evaluated; with two bools
                     // the result matches '&&'. The drawing button is only offered when the
                     // selected item is not itself a drawing and a matching drawing file exists.
-                    if (!(selectedItem.ModelType == ProjectFileType.swDocDRAWING) & folder)
+                    if (!(selectedItem.ModelType == ProjectFileType.swDocDRAWING) & drawingExists)
                         toolOpenDrawing.Enabled = true;
                 }
 
@@ -260,7 +260,7 @@ namespace BatchProcess.Core
 
                 spec.LightWeight = false;
                 spec.UseLightWeightDefault = false;
-                spec.ViewOnly = (quickView ? true : false);
+                spec.ViewOnly = quickView;
 
                 swComp = (ModelDoc2)SolidWorksInstance.OpenDoc7(spec);
             }
@@ -452,8 +452,7 @@ namespace BatchProcess.Core
         {
             try
             {
-                // WM_CONTEXTMENU = 0x7B
-                if (m.Msg == 0x7B)
+                if (m.Msg == Constants.WM_CONTEXTMENU)
                 {
                     // Ignore the context menu message.
                     m.Result = IntPtr.Zero;
@@ -899,8 +898,8 @@ namespace BatchProcess.Core
                 // PrintOut2 as null.
                 try
                 {
-                    var wsPrintery = new System.Drawing.Printing.PrinterSettings();
-                    defaultPrinterName = wsPrintery.PrinterName;
+                    var printerSettings = new System.Drawing.Printing.PrinterSettings();
+                    defaultPrinterName = printerSettings.PrinterName;
                 }
                 catch
                 {
@@ -931,8 +930,8 @@ namespace BatchProcess.Core
                     CurrentModelExtension.UsePageSetup = (int)swPageSetupInUse_e.swPageSetupInUse_DrawingSheet;
 
                     //Make sure the sheet is scaled to fit the page
-                    var PageSetup = (PageSetup)((ModelDoc2)CurrentModel).PageSetup;
-                    PageSetup.ScaleToFit = true;
+                    var pageSetup = (PageSetup)CurrentModel.PageSetup;
+                    pageSetup.ScaleToFit = true;
 
                     //If it is a drawing then print the entire drawing no
                     //matter (as API does not support page range)
@@ -1184,12 +1183,12 @@ namespace BatchProcess.Core
             }
         }
 
-        private void BReviewJob_Click(object sender, System.EventArgs e)
+        private void BRunJob_Click(object sender, System.EventArgs e)
         {
             try
             {
                 //Create some calling information paramters for reporting back to the original sender
-                string strMachineName = System.Environment.MachineName + "";
+                string strMachineName = System.Environment.MachineName;
 
                 //Run the job on this machine
                 object[] jobArray = StoreManager.GetSpecificJobs(mJobStoreManager.JobItemsInOrder);
@@ -1358,7 +1357,7 @@ namespace BatchProcess.Core
 
             for (int i = 1; i < references.Length; i += 2)
             {
-                ProjectManager.Add(new ProjectStoreFile(references[i] as string));
+                ProjectManager.Add(new ProjectStoreFile(references[i]));
             }
         }
     }
