@@ -1,5 +1,5 @@
-// Stand-in for the SOLIDWORKS constants library (swconst): the enums the project uses that the first commit did not
-// declare, with only the members it uses.
+// Stand-in for the SOLIDWORKS constants library (swconst): the enums for drawing sheets, export, save as, page setup,
+// message boxes and summary info that the project uses, with only the members it uses.
 namespace SolidWorks.Interop.swconst
 {
     public enum swDwgPaperSizes_e { swDwgPapersUserDefined = 12 }
