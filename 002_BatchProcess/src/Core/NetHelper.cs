@@ -10,7 +10,7 @@ namespace BatchProcess.Core
 	{
 		public static NetTcpBinding GetDefaultTCPBinding()
 		{
-			NetTcpBinding binding = new NetTcpBinding(SecurityMode.None)
+			return new NetTcpBinding(SecurityMode.None)
 			{
 				MaxReceivedMessageSize = Int32.MaxValue,
 				ReaderQuotas = XmlDictionaryReaderQuotas.Max, 
@@ -19,8 +19,6 @@ namespace BatchProcess.Core
 				MaxConnections = 4096, 
 				MaxBufferSize = Int32.MaxValue
 			};
-
-			return binding;
 		}
 
 		public static Type[] GetKnownTypes()

@@ -86,8 +86,7 @@ namespace BatchProcess.Jobs
         /// </summary>
         internal PrinterProfileItem GetProfile(PrinterPaperType printerPaperType)
         {
-            PrinterProfileItem profile = PrinterProfiles.FirstOrDefault(f => f.Type == printerPaperType);
-            return profile;
+            return PrinterProfiles.FirstOrDefault(f => f.Type == printerPaperType);
         }
     }
     [DataContract]

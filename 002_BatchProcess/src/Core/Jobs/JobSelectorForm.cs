@@ -136,9 +136,7 @@ namespace BatchProcess.Core.Jobs
 
         private ListViewItem CreateJobListViewItem(string text, string jobType)
         {
-            var item = new ListViewItem(text) { ImageKey = jobType, Tag = jobType };
-
-            return item;
+            return new ListViewItem(text) { ImageKey = jobType, Tag = jobType };
         }
 
         void mControl_UpdateSaveState(bool canSave, bool overwrite)

@@ -156,8 +156,7 @@ namespace BatchProcess.Core.Jobs.Controls
 
 		static ListViewItem CreateRuleItem(CustomPropertyRule rule)
 		{
-			ListViewItem item = new ListViewItem(new string[] { rule.Name, rule.Group, rule.Action.ToString(), rule.FieldName }) { Tag = rule };
-			return item;
+			return new ListViewItem(new string[] { rule.Name, rule.Group, rule.Action.ToString(), rule.FieldName }) { Tag = rule };
 		}
 
 		/// <summary>
