@@ -88,7 +88,7 @@ namespace BatchProcess.Core
             try
             {
                 // start service (synch mode), with timeout of 10 secs
-                ((System.ServiceModel.ICommunicationObject)InnerChannel).Open(new TimeSpan(0, 0, 10));
+                InnerChannel.Open(new TimeSpan(0, 0, 10));
             }
             catch (TimeoutException te) // server connection timed out
             {
@@ -115,7 +115,7 @@ namespace BatchProcess.Core
                 try
                 {
                     // Abort: under Mono, Close of a duplex channel blocks 60 s and then throws
-                    ((System.ServiceModel.ICommunicationObject)InnerChannel).Abort();
+                    InnerChannel.Abort();
 
                     ClientState = ClientState.Closed;
                 }
@@ -146,7 +146,7 @@ namespace BatchProcess.Core
                 // Under .NET the channel faults when its server goes away; under Mono it stays Opened though its socket
                 // has read the end, so it is aborted then and its Closed event sets the state
                 if (mState == ClientState.Connected && ServerClosed())
-                    ((System.ServiceModel.ICommunicationObject)InnerChannel).Abort();
+                    InnerChannel.Abort();
                 return mState;
             }
             private set
