@@ -64,8 +64,8 @@ namespace BatchProcess.Jobs
         private void CreateProfiles()
         {
             PrinterProfiles = new List<PrinterProfileItem>();
-            for (int i = 0; i <= 24; i++) {
-                PrinterProfiles.Add(new PrinterProfileItem(string.Empty, true, -1, -1, -1, -1, -1, -1, (PrinterPaperType)i, i > 12));
+            for (int i = 0; i <= (int)PrinterPaperType.UserSize12; i++) {
+                PrinterProfiles.Add(new PrinterProfileItem(string.Empty, true, -1, -1, -1, -1, -1, -1, (PrinterPaperType)i, i > (int)PrinterPaperType.UserSizeDefault));
             }
         }
 

@@ -6,9 +6,9 @@ namespace stdole
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Dispatch-only interface (2 is dispatch); Handle is the default member.
+    /// Dispatch-only interface; Handle is the default member.
     /// </summary>
-    [InterfaceType((short) 2), DefaultMember("Handle"), Guid("7BF80981-BF32-101A-8BBB-00AA00300CAB"), ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch), DefaultMember("Handle"), Guid("7BF80981-BF32-101A-8BBB-00AA00300CAB"), ComImport]
     public interface IPictureDisp
     {
         /// <summary>
