@@ -26,9 +26,9 @@ namespace BatchProcess.Core
         /// <summary>
         /// Any type not listed, including unknown values, falls back to the last icon.
         /// </summary>
-        public static Image ImageFromModelType(ProjectFileType mModelType)
+        public static Image ImageFromModelType(ProjectFileType modelType)
         {
-            switch (mModelType)
+            switch (modelType)
             {
                 case ProjectFileType.swDocDRAWING:
                     return Icons[0];

@@ -6,8 +6,8 @@ namespace BatchProcess.Core
 {
     class RulesEngine
     {
-        private static readonly string MValidStartChars = "abcedfghijklmnopqrstuvwxyz";
-        private static readonly string MRuleNameChars = "abcedfghijklmnopqrstuvwxyz1234567890_";
+        private static readonly string ValidStartChars = "abcedfghijklmnopqrstuvwxyz";
+        private static readonly string RuleNameChars = "abcedfghijklmnopqrstuvwxyz1234567890_";
 
         /// <summary>
         /// Only letters may start a name; digits and underscore may follow, case ignored.
@@ -15,13 +15,13 @@ namespace BatchProcess.Core
         public static bool IsValidStartRuleNameChar(char nextChar)
         {
             var testString = nextChar.ToString().ToLower();
-            return MValidStartChars.Contains(testString);
+            return ValidStartChars.Contains(testString);
         }
 
         public static bool IsValidRuleNameChar(char nextChar)
         {
             var testString = nextChar.ToString().ToLower();
-            return MRuleNameChars.Contains(testString);
+            return RuleNameChars.Contains(testString);
         }
 
         private readonly List<Rule> mRules = new List<Rule>();
