@@ -138,7 +138,7 @@ namespace BatchProcess.Core
                     true,
                     isCheckedOutLocallyByUs,
                     file.ID,
-                    isCheckedOutLocallyByUs ? PDMFileInformation.GetSaveLockPath(file) : file.Name));
+                    isCheckedOutLocallyByUs ? PDMFileInformation.GetSafeLockPath(file) : file.Name));
             }
 
             // Refreshes controls that depend on whether the project list is empty.

@@ -114,13 +114,13 @@ namespace BatchProcess.Core.PDM
             }
         }
 
-        public static string GetSaveLockPath(IEdmReference5 reference)
+        public static string GetSafeLockPath(IEdmReference5 reference)
         {
             try { return reference.LockPath ?? string.Empty; }
             catch (System.Runtime.InteropServices.COMException) { return null; }
         }
 
-        public static string GetSaveLockPath(IEdmFile5 file)
+        public static string GetSafeLockPath(IEdmFile5 file)
         {
             try { return file.LockPath ?? string.Empty; }
             catch (System.Runtime.InteropServices.COMException) { return null; }

@@ -16,7 +16,7 @@ namespace BatchProcess.Core.PDM
                 && string.Equals(pdmFile.LockedOnComputer, Environment.MachineName, StringComparison.InvariantCultureIgnoreCase)
                 && string.Equals(pdmFile.LockedByUser.Name, username, StringComparison.InvariantCultureIgnoreCase);
 
-            if (isCheckedOutByUser && PDMFileInformation.GetSaveLockPath(pdmFile) == string.Empty)
+            if (isCheckedOutByUser && PDMFileInformation.GetSafeLockPath(pdmFile) == string.Empty)
                 return false;
             return isCheckedOutByUser;
         }
