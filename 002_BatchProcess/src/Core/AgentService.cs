@@ -11,7 +11,7 @@ namespace BatchProcess.Core
 		private readonly BPTaskpane mTaskpane;
 		private WcfGenericClient<ICoordinatorContract> mServerProxy;
 		private readonly NetTcpBinding mBinding;
-		private readonly BackgroundWorker mBroadcaster;
+		private readonly BackgroundWorker mServerConnectionWorker;
 
 		public ClientState State
 		{
@@ -29,9 +29,9 @@ namespace BatchProcess.Core
 			// prepare WCF TCP binding
 			mBinding = NetHelper.GetDefaultTCPBinding();
 
-			// create connection broadcasting thread
-			mBroadcaster = new BackgroundWorker() { WorkerSupportsCancellation = true };
-			mBroadcaster.DoWork += mBroadcaster_DoWork;
+			// create server connection thread
+			mServerConnectionWorker = new BackgroundWorker() { WorkerSupportsCancellation = true };
+			mServerConnectionWorker.DoWork += mServerConnectionWorker_DoWork;
 		}
 
 		public event RemoteServerStateEventArgs RemoteServerStateChanged;
@@ -45,14 +45,14 @@ namespace BatchProcess.Core
 		/// </summary>
 		public void Start()
 		{
-			mBroadcaster.RunWorkerAsync();
+			mServerConnectionWorker.RunWorkerAsync();
 		}
 
-		void mBroadcaster_DoWork(object sender, DoWorkEventArgs e)
+		void mServerConnectionWorker_DoWork(object sender, DoWorkEventArgs e)
 		{
 			while (true)
 			{
-				if (mBroadcaster.CancellationPending)
+				if (mServerConnectionWorker.CancellationPending)
 				{
 					try
 					{
@@ -115,7 +115,7 @@ namespace BatchProcess.Core
 		/// <param name="blocking">sleep until fully stopped</param>
 		public void Stop(bool blocking)
 		{
-			mBroadcaster.CancelAsync();
+			mServerConnectionWorker.CancelAsync();
 
 			if (blocking)
 				while (mServerProxy != null)
